@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DestroyMe : MonoBehaviour
+{
+    void OnBecameInvisible()
+    {
+        Destroy();
+    }
+
+    public void Destroy()
+    {
+        Destroy(this.gameObject);
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * Internal delegate with no parameters that returns an int.
+ */
+namespace ElmeNex.Platform.iOS.ReplayKit
+{
+	internal delegate int internalCall();
+}

@@ -1,0 +1,14 @@
+using ElmeNex.Core.Data.Serialization;
+
+namespace ElmeNex.Serializers.FileSystem.Data.Serialization.BinaryStream
+{
+    /// <summary>
+    /// Default Serializer Capabilities
+    /// </summary>
+    public sealed class BinaryStreamDataSerializerCapa : DataSerializerCapa
+    {
+        public BinaryStreamDataSerializerCapa() : base(supportRandomAccess: false, supportStream: true)
+        {
+        }
+    }
+}

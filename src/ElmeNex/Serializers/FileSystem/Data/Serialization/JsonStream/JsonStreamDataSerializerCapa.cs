@@ -1,0 +1,11 @@
+using ElmeNex.Core.Data.Serialization;
+
+namespace ElmeNex.Serializers.FileSystem.Data.Serialization.JsonStream
+{
+    public sealed class JsonStreamDataSerializerCapa : DataSerializerCapa
+    {
+        public JsonStreamDataSerializerCapa() : base(supportRandomAccess: false, supportStream: true)
+        {
+        }
+    }
+}

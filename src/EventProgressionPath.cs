@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class EventProgressionPath : MonoBehaviour
+{
+    public List<GUIHotPoint> pathHotpoints;
+}

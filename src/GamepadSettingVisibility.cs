@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GamepadSettingVisibility : MonoBehaviour
+{
+    private void Awake()
+    {
+        this.gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+public class LeagueTableViewConfigurator : WindowViewConfigurator
+{
+	public GameObject backButton;
+	public GameObject nextButton;
+
+	protected override void DynamicConfigure(WindowViewConfiguration configuration) {
+
+	}
+
+	public void ConfigureNavigationButtons (bool backActiveState) {
+		backButton.SetActive(backActiveState);
+		nextButton.SetActive(!backActiveState);
+	}
+}

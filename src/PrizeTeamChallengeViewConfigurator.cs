@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PrizeTeamChallengeViewConfigurator : WindowViewConfigurator
+{
+    protected override void DynamicConfigure(WindowViewConfiguration configuration)
+    {
+    }
+}

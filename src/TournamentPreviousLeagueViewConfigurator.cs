@@ -1,0 +1,16 @@
+using UnityEngine;
+
+using ElmeNex.Core.Utils;
+
+
+public class TournamentPreviousLeagueViewConfigurator : WindowViewConfigurator {
+	public GameObject backButton;
+	public GameObject nextButton;
+
+	protected override void DynamicConfigure(WindowViewConfiguration configuration) {}
+
+	public void ConfigureNavigationButtons(bool backActiveState) {
+		backButton.SetActive(backActiveState);
+		nextButton.SetActive(!backActiveState);
+	}
+}
