@@ -1,0 +1,102 @@
+/* Stand-in for the engine's animator: keeps its parameters and the state last played (no clips run;
+   a state's normalized time moves by Update at speed over a one-second length). */
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        private const string BaseLayer = "Base Layer.";
+        private readonly Dictionary<int, object> _parameters = new Dictionary<int, object>();
+        private int _fullPathHash;
+        private int _shortNameHash;
+        private float _time;
+
+        public float speed { get; set; } = 1f;
+
+        /// <summary>The engine's name hash (CRC-32 of the UTF-8 name).</summary>
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in Encoding.UTF8.GetBytes(name ?? string.Empty))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++)
+                {
+                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+                }
+            }
+            return (int)~crc;
+        }
+
+        public void Play(string stateName)
+        {
+            Play(stateName, -1, 0f);
+        }
+
+        public void Play(string stateName, int layer)
+        {
+            Play(stateName, layer, 0f);
+        }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            string shortName = stateName.StartsWith(BaseLayer, StringComparison.Ordinal) ? stateName.Substring(BaseLayer.Length) : stateName;
+            Play(StringToHash(BaseLayer + shortName), StringToHash(shortName), normalizedTime);
+        }
+
+        /// <summary>Plays a state by its hash (a full path or a short name: both are taken to be it).</summary>
+        public void Play(int stateNameHash)
+        {
+            Play(stateNameHash, stateNameHash, 0f);
+        }
+
+        private void Play(int fullPathHash, int shortNameHash, float normalizedTime)
+        {
+            _fullPathHash = fullPathHash;
+            _shortNameHash = shortNameHash;
+            _time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
+        }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration)
+        {
+            Play(stateName);
+        }
+
+        public void Update(float deltaTime)
+        {
+            _time += deltaTime * speed;
+        }
+
+        public void StopPlayback()
+        {
+        }
+
+        public void SetTrigger(string name) { _parameters[StringToHash(name)] = true; }
+        public void ResetTrigger(string name) { _parameters.Remove(StringToHash(name)); }
+        public void SetBool(string name, bool value) { _parameters[StringToHash(name)] = value; }
+        public bool GetBool(string name) { return Get<bool>(name); }
+        public void SetFloat(string name, float value) { _parameters[StringToHash(name)] = value; }
+        public float GetFloat(string name) { return Get<float>(name); }
+        public void SetInteger(string name, int value) { _parameters[StringToHash(name)] = value; }
+        public int GetInteger(string name) { return Get<int>(name); }
+
+        private T Get<T>(string name)
+        {
+            object v;
+            return _parameters.TryGetValue(StringToHash(name), out v) && v is T t ? t : default(T);
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo(_fullPathHash, _shortNameHash, _time);
+        }
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            return new AnimatorClipInfo[0];
+        }
+    }
+}

@@ -1,0 +1,15 @@
+/* Stand-in for the engine's text overflow modes. */
+namespace UnityEngine
+{
+    public enum HorizontalWrapMode
+    {
+        Wrap,
+        Overflow
+    }
+
+    public enum VerticalWrapMode
+    {
+        Truncate,
+        Overflow
+    }
+}
