@@ -98,7 +98,7 @@ public static class DataUtils
         return path;
     }
 
-    public static List<T> ShuffleList<T>(List<T> input)
+    public static List<T> ShuffleList<T>(this List<T> input)
 	{
         List<T> baseList = new List<T>(input);
         List<T> shuffledList = new List<T>();

@@ -30,7 +30,7 @@ namespace ElmeNex.Core.Debug
 		public static event DelegateLogWarning OnLogWarning;
 		public static void LogWarning(string warning)
 		{
-			if (LogLevel.WARN < CurrentLogLevel)
+			if (LogLevel.WARNING < CurrentLogLevel)
 				return;
 
 			if (OnLogWarning != null)
@@ -38,7 +38,7 @@ namespace ElmeNex.Core.Debug
 		}
 		public static void LogWarning(string warning, params object[] args)
 		{
-			if (LogLevel.WARN < CurrentLogLevel)
+			if (LogLevel.WARNING < CurrentLogLevel)
 				return;
 
 			if (OnLogWarning != null)

@@ -40,7 +40,7 @@ namespace ElmeNex.Core.Data.Attributes
         /// Every argument is passed straight to PropertyChildAttribute; Name and the Child*
         /// preferences used below come from there.
         /// </summary>
-        public ChildAttribute(string name, uint addedOnVersion
+        public ChildAttribute(string name, uint order = 0
             , bool preferBase64 = false
             , bool preferOwnContext = false
             , bool preferCompression = false
@@ -48,7 +48,7 @@ namespace ElmeNex.Core.Data.Attributes
             , bool editorReadOnly = false
             , bool editorShowEvenIfReadOnly = false
             , string editorTooltip = "")
-            : base(name, addedOnVersion
+            : base(name, order
                  , preferBase64, preferOwnContext, preferCompression, preferCryptography
                  , editorReadOnly, editorShowEvenIfReadOnly, editorTooltip)
         {

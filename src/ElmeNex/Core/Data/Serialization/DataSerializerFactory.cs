@@ -71,7 +71,7 @@ namespace ElmeNex.Core.Data.Serialization
 			{
 				dataSerializer.SetImplementation(
 					RegisterHelper<DataSerializerImpl<C>>.Instantiate(serializerName,
-						RegisterHelper<DataSerializerImpl<C>>.GetRegisterName(GetRegisterName)),
+						new RegisterHelper<DataSerializerImpl<C>>.GetRegisterName(GetRegisterName)),
 					contextParameters);
 
 				//OverrideSerializationChainData

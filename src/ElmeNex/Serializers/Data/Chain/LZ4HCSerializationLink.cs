@@ -33,7 +33,7 @@ namespace ElmeNex.Serializers.Data.Chain
         {
             // Compresses when serializing and decompresses otherwise, in blocks of 1024 * 1024 =
             // 1,048,576 bytes; true selects high compression.
-            return new LZ4Stream(stream, toSerialize ? CompressionMode.Compress : CompressionMode.Decompress, true, 1024 * 1024);
+            return new LZ4Stream(stream, toSerialize ? LZ4StreamMode.Compress : LZ4StreamMode.Decompress, true, 1024 * 1024);
         }
     }
 }

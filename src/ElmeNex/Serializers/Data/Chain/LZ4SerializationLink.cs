@@ -33,7 +33,7 @@ namespace ElmeNex.Serializers.Data.Chain
         {
             // Same as the high-compression link but passing false for that flag; compresses when
             // serializing, decompresses otherwise, in 1,048,576-byte blocks.
-            return new LZ4Stream(stream, toSerialize ? CompressionMode.Compress : CompressionMode.Decompress, false, 1024 * 1024);
+            return new LZ4Stream(stream, toSerialize ? LZ4StreamMode.Compress : LZ4StreamMode.Decompress, false, 1024 * 1024);
         }
     }
 }

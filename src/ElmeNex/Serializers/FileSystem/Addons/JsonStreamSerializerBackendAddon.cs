@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 using ElmeNex.Core.Addons;
+using ElmeNex.Core.Addons.Config;
 using ElmeNex.Serializers.FileSystem.Addons.Config;
 using ElmeNex.Core.Data.Serialization;
 using ElmeNex.Serializers.FileSystem.Data.Serialization.JsonStream;

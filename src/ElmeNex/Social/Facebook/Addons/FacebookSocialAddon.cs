@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ElmeNex.Core;
 using ElmeNex.Core.Addons;
-using ElmeNex.Core.Addons.LoginAddon;
+using static ElmeNex.Core.Addons.LoginAddon;
 using ElmeNex.Core.App;
 using ElmeNex.Core.Debug;
 using ElmeNex.Core.Network.Downloader;

@@ -7,7 +7,7 @@ namespace ElmeNex.Serializers.FileSystem.Data.Serialization.BinaryStream
     /// </summary>
     public sealed class BinaryStreamDataSerializerCapa : DataSerializerCapa
     {
-        public BinaryStreamDataSerializerCapa() : base(supportRandomAccess: false, supportStream: true)
+        public BinaryStreamDataSerializerCapa() : base(false, false)
         {
         }
     }

@@ -4,7 +4,7 @@ namespace ElmeNex.Serializers.FileSystem.Data.Serialization.JsonStream
 {
     public sealed class JsonStreamDataSerializerCapa : DataSerializerCapa
     {
-        public JsonStreamDataSerializerCapa() : base(supportRandomAccess: false, supportStream: true)
+        public JsonStreamDataSerializerCapa() : base(false, false)
         {
         }
     }

@@ -1,0 +1,16 @@
+/*
+ * Keeps its GameObject alive across scene loads.
+ */
+using UnityEngine;
+
+namespace ElmeNex.Core.Utils
+{
+    [DisallowMultipleComponent]
+    public class Persistent : MonoBehaviour
+    {
+        private void Awake()
+        {
+            DontDestroyOnLoad(gameObject);
+        }
+    }
+}
