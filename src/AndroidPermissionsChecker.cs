@@ -130,7 +130,7 @@ public class AndroidPermissionsChecker : MonoBehaviour
         string replaceString = @"ANDROIDPERMISSION\s+=\s+";
         Regex androidPermissionRegex = new Regex(inputString);
         Regex replacePermissionRegex = new Regex(replaceString);
-        Match androidPermissionMatch = androidPermissionRegex.Match(textAsset.text);
+        var androidPermissionMatch = androidPermissionRegex.Match(textAsset.text);
 
         // Removing the key prefix leaves only the value: "ANDROIDPERMISSION = Allow storage"
         // becomes "Allow storage". With no match, ToString gives an empty string, which selects

@@ -133,7 +133,9 @@ public class Blackboard : PersistentSingleton<Blackboard>
         TeamChallenge,
         Division,
         Events,
-        Tutorial
+        Tutorial,
+        PVP,
+        Practice
     }
 
     public List<AssetData> headAssets;
@@ -1449,7 +1451,7 @@ public class Blackboard : PersistentSingleton<Blackboard>
             _blockSave = value;
         }
     }
-    public void Save(int saveSeverity)
+    public void Save(int saveSeverity = 5)
     {
         if (BlockSave)
         {

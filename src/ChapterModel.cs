@@ -32,7 +32,7 @@ public class ChapterProgression
     /// </summary>
     /// <param name="level">Level.</param>
     /// <param name="timesWon">Times won.</param>
-    public ChapterProgression(int level, int timesWon)
+    public ChapterProgression(int level, int timesWon = 0)
     {
         this.Level = level;
         this.TimesWon = timesWon;

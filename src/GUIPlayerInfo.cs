@@ -56,7 +56,7 @@ public class GUIPlayerInfo : MonoBehaviour
 		}
 		return "en-US";
 	}
-	public void RefreshInformation(bool animate)
+	public void RefreshInformation(bool animate = false)
 	{
 		if (this.numericLevelLabel != null)
 		{

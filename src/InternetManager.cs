@@ -18,6 +18,12 @@ public class InternetManager : PersistentSingleton<InternetManager>
     public event InternetStatusUpdatedDelegate InternetStatusUpdated;
     public event InternetRealTimeDelegate InternetOrSystemTimeFetched;
 
+    /// <summary>
+    /// The addresses asked for connectivity and for the time: settings that point at this machine.
+    /// </summary>
+    public string connectivityURL = "http://localhost/ajax/services/search/web";
+    public string timeURL = "http://localhost/actualtime.cgi?lzbc=siqm9b";
+
     private InternetStatus _internetStatus;
     public InternetStatus internetStatus
     {
@@ -62,7 +68,7 @@ public class InternetManager : PersistentSingleton<InternetManager>
 
         internetStatus = InternetStatus.Checking;
 
-        WWW google = new WWW("http://ajax.googleapis.com/ajax/services/search/web");
+        WWW google = new WWW(connectivityURL);
         yield return google;
         if (google.error == null)
         {
@@ -90,7 +96,7 @@ public class InternetManager : PersistentSingleton<InternetManager>
         try
         {
             using (WebClient webClient = new System.Net.WebClient())
-            using (Stream stream = webClient.OpenRead("http://ajax.googleapis.com/ajax/services/search/web"))
+            using (Stream stream = webClient.OpenRead(connectivityURL))
             {
                 JsonReader outer = new JsonReader(stream);
                 return InternetStatus.Online;
@@ -109,7 +115,7 @@ public class InternetManager : PersistentSingleton<InternetManager>
     {
         Debugger.LogDebug("Checking NIST time async.");
 
-        StartCoroutine(NistAsyncRequest(new WWW("http://nist.time.gov/actualtime.cgi?lzbc=siqm9b")));
+        StartCoroutine(NistAsyncRequest(new WWW(timeURL)));
     }
 
     private bool checkingNistTime;
@@ -155,7 +161,7 @@ public class InternetManager : PersistentSingleton<InternetManager>
 
         DateTime systemDate = DateTime.MinValue;
 
-        String nistRelTimeApi = "http://nist.time.gov/actualtime.cgi?lzbc=siqm9b";
+        String nistRelTimeApi = timeURL;
 
         String systemDateString = MakeRequestToURL(nistRelTimeApi);
 

@@ -750,7 +750,7 @@ public class InventoryLogic : WindowLogic
         {
             guiPlayerInfo.RefreshInformation(true);
         }
-        Singleton<Blackboard>.Instance.OnUserSkillsUpdated();
+        Singleton<Blackboard>.Instance.OnUserSkillsUpdated.Invoke();
     }
 
     public void Back()

@@ -14,7 +14,7 @@ public class InventoryManagerDatabase : ScriptableObject
 
     #region Generic methods 
 
-    public InventoryItem GetItem(InventoryItemID id, bool includeBundles)
+    public InventoryItem GetItem(InventoryItemID id, bool includeBundles = false)
     {
         // If there exist an Item with the same inventoryItemId in the database we return it, otherwise we return null
         var item = Items.FirstOrDefault(a => a.inventoryItemID == id);
@@ -88,7 +88,7 @@ public class InventoryManagerDatabase : ScriptableObject
         return item;
     }
 
-    public List<InventoryItem> GetCompatibleItems(InventoryItemID id, bool includeBundles)
+    public List<InventoryItem> GetCompatibleItems(InventoryItemID id, bool includeBundles = false)
     {
         // We create a list with all the inventoryItems that are compatible with id param
         var items = Items.Where(a => a.inventoryItemID.IsCompatible(id)).ToList();
@@ -109,7 +109,7 @@ public class InventoryManagerDatabase : ScriptableObject
         return items;
     }
 
-    public InventoryItem GetItemWithResourcePath(string resourcePath, bool includeBundles)
+    public InventoryItem GetItemWithResourcePath(string resourcePath, bool includeBundles = false)
     {
         var item = Items.FirstOrDefault(a => a.resourcePath == resourcePath);
 

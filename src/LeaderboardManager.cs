@@ -118,11 +118,11 @@ public class LeaderboardManager : PersistentSingleton<LeaderboardManager> {
     }
 
     public int currentCups {
-        get => Singleton<Blackboard>.Instance.slot.StartedLeagues;
+        get => Singleton<Blackboard>.Instance.slot.StartedTournaments;
         private set {
-            Singleton<Blackboard>.Instance.slot.StartedLeagues = value;
+            Singleton<Blackboard>.Instance.slot.StartedTournaments = value;
             Singleton<Blackboard>.Instance.Save(3);
-            ReportScoreWonCups(Singleton<Blackboard>.Instance.slot.StartedLeagues);
+            ReportScoreWonCups(Singleton<Blackboard>.Instance.slot.StartedTournaments);
         }
     }
 

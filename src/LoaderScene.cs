@@ -93,7 +93,7 @@ public class LoaderScene : WindowLogic
 
 				var items = Singleton<InventoryManager>.Instance.Database.GetCompatibleItems(id);
 
-				foreach (var item in items.Reverse())
+				foreach (var item in Enumerable.Reverse(items))
 				{
 					var powerUpInInventory = Singleton<Blackboard>.Instance.slot.GlobalInventory.GetItem(item.inventoryItemID.Tags);
 					if (powerUpInInventory != null && powerUpInInventory.Quantity() > 0)

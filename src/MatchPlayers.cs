@@ -120,7 +120,7 @@ public class MatchPlayers : WindowLogic
     void resetTweakUserSkills()
     {
         Singleton<Blackboard>.Instance.UserPlayer.ResetSkills();
-        Singleton<Blackboard>.Instance.OnUserSkillsUpdated();
+        Singleton<Blackboard>.Instance.OnUserSkillsUpdated.Invoke();
     }
 
     protected override void WindowShown(Window window)

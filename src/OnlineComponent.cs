@@ -8,8 +8,8 @@ public class OnlineComponent : MonoBehaviour
 
     void Start()
     {
-        GameType gametype = Singleton<Blackboard>.Instance.gameType;
-        if (gametype == GameType.NORMAL)
+        Blackboard.GameType gametype = Singleton<Blackboard>.Instance.gameType;
+        if (gametype == Blackboard.GameType.Offline)
         {
             Destroy(this);
         }

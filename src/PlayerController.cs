@@ -526,7 +526,7 @@ public class PlayerController : MonoBehaviour
 
     void Update()
     {
-        if (GameManager.Instance.gameState == GameManager.Game.Playing)
+        if (GameManager.Instance.gameState == GameManager.Game.Running)
         {
             if (GameManager.Instance.matchState == GameManager.MatchEnum.Starting)
             {
@@ -868,7 +868,7 @@ public class PlayerController : MonoBehaviour
         if ((playerState == PlayerStates.OnGround || playerState == PlayerStates.Jumping) &&
             (GameManager.Instance.userPowerUpState == GameManager.PowerUpStates.Ready || GameManager.Instance.userPowerUpState == GameManager.PowerUpStates.Ended))
         {
-            if (GameManager.Instance.gameState == GameManager.Game.Playing)
+            if (GameManager.Instance.gameState == GameManager.Game.Running)
             {
                 stateInfo = playerGrabbedAnimator.GetCurrentAnimatorStateInfo(0);
 
@@ -2138,7 +2138,7 @@ public class PlayerController : MonoBehaviour
                 }
             }
         }
-        if (enemy != null && enemy.transform.position.x - myTransform.position.x < 1.3f && ballDistance.x < -0.5f && GameManager.Instance.gameState == GameManager.Game.Playing && GameManager.Instance.matchState == GameManager.MatchEnum.Playing && ballRigidbody.velocity.x > -0.5f)
+        if (enemy != null && enemy.transform.position.x - myTransform.position.x < 1.3f && ballDistance.x < -0.5f && GameManager.Instance.gameState == GameManager.Game.Running && GameManager.Instance.matchState == GameManager.MatchEnum.Playing && ballRigidbody.velocity.x > -0.5f)
         {
             UserTouchingTheCPU = true;
         }
@@ -2587,7 +2587,7 @@ public class PlayerController : MonoBehaviour
 
     private bool TheUserCanMoveThePlayer()
     {
-        return (GameManager.Instance.matchState != GameManager.MatchEnum.None &&
+        return (GameManager.Instance.matchState != GameManager.MatchEnum.WaitingToStart &&
             GameManager.Instance.matchState != GameManager.MatchEnum.Starting &&
             GameManager.Instance.matchState != GameManager.MatchEnum.Ended &&
             GameManager.Instance.matchState != GameManager.MatchEnum.Goal &&

@@ -315,7 +315,7 @@ public class PowerUpTypeD : PowerUpFX
             powerUpFade.color = new Color( powerUpFade.color.r, powerUpFade.color.g, powerUpFade.color.b, 0.0f );
 
         // Re-enabling the animated power
-        if ( kindOfParticles == ParticlesKindType.PhysicsParticles && !powerUpSprite.enabled )
+        if ( kindOfParticles == KindOfParticles.MadeWithASprite && !powerUpSprite.enabled )
             powerUpSprite.enabled = true;
     }
     #endregion

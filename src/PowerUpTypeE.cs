@@ -84,7 +84,7 @@ public class PowerUpTypeE : PowerUpFX
                 0f);
         }
 
-        if (kindOfParticles == KindOfParticles.Ball)
+        if (kindOfParticles == KindOfParticles.MadeWithASprite)
             if (!powerUpSprite.enabled)
                 powerUpSprite.enabled = true;
     }

@@ -297,7 +297,7 @@ public class PowerUpTypeC : PowerUpFX, IMultiball
         }
         else
         {
-            if (kindOfParticles == KindOfParticles.CompleteAnimated)
+            if (kindOfParticles == KindOfParticles.MadeWithASprite)
             {
                 for (int i = 0; i < powerUpBackgroundParticles.Length; i++)
                 {
@@ -393,7 +393,7 @@ public class PowerUpTypeC : PowerUpFX, IMultiball
             powerUpFade.color = new Color(powerUpFade.color.r, powerUpFade.color.g, powerUpFade.color.b, 0);
         }
 
-        if (kindOfParticles == KindOfParticles.CompleteAnimated && !this.powerUpSprite.enabled)
+        if (kindOfParticles == KindOfParticles.MadeWithASprite && !this.powerUpSprite.enabled)
         {
             powerUpSprite.enabled = true;
         }

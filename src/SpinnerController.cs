@@ -8,7 +8,7 @@ public class SpinnerController : MonoBehaviour
 	{
 	}
 
-	public void StartSpinnerOfType(SpinnerController.SpinnerType type, float timeout)
+	public void StartSpinnerOfType(SpinnerController.SpinnerType type, float timeout = 5f)
 	{
 		base.gameObject.SetActive(true);
 		switch (type)

@@ -249,7 +249,7 @@ public class Tournament : DataContainer
 				}
 				else
 				{
-					current.Simulate();
+					current.Simulate(false);
 				}
 			}
 

@@ -12,7 +12,9 @@ public abstract class Window
 	public enum WindowVisibility
 	{
 		Foreground = 0,
-		Background = 1
+		Background = 1,
+		Window = Foreground,
+		Popup = Background
 	}
 
 	private WindowAnimator windowAnimator;

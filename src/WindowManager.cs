@@ -225,8 +225,8 @@ public class WindowManager : PersistentSingleton<WindowManager> {
             }
             canvasGO = Instantiate(database.canvas);
             canvasGO.transform.SetParent(transform);
-            Canvas = canvasGO.GetComponent<Canvas>();
         }
+        Canvas = canvasGO.GetComponent<Canvas>();
         
         Canvas.gameObject.AddComponent<InputAndroidBackNavigation>();
         var backBehaviour = Canvas.GetComponent<InputAndroidBackNavigation>();

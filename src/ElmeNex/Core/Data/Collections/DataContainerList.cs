@@ -44,6 +44,14 @@ namespace ElmeNex.Core.Data.Collections
             get { return false; }
         }
 
+        /// <summary>
+        /// A copy of the items as a plain list.
+        /// </summary>
+        public List<T> ToList
+        {
+            get { return new List<T>(Items); }
+        }
+
         public void Add(T item) { Items.Add(item); }
         public void Clear() { Items.Clear(); }
         public bool Contains(T item) { return Items.Contains(item); }

@@ -108,6 +108,7 @@ namespace ElmeNex.Serializers.Playfab.Utils
                                 byte[] base64EncodedBytes = System.Convert.FromBase64String(stream);
                                 byte[] decompressedBytes;
                                 (new LZ4SerializationLink()).Deserialize(base64EncodedBytes, out decompressedBytes);
+                                playfabPlayerData.Data = System.Text.Encoding.UTF8.GetString(decompressedBytes);
                                 dataIsReady = true;
                             }
                         }
@@ -499,7 +500,7 @@ namespace ElmeNex.Serializers.Playfab.Utils
 
         void OnSlotError(PlayFabError error)
         {
-            OnLoginErrorEvent.Invoke(error.ErrorMessage);
+            OnSlotErrorEvent.Invoke(error.ErrorMessage);
         }
         #endregion
     }

@@ -768,7 +768,7 @@ namespace ElmeNex.Social.Facebook.Integration
                     }
 
                     if (callback != null)
-                        callback(isError, response == null ? "Invalid Response" : response.Error);
+                        callback(!isError, response == null ? "Invalid Response" : response.Error);
                 });
 			return true;
 		}
@@ -1288,7 +1288,7 @@ namespace ElmeNex.Social.Facebook.Integration
 				{"access_token", AccessToken.CurrentAccessToken.TokenString}
 			};
 
-			APIcallback("/me/scores", HttpMethod.POST, (responseDict, error) =>
+			APIcallback("/me/scores", HttpMethod.POST, (IDictionary<string, object> responseDict, string error) =>
 			{
 				bool isOk = string.IsNullOrEmpty(error);
 				if (isOk)
@@ -1423,7 +1423,7 @@ namespace ElmeNex.Social.Facebook.Integration
 			queryParams["batch"] = JsonWriter.Serialize(httpRequests);
 			queryParams["include_headers"] = "false"; //php string required
 
-			return APIcallback("/", HttpMethod.POST, (responseDict, error) =>
+			return APIcallback("/", HttpMethod.POST, (IDictionary<string, object> responseDict, string error) =>
 														{
 															bool status = string.IsNullOrEmpty(error);
 

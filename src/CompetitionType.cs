@@ -1,0 +1,8 @@
+/*
+ * The kind of competition a CompetitionButton opens.
+ */
+public enum CompetitionType
+{
+    League,
+    Cup
+}

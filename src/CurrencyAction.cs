@@ -1,0 +1,8 @@
+/*
+ * What SingletonCurrencyManager.ModifyCurrency does with the quantity.
+ */
+public enum CurrencyAction
+{
+    Add,
+    Substract
+}

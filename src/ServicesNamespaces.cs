@@ -1,0 +1,4 @@
+/*
+ * Namespaces the service files import that hold no types.
+ */
+namespace UnitySocialGaming.Data { }

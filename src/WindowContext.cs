@@ -1,0 +1,40 @@
+/*
+ * Why a window or popup was opened; the window's logic picks its behaviour from it.
+ */
+public enum WindowContext
+{
+    None,
+    AndroidExitApp,
+    AndroidPermissions,
+    BRIBERIXAdvertisement,
+    CloudLogin,
+    CloudPermission,
+    CloudSettings,
+    ContinueLeague,
+    ContinueTournament,
+    DailyReward,
+    EditorTeamMatch,
+    EventRewardPopup,
+    ExchangeMoney,
+    ExitingSurvival,
+    FTUETutorial,
+    FTUETutorialCompleted,
+    FTUETutorialLostMatch,
+    FirstTimeEditor,
+    HeadSoccerHeroesButton,
+    LevelUp,
+    NoCustomEditor,
+    RequestingVideoPopup,
+    RequestingVideoTimeout,
+    RestoringPurchases,
+    RetryMatchVideo,
+    ShopFull,
+    ShopGoldOnly,
+    StartupInformationPopup,
+    SuggestGemsPurchase,
+    TeamChallenge,
+    TutorialRewardPopup,
+    UnlockCompetitionLeague,
+    UnlockCompetitionTournament,
+    VideoRewardShop
+}
