@@ -29,7 +29,10 @@ namespace ElmeNex.Core.Data.Attributes
             m_base64 = preferBase64;
         }
 
-        public DataAttribute(string name, object defaultValue, bool _encrypted = false)
+        /// <summary>
+        /// A text member's default; `[Data("X", 1u, false)]` still binds to the form above.
+        /// </summary>
+        public DataAttribute(string name, string defaultValue, bool _encrypted = false)
             : base(name, 0)
         {
             m_defaultValue = defaultValue;
