@@ -583,6 +583,7 @@ public class Blackboard : PersistentSingleton<Blackboard>
             app.OnGameLoadedEvent.AddListener(OnLoadReady);
             app.OnGameNewEvent.AddListener(OnNew);
             app.OnHackerEvent.AddListener(OnHacked);
+            app.OnGameSavedEvent.AddListener(DidSaveProgress);
         }
         UserTeam = HeadSoccerDatabaseManager.Instance.HeadSoccerDatabase.GetTeamByID("BRA");
         SetDefaultPlayer(false);

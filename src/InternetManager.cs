@@ -18,12 +18,6 @@ public class InternetManager : PersistentSingleton<InternetManager>
     public event InternetStatusUpdatedDelegate InternetStatusUpdated;
     public event InternetRealTimeDelegate InternetOrSystemTimeFetched;
 
-    /// <summary>
-    /// The addresses asked for connectivity and for the time: settings that point at this machine.
-    /// </summary>
-    public string connectivityURL = "http://localhost/ajax/services/search/web";
-    public string timeURL = "http://localhost/actualtime.cgi?lzbc=siqm9b";
-
     private InternetStatus _internetStatus;
     public InternetStatus internetStatus
     {
@@ -68,7 +62,7 @@ public class InternetManager : PersistentSingleton<InternetManager>
 
         internetStatus = InternetStatus.Checking;
 
-        WWW google = new WWW(connectivityURL);
+        WWW google = new WWW("http://ajax.googleapis.com/ajax/services/search/web");
         yield return google;
         if (google.error == null)
         {
@@ -96,7 +90,7 @@ public class InternetManager : PersistentSingleton<InternetManager>
         try
         {
             using (WebClient webClient = new System.Net.WebClient())
-            using (Stream stream = webClient.OpenRead(connectivityURL))
+            using (Stream stream = webClient.OpenRead("http://ajax.googleapis.com/ajax/services/search/web"))
             {
                 JsonReader outer = new JsonReader(stream);
                 return InternetStatus.Online;
@@ -115,7 +109,7 @@ public class InternetManager : PersistentSingleton<InternetManager>
     {
         Debugger.LogDebug("Checking NIST time async.");
 
-        StartCoroutine(NistAsyncRequest(new WWW(timeURL)));
+        StartCoroutine(NistAsyncRequest(new WWW("http://nist.time.gov/actualtime.cgi?lzbc=siqm9b")));
     }
 
     private bool checkingNistTime;
@@ -161,7 +155,7 @@ public class InternetManager : PersistentSingleton<InternetManager>
 
         DateTime systemDate = DateTime.MinValue;
 
-        String nistRelTimeApi = timeURL;
+        String nistRelTimeApi = "http://nist.time.gov/actualtime.cgi?lzbc=siqm9b";
 
         String systemDateString = MakeRequestToURL(nistRelTimeApi);
 

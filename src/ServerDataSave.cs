@@ -1,7 +1,7 @@
 /*
  * The remote configuration of the game, downloaded as JSON from the server address and kept in
  * the config save. Its defaults are the offline configuration of a first run: experience tables,
- * ads every third load, the tutorial on, cloud saves for the important saves, no forced update.
+ * ads every third load, the tutorial match off (the server's file turns it on), cloud saves for the important saves, no forced update.
  */
 using System.Collections.Generic;
 using ElmeNex.Core.Data;
@@ -38,7 +38,7 @@ public class ServerDataSave : DataContainer
     [Data("VideoRequestTimeout", 0u, 10f)]
     public float VideoRequestTimeout;
 
-    [Data("TutorialEnabled", 0u, true)]
+    [Data("TutorialEnabled", 0u, false)]
     public bool TutorialEnabled;
 
     [Data("CloudEnabled", 0u, true)]
