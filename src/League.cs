@@ -8,7 +8,7 @@ using ElmeNex.Core.Data.Attributes;
 using ElmeNex.Core.Data;
 using ElmeNex.Core.Utils;
 
-[DataClass("HSLEAGUE")]
+[DataClass("HSLEAGUE", 0u, 1u)]
 public class League : DataContainer
 {
     #region DATA

@@ -21,7 +21,13 @@ namespace Facebook.Unity
         private static readonly Dictionary<string, Dictionary<string, object>> s_scores = new Dictionary<string, Dictionary<string, object>>();
         private static LocalUserSetting s_user;
 
-        public static bool IsInitialized { get; private set; }
+        /// <summary>Marks the run of the app that initialised the SDK: a fresh world (a new run) starts uninitialised.</summary>
+        private static GameObject s_run;
+
+        public static bool IsInitialized
+        {
+            get { return s_run != null; }
+        }
 
         public static bool IsLoggedIn
         {
@@ -34,7 +40,11 @@ namespace Facebook.Unity
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
             AppId = Environment.GetEnvironmentVariable("FB_APP_ID") ?? "0";
-            IsInitialized = true;
+            if (s_run == null)
+            {
+                s_run = new GameObject("[FB]");
+                UnityEngine.Object.DontDestroyOnLoad(s_run);
+            }
             Debug.Log("[FB] Init: app " + AppId);
             if (onInitComplete != null)
             {

@@ -2,7 +2,9 @@
  * Stand-in for the Android runtime-permission plugin. Every permission counts as granted: a
  * request is answered on the player loop (the next update) through OnRequestPermissionListResponse
  * with all the asked permissions ("android.permission.X") permitted and none refused, then the
- * request's own callback is called.
+ * request's own callback is called. Like the plugin, an answer goes to each response listener and
+ * then drops them (the game subscribes again). Denied is the one switch: empty by default, filled
+ * by tests only; a permission in it is refused (and may be asked for again).
  */
 using System;
 using System.Collections.Generic;
@@ -13,24 +15,40 @@ public static class UniAndroidPermission
 {
     public static event Action<List<string>, List<string>> OnRequestPermissionListResponse;
 
+    /// <summary>The permissions the player refuses; set by tests only.</summary>
+    public static readonly HashSet<AndroidPermission> Denied = new HashSet<AndroidPermission>();
+
     public static bool IsPermitted(AndroidPermission permission)
     {
-        return true;
+        return !Denied.Contains(permission);
     }
 
-    /// <summary>Never true: no permission is ever refused.</summary>
+    /// <summary>True for a refused permission: it may be asked for again.</summary>
     public static bool ShouldShowRequestPermissionRationale(AndroidPermission permission)
     {
-        return false;
+        return Denied.Contains(permission);
     }
 
     public static void RequestPremissionList(AndroidPermission[] permissions, Action onAllow, Action onDeny)
     {
-        List<string> permitted = permissions.Select(p => "android.permission." + p).ToList();
+        List<string> permitted = permissions.Where(IsPermitted).Select(p => "android.permission." + p).ToList();
+        List<string> refused = permissions.Where(p => !IsPermitted(p)).Select(p => "android.permission." + p).ToList();
         Answer.Later(() =>
         {
-            OnRequestPermissionListResponse?.Invoke(permitted, new List<string>());
-            onAllow?.Invoke();
+            Delegate[] listeners = OnRequestPermissionListResponse?.GetInvocationList() ?? new Delegate[0];
+            OnRequestPermissionListResponse = null;
+            foreach (Action<List<string>, List<string>> listener in listeners)
+            {
+                try
+                {
+                    listener(permitted, refused);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+            (refused.Count == 0 ? onAllow : onDeny)?.Invoke();
         });
     }
 

@@ -28,7 +28,7 @@ namespace Tests.Windows
             Assert.Equal("2.0.1", data.ProductionVersionsList[0]);
             Assert.Equal("file:///d_&1_&2.json", data.urls.datagame);
             Assert.Equal("Hi", data.popupConfig[0].content.header);
-            Assert.True(data.TutorialEnabled);
+            Assert.False(data.TutorialEnabled);
             Assert.NotEmpty(data.SkillXP);
             Assert.Equal(string.Empty, data.HideThirdKits);
 

@@ -1,0 +1,41 @@
+/*
+ * The language: a start loads the user's language from its strings file in the data folder, else
+ * the device's language or English; the settings' language list switches it.
+ */
+using System.IO;
+using Xunit;
+
+namespace Tests.Start
+{
+    public class LanguageTests
+    {
+        [Fact]
+        public void StartAndSettingsLoadTheUsersLanguageOrEnglish()
+        {
+            StartWorld.StartAtMain();
+            Assert.Equal("English", Blackboard.Instance.user.Language);
+            Assert.Equal("English", Localization.language);
+
+            StartWorld.Tap<InputWindowNavigation>("OnClick", "Button - Settings");
+            StartWorld.Tap<InputWindowNavigation>("OnClick", "Button - Languages");
+            Assert.Equal(WindowId.Languages, StartWorld.Window);
+            StartWorld.Tap<InputLanguageSetting>("OnClick", "Spanish");
+            Assert.Equal(WindowId.Settings, StartWorld.Window);
+            Assert.Equal("Spanish", Blackboard.Instance.user.Language);
+            Assert.Equal("Español", Localization.Get("SELECTEDLANG"));
+            Assert.Equal("Pick your team", Localization.Get("PICKYOURTEAM"));
+            StartWorld.Press("Escape");
+            Assert.Equal(WindowId.Main, StartWorld.Window);
+
+            File.WriteAllText(StartWorld.DataFile("Spanish.json"), "{\"SELECTEDLANG\": \"Castellano\"}");
+            StartWorld.Restart();
+            Assert.Equal("Spanish", Localization.language);
+            Assert.Equal("Castellano", Localization.Get("SELECTEDLANG"));
+
+            File.Delete(StartWorld.DataFile("Spanish.json"));
+            StartWorld.Restart();
+            Assert.Equal("English", Blackboard.Instance.user.Language);
+            Assert.Equal("English", Localization.language);
+        }
+    }
+}
