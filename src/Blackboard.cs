@@ -1973,7 +1973,7 @@ public class Blackboard : PersistentSingleton<Blackboard>
                                 Debugger.LogInfo(string.Format("Will download assets from url: {0}", assetsUrl));
                                 foreach (var sagaEventModel in tempEvent.events)
                                 {
-                                    _downloader.ConfigureStoragePath("events_assets/" + sagaEventModel.key);
+                                    _downloader.ConfigureStoragePath("events_assets/event_" + sagaEventModel.key);
                                 }
                                 _downloader.Init(urlList);
                             }

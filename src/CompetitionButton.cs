@@ -70,7 +70,7 @@ public class CompetitionButton : GUIInput
 			// and the index as a string.
 			var windowConfig = new System.Collections.Generic.List<object>(3);
 			windowConfig.Add(Localization.Get("UNLOCKEDLEVEL").Replace("XXXXXXX", Localization.Get(Singleton<Blackboard>.Instance.slot.Leagues[competitionIndex].name)));
-			windowConfig.Add(Singleton<Blackboard>.Instance.slot.Tournaments[competitionIndex].unlockprice.ToString());
+			windowConfig.Add(Singleton<Blackboard>.Instance.slot.Leagues[competitionIndex].unlockprice.ToString());
 			windowConfig.Add("Cups/Liga_" + (competitionIndex + 1));
 			windowConfig.Add(competitionIndex.ToString());
 			var config = new WindowViewConfiguration(WindowContext.UnlockCompetitionLeague, windowConfig);

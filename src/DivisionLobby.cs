@@ -63,7 +63,7 @@ public class DivisionLobby : WindowLogic
     {
         if (forwardNavigation && Singleton<WindowManager>.Instance.WindowHistory[1] != WindowId.Main)
         {
-            divisionProgression.AnimatePosition(Singleton<DivisionManager>.Instance.CurrentDivision.PreviousPosition, Singleton<DivisionManager>.Instance.CurrentDivision.CurrentPosition, Singleton<DivisionManager>.Instance.CurrentDivision.Length);
+            divisionProgression.SetViewAndAnimate(Singleton<DivisionManager>.Instance.CurrentDivision.Length, Singleton<DivisionManager>.Instance.CurrentDivision.PreviousPosition, Singleton<DivisionManager>.Instance.CurrentDivision.CurrentPosition, Singleton<DivisionManager>.Instance.CurrentDivision.CanDescend);
         }
 
         if (Singleton<DivisionManager>.Instance.FirstTimePlayingDivisionsMode && !Singleton<Blackboard>.Instance.slot.DivisionsTutorialShown)

@@ -63,6 +63,7 @@ public class LoaderScene : WindowLogic
 	protected override void WindowPreHide(Window window, bool forward)
 	{
 		UnsubscribeToAdsManagerEvents();
+		Singleton<Blackboard>.Instance.slot.NumberTimesIntersitial++;
 	}
 
 	protected override void WindowHidden(Window window)
@@ -218,7 +219,6 @@ public class LoaderScene : WindowLogic
 
 	private void AdsManagerInterstitialShown()
 	{
-		Singleton<Blackboard>.Instance.slot.NumberTimesIntersitial++;
 		Singleton<Blackboard>.Instance.Save();
 	}
 

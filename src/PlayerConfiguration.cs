@@ -162,7 +162,7 @@ public class PlayerConfiguration: WindowLogic {
 
 	void UpdateUserLevel() {
 		if (Blackboard.Instance.slot.LastLevel < Blackboard.Instance.slot.UserLevel) {
-			WindowManager.Instance.NavigateTo(WindowId.LevelUpPopup, new WindowViewConfiguration(WindowContext.LevelUp, new List<object>() { Blackboard.Instance.slot.UserLevel.ToString(), "5" }));
+			WindowManager.Instance.NavigateTo(WindowId.LevelUpPopup, new WindowViewConfiguration(WindowContext.LevelUp, new List<object>() { (Blackboard.Instance.slot.UserLevel - 1).ToString(), Blackboard.Instance.slot.UserLevel.ToString(), "5" }));
 			SingletonAnalyticsManager.Instance.DesignUnlockedCupDesign((Blackboard.Instance.slot.UserLevel - 1).ToString(), SingletonAnalyticsManager.UnlockMode.Play);
 			SingletonAnalyticsManager.Instance.DesignUnlockedLeagueDesign((Blackboard.Instance.slot.UserLevel - 1).ToString(), SingletonAnalyticsManager.UnlockMode.Play);
 			Blackboard.Instance.slot.LastLevel = Blackboard.Instance.slot.UserLevel;

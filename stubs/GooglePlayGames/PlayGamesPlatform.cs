@@ -1,9 +1,10 @@
 /*
  * Stand-in for the Google Play Games plugin's platform (game services). Activate makes it the
  * engine's Social platform. Authenticate signs in the one local user named by the sign-in setting
- * (LocalUserSetting; none set: sign-in fails). Achievement progress and leaderboard scores of the
- * signed-in player are kept in the player's record file (PlayerRecordFile); a leaderboard page ranks
- * the best scores of every player recorded on this machine. The UI calls only log.
+ * (LocalUserSetting, read at each sign-in; none set: sign-in fails). Achievement progress and
+ * leaderboard scores of the signed-in player are kept in the player's record file
+ * (PlayerRecordFile); a leaderboard page ranks the best scores of every player recorded on this
+ * machine. The UI calls only log.
  */
 using System;
 using System.Collections.Generic;
@@ -50,9 +51,9 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            if (!m_localUser.authenticated)
+            LocalUserSetting user = LocalUserSetting.Read();
+            if (!m_localUser.authenticated || user != null && user.Id != m_localUser.id)
             {
-                LocalUserSetting user = LocalUserSetting.Read();
                 if (user != null)
                 {
                     m_localUser.id = user.Id;

@@ -4,8 +4,9 @@
  * environment variable PLAYFAB_DATA_PATH names, to share one backend between installs):
  * accounts.json maps each login identity ("Facebook:<user id>", "AndroidDeviceID:<id>", ...) to a
  * PlayFabId, and <PlayFabId>/userdata.json holds that player's user data. A Facebook login is
- * checked against the tokens the Facebook stand-in issued. Every call does its work at once and
- * answers through the player loop on a later frame; failures come as PlayFabError.
+ * checked against the tokens the Facebook stand-in issued. The login lasts for the run of the app (a
+ * fresh engine world starts logged out). Every call does its work at once and answers through the
+ * player loop on a later frame; failures come as PlayFabError.
  */
 using System;
 using System.Collections.Generic;
@@ -25,6 +26,7 @@ namespace PlayFab
 
         private static string s_playFabId;
         private static string s_sessionRoot;
+        private static GameObject s_run;
 
         private sealed class UserDataFile
         {
@@ -48,10 +50,10 @@ namespace PlayFab
             }
         }
 
-        /// <summary>A session belongs to the backend folder it was opened in.</summary>
+        /// <summary>A session belongs to the backend folder and the run it was opened in.</summary>
         public static bool IsClientLoggedIn()
         {
-            return s_playFabId != null && s_sessionRoot == Root;
+            return s_playFabId != null && s_sessionRoot == Root && s_run != null;
         }
 
         #region Login
@@ -305,6 +307,11 @@ namespace PlayFab
             }
             s_playFabId = playFabId;
             s_sessionRoot = Root;
+            if (s_run == null)
+            {
+                s_run = new GameObject("[PlayFab]");
+                UnityEngine.Object.DontDestroyOnLoad(s_run);
+            }
             return new LoginResult { PlayFabId = playFabId };
         }
 

@@ -10,9 +10,9 @@
  *   wait SECONDS                let the game run
  *   quit
  * Between lines the game runs on for a frame; after each line it prints the active scene, the current
- * window and the top popup. The game's save folder is GAME_DATA_PATH; GAME_SERVER_URL, when set, is the
- * address of the game's server config (Blackboard's serverURL, as the inspector sets it; see
- * stubs/GameServer).
+ * window and the top popup. The game's save folder is GAME_DATA_PATH. GAME_SERVER_URL and MORE_APPS_URL,
+ * when set, are the addresses of the game's server config and more-apps config (the inspector fields
+ * Blackboard.serverURL and SingletonAlleRoMoreAppsManager.moreAppsURLAndroid; see stubs/GameServer).
  */
 using System;
 using System.Linq;
@@ -29,6 +29,7 @@ internal static class Program
         Host.RegisterScenes("AndroidPermissionsChecker", "Ads Loader Scene", "Loader Scene", "Menu Scene", "Main Scene");
         GameObject root = Resources.Load<GameObject>("Blackboard");
         root.GetComponent<Blackboard>().serverURL = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        root.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
         Host.LoadFirstScene(root);
         Host.Run(5f);
         Print();

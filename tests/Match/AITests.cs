@@ -1,60 +1,33 @@
 /*
  * The CPU opponent's decisions in a match: it runs to the ball and attacks, kicks a low ball in
- * front of it, jumps for a high one and heads it, defends its goal at the kick-off, is stopped by a
- * stun or a freeze for their time, and charges and launches its power-up through the GameManager.
- * The scene holds only what the CPU looks up: the ball, the goals, a GameManager in play (its own
- * loop off) and the CPU with its animator and feet.
+ * front of it, jumps for a high one and heads it, defends its goal at the kick-off, and is stopped by
+ * a stun or a freeze for their time (its power-up is in MatchTests). The scene holds only what the CPU
+ * looks up: the ball, the goals, a GameManager in play (its own loop off) and the CPU with its animator
+ * and feet.
  */
-using System;
-using System.IO;
 using ElmeNex.Core.Utils;
+using Tests.Start;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Match
 {
-    public class AITests : IDisposable
+    public class AITests
     {
         private GameManager manager;
         private AI cpu;
         private GameObject ball;
         private Animator animator;
         private FootController head;
-        private string path;
 
-        /// <summary>A power-up effect that only records how the CPU launched it.</summary>
-        public class RecordingPowerUp : PowerUpFX
+        private void BuildScene()
         {
-            public GameObject Parent;
-            public bool Started;
-
-            public override void ConfigureThePowerUp(GameObject parent, GameManager.SidePositions position, string name, GameObject powerUpPrefab, Vector3 powerUpPosition)
-            {
-                Parent = parent;
-                transform.parent = parent.transform;
-            }
-
-            public override void StartThePowerUp()
-            {
-                Started = true;
-            }
-        }
-
-        private void BuildScene(string powerUp = null)
-        {
-            path = Path.Combine(Path.GetTempPath(), "match-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(path, "Prefabs"));
-            File.WriteAllText(Path.Combine(path, "Prefabs", "PowerUp_Test.prefab.json"), "{\"name\": \"PowerUp_Test\", \"components\": [{\"type\": \"RecordingPowerUp\"}]}");
-            File.WriteAllText(Path.Combine(path, "Prefabs", "Plane_fx.prefab.json"), "{\"name\": \"Plane_fx\", \"components\": [{\"type\": \"SpriteRenderer\"}]}");
-            File.WriteAllText(Path.Combine(path, "Prefabs", "Ice_Cage.prefab.json"), "{\"name\": \"Ice_Cage\"}");
-            Environment.SetEnvironmentVariable("GAME_DATA_PATH", path);
-            Environment.SetEnvironmentVariable("RESOURCES_PATH", path);
+            StartWorld.Begin();
             Host.Reset();
             Host.RegisterScenes("Main Scene");
             Host.LoadFirstScene();
 
             Singleton<Blackboard>.Instance.gameMode = Blackboard.GameMode.Friendly;
-            Singleton<Blackboard>.Instance.cpuPowerUpPrivateName = powerUp;
 
             GameObject managerObject = new GameObject("GameManager");
             manager = managerObject.AddComponent<GameManager>();
@@ -88,12 +61,6 @@ namespace Tests.Match
             manager.gameState = GameManager.Game.Running;
             manager.matchState = GameManager.MatchEnum.Playing;
             cpu.ResetPlayer();
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("RESOURCES_PATH", null);
-            Directory.Delete(path, true);
         }
 
         private static GameObject Child(GameObject parent, string name, string tag)
@@ -202,35 +169,6 @@ namespace Tests.Match
             Assert.Equal(0f, VelocityX);
             Host.Run(1f);
             Assert.Equal(AI.PlayerStates.OnGround, cpu.playerState);
-        }
-
-        [Fact]
-        public void ChargesItsPowerUpAndLaunchesItWhenTouchingTheBall()
-        {
-            BuildScene("Test");
-            cpu.timeToPowerUp = 1f;
-            cpu.ResetPowerUpTimer();
-            cpu.WillDefendTheKickOff = true;
-            PlaceBall(4f, 0f);
-            Host.Run(0.5f);
-            Assert.Equal(GameManager.PowerUpStates.Ended, manager.cpuPowerUpState);
-            Host.Run(0.6f);
-            Assert.Equal(GameManager.PowerUpStates.Ready, manager.cpuPowerUpState);
-
-            cpu.WillDefendTheKickOff = false;
-            ball.GetComponent<Rigidbody2D>().isKinematic = false;
-            PlaceBall(0.3f, 0f);
-            Host.Frame();
-            Assert.Equal(GameManager.PowerUpStates.Starting, manager.cpuPowerUpState);
-            Assert.Equal(GameManager.MatchEnum.PowerUp, manager.matchState);
-            RecordingPowerUp effect = (RecordingPowerUp)cpu.powerUpFX;
-            Assert.Same(cpu.gameObject, effect.Parent);
-            Assert.True(effect.Started);
-            Assert.True(ball.GetComponent<Rigidbody2D>().isKinematic);
-
-            Host.Run(2.1f);
-            Assert.Equal(GameManager.PowerUpStates.Executing, manager.cpuPowerUpState);
-            Assert.False(ball.GetComponent<Rigidbody2D>().isKinematic);
         }
     }
 }

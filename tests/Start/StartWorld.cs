@@ -1,7 +1,7 @@
 /*
  * The first scene as the start example builds it, for the start tests: a fresh engine world and data
- * folder, the scenes in build order and the Blackboard root prefab (its serverURL from GAME_SERVER_URL,
- * as the start sets it), run until the Main window.
+ * folder, the scenes in build order and the Blackboard root prefab (its server and more-apps addresses
+ * from GAME_SERVER_URL and MORE_APPS_URL, as the start sets them), run until the Main window.
  * Restart starts the game again on the same data folder.
  */
 using System;
@@ -51,19 +51,22 @@ namespace Tests.Start
             Directory.CreateDirectory(s_path);
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", s_path);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+            Environment.SetEnvironmentVariable("MORE_APPS_URL", null);
             UniAndroidPermission.Denied.Clear();
         }
 
         /// <summary>
-        /// Starts the game on the current data folder; with toMain, runs until the Main window shows
-        /// and its start-up popups have come.
+        /// Starts the game on the current data folder, each scene holding its main camera; with
+        /// toMain, runs until the Main window shows and its start-up popups have come.
         /// </summary>
         public static void Restart(bool toMain = true)
         {
             Host.Reset();
+            Host.SceneObjects = scene => new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             Host.RegisterScenes("AndroidPermissionsChecker", "Ads Loader Scene", "Loader Scene", "Menu Scene", "Main Scene");
             GameObject root = Resources.Load<GameObject>("Blackboard");
             root.GetComponent<Blackboard>().serverURL = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            root.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
             Host.LoadFirstScene(root);
             if (toMain)
             {
@@ -121,6 +124,44 @@ namespace Tests.Start
             ElmeNex.Core.App.GameApp.Instance.OnGameSavedEvent.AddListener(ok => saved = ok);
             Blackboard.Instance.Save();
             Assert.True(Host.RunUntil(() => saved, 5));
+        }
+
+        /// <summary>
+        /// From MatchPlayers, starts the match and runs until its window. The match is not played: the
+        /// test records what GameManager records for the mode, then calls EndMatch.
+        /// </summary>
+        public static void StartMatch()
+        {
+            Tap<MatchPlayers>("GoToMatch");
+            Assert.True(Host.RunUntil(() => Window == WindowId.MatchGUI && Scene == "Main Scene", 10), "no match; at " + Scene + " / " + Window);
+        }
+
+        /// <summary>
+        /// The rest of GameManager's end of a match: the final score kept, the menu as the scene to
+        /// load after the Loader Scene; runs until the menu scene's window.
+        /// </summary>
+        public static void EndMatch(uint user, uint cpu)
+        {
+            Blackboard.Instance.FinalScores(user, cpu);
+            Blackboard.Instance.sceneToLoad = Blackboard.Scene.Menu;
+            Blackboard.Instance.selectedStadiumSprite = null;
+            Blackboard.Instance.matchPlayed = true;
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Loader Scene");
+            Assert.True(Host.RunUntil(() => Scene == "Menu Scene" && Window != WindowId.LoaderScene && Window != WindowId.MatchGUI, 30), "no menu; at " + Scene + " / " + Window);
+        }
+
+        /// <summary>
+        /// Runs until the slot holds that gold and money and the live currency counter has counted up to
+        /// them (at most 5 s), then checks both.
+        /// </summary>
+        public static void AssertCurrency(int gold, int money)
+        {
+            var culture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+            Func<string, string> label = name => UnityEngine.Object.FindObjectsOfType<GUIMoneyCounter>().First(c => c.isActiveAndEnabled)
+                .transform.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+            Host.RunUntil(() => label("Gold") == gold.ToString("N0", culture) && label("Money") == money.ToString("N0", culture), 5);
+            Assert.Equal((gold, money), (Blackboard.Instance.slot.Gold, Blackboard.Instance.slot.Money));
+            Assert.Equal((gold.ToString("N0", culture), money.ToString("N0", culture)), (label("Gold"), label("Money")));
         }
     }
 }

@@ -10,6 +10,10 @@ namespace UnityEngine
         /// <summary>Application.Quit was called.</summary>
         public static bool QuitRequested { get; internal set; }
 
+        /// <summary>Places the objects a scene holds (engine scenes are not written): called with the scene's
+        /// name as it loads, after the old scene's objects are gone and before sceneLoaded.</summary>
+        public static Action<string> SceneObjects;
+
         /// <summary>A fresh world: every object dropped without messages, no scenes, Time at 0, no input.</summary>
         public static void Reset()
         {
@@ -20,6 +24,7 @@ namespace UnityEngine
             Input.Clear();
             Social.Active = null;
             QuitRequested = false;
+            SceneObjects = null;
         }
 
         /// <summary>The build list of scenes; a scene's index here is its build index.</summary>

@@ -14,9 +14,10 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>No other app is installed here: a package has no launch intent.</summary>
         public T Call<T>(string methodName, params object[] args)
         {
-            return Blank<T>(methodName);
+            return methodName == "getLaunchIntentForPackage" ? default(T) : Blank<T>(methodName);
         }
 
         public T CallStatic<T>(string methodName, params object[] args)

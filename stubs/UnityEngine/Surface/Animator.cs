@@ -1,5 +1,6 @@
 /* Stand-in for the engine's animator: keeps its parameters and the state last played (no clips run;
-   a state's normalized time moves by Update at speed over a one-second length). */
+   a state's normalized time moves by Update at speed over a one-second length). With a default state
+   set (the controller's), a played state goes back to it when its one-second clip ends. */
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -13,6 +14,11 @@ namespace UnityEngine
         private int _fullPathHash;
         private int _shortNameHash;
         private float _time;
+        private float _playedAt;
+
+        /// <summary>The controller's default state ("Base Layer.Name"), set as the controller asset would: the
+        /// animator is in it until a state is played, and a played state returns to it after its clip (1 s).</summary>
+        public string defaultState;
 
         public float speed { get; set; } = 1f;
 
@@ -58,6 +64,7 @@ namespace UnityEngine
             _fullPathHash = fullPathHash;
             _shortNameHash = shortNameHash;
             _time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
+            _playedAt = Time.time;
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration)
@@ -91,6 +98,10 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            if (!string.IsNullOrEmpty(defaultState) && (_fullPathHash == 0 || Time.time - _playedAt >= 1f) && _fullPathHash != StringToHash(defaultState))
+            {
+                Play(defaultState);
+            }
             return new AnimatorStateInfo(_fullPathHash, _shortNameHash, _time);
         }
 

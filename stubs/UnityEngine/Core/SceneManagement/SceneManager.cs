@@ -59,6 +59,7 @@ namespace UnityEngine.SceneManagement
         {
             activeIndex = index;
             Time.LevelLoaded();
+            Host.SceneObjects?.Invoke(new Scene(index).name);
             foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded?.GetInvocationList() ?? new System.Delegate[0])
             {
                 try

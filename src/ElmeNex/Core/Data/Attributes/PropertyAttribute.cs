@@ -49,7 +49,8 @@ namespace ElmeNex.Core.Data.Attributes
         public bool Deserialize(object target, PropertyInfo property, DataSerializerReader data, string context)
         {
             object ret;
-            if (!DeserializeImp(data, context, property.GetValue(target), property.PropertyType, out ret))
+            // A plain value is read whole, so its getter (which may need members not read yet) is not called.
+            if (!DeserializeImp(data, context, this is DataAttribute ? null : property.GetValue(target), property.PropertyType, out ret))
             {
                 return false;
             }
