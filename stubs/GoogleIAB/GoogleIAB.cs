@@ -5,18 +5,21 @@
  * purchaseFailedEvent as cancelled by the user (response 1005). Answers come through
  * GoogleIABManager's events on the player loop (the next update), never inside the call.
  *
- * TestPaid is for tests only: nothing outside tests/ sets it. When a test sets it, purchases
+ * TestPaid is for tests only: it is internal and only the test assembly sees it. When a test sets it, purchases
  * succeed and stay owned until consumed (or until the engine's world is reset).
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
+
+[assembly: InternalsVisibleTo("Tests")]
 
 public static class GoogleIAB
 {
     /// <summary>Only tests set this (off by default): purchases then succeed.</summary>
-    public static bool TestPaid;
+    internal static bool TestPaid;
 
     private static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 
