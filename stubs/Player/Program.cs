@@ -30,6 +30,8 @@ internal static class Program
         GameObject root = Resources.Load<GameObject>("Blackboard");
         root.GetComponent<Blackboard>().serverURL = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
         root.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
+        // Each scene's main camera, the one object every engine scene holds (the canvases render with it).
+        Host.SceneObjects = scene => new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         Host.LoadFirstScene(root);
         Host.Run(5f);
         Print();
