@@ -78,6 +78,7 @@ public class EditorNameController : MonoBehaviour
         else
         {
             DisableSelectionButtons();
+            Blackboard.Instance.EditorPlayer = Blackboard.Instance.UserPlayer;
         }
     }
 
