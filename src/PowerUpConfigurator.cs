@@ -188,7 +188,7 @@ public class PowerUpConfigurator : MonoBehaviour
                     var arguments = new System.Collections.Generic.List<object>(1);
                     arguments.Add(this.item.GetItem().buyPrice.quantity - Singleton<Blackboard>.Instance.slot.Money);
 
-                    Singleton<WindowManager>.Instance.NavigateTo(WindowId.ExchangeMoneyPopup, null);
+                    Singleton<WindowManager>.Instance.NavigateTo(WindowId.ExchangeMoneyPopup, new WindowViewConfiguration(WindowContext.ExchangeMoney, arguments));
                 }
                 break;
             case ElmeNex.Core.SaveGame.Currency.Gold:
