@@ -1,7 +1,8 @@
 /*
  * The player editor and the inventory, from the main menu's editor button: a new player bought for
- * gold, renamed, its parts and colours chosen, kept in the slot across a restart; parts bought with
- * gold, money or videos; kits 2 and 3 unlocked for gold.
+ * gold, renamed, its parts and colours chosen, kept in the slot across a restart; a saved player
+ * renamed after a restart; parts bought with gold, money or videos; kits 2 and 3 unlocked for gold;
+ * power-ups bought with money, or with gold exchanged for the missing money, and selected.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -86,6 +87,48 @@ namespace Tests.Editor
                 Equipped(id).OrderBy(s => s));
             Assert.True(Blackboard.Instance.slot.GlobalInventory.HasItem("male-mouth-mouth_2"));
             StartWorld.AssertCurrency(10, 200);
+        }
+
+        [Fact]
+        public void SavedPlayerIsRenamedAfterRestart()
+        {
+            StartWorld.StartAtMain();
+            StartWorld.Restart();
+            OpenPlayerSelection();
+            int id = Blackboard.Instance.UserPlayer.ID;
+            StartWorld.Tap<PlayerEditorPlayerSelectionLogic>("GoToNext");
+            Host.Run(1);
+            Live<EditorNameController>().input.text = "Ana";
+            StartWorld.Tap<EditorNameController>("NameChanged");
+
+            StartWorld.Save();
+            StartWorld.Restart();
+            Assert.Equal("Ana", Blackboard.Instance.slot.PlayerModelDynamicPartsList.Single(p => p.ID == id).Name);
+        }
+
+        [Fact]
+        public void PowerUpIsBoughtWithMoneyOrExchangedGoldAndSelected()
+        {
+            StartWorld.StartAtMain();
+            StartWorld.Tap<Main>("GoToFriendly");
+            StartWorld.Tap<MatchPlayers>("ShowPowerUpSelector");
+            Host.Run(1);
+            Assert.Equal(WindowId.PowerUpSelectionPopup, StartWorld.Popup);
+
+            System.Func<int> owned = () => Blackboard.Instance.slot.GlobalInventory.ItemsList.Single(i => i.administrationId == "inventory-power up-ice").Quantity();
+            int free = owned();
+            StartWorld.Tap<PowerUpConfigurator>("Buy");
+            StartWorld.Tap<PowerUpConfigurator>("Buy");
+            Assert.True(owned() > free);
+            Assert.Equal("Ice", Blackboard.Instance.userPowerUpEntry["privateName"]);
+            StartWorld.AssertCurrency(10, 0);
+
+            StartWorld.Tap<PowerUpConfigurator>("Buy");
+            Assert.Equal(WindowId.ExchangeMoneyPopup, StartWorld.Popup);
+            Assert.Equal(300, WindowManager.Instance.CurrentPopup.WindowViewConfigurator.Configuration.parameters[0]);
+            StartWorld.Tap<ExchangeMoneyLogic>("ExchangeGold");
+            Assert.Equal(WindowId.PowerUpSelectionPopup, StartWorld.Popup);
+            StartWorld.AssertCurrency(8, 400);
         }
 
         [Fact]
