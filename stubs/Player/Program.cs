@@ -2,10 +2,13 @@
  * The start example: the engine's part and no more. It registers the scenes in build order, places the
  * first scene's root prefab (Blackboard with its AndroidPermissionsChecker child) and runs the player
  * loop, reading the player's input from standard input, a line each:
- *   tap Type.Method [argument]  the press of a button wired to that handler, on the live component of
- *                               that type (an active one first); the argument is converted to the
- *                               handler's parameter, or, for a handler without one, names the object
- *                               to press when several are live
+ *   tap Type.Method [argument]  the press of a button wired to that handler: a public handler of a live
+ *                               component of that type in the views on screen (the current window and
+ *                               popup; in a match, its GUI), never a manager's; the argument is
+ *                               converted to the handler's parameter, or, for a handler without one,
+ *                               names the object to press when several are live
+ *   type [TEXT]                 types TEXT (empty allowed) into the live input field on screen
+ *   pause, resume               the system sends the application to the background and back
  *   key NAME down|up            a key (KeyCode name) or input button held or released
  *   wait SECONDS                let the game run
  *   quit
@@ -22,8 +25,6 @@ using UnityEngine.SceneManagement;
 
 internal static class Program
 {
-    private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
     private static int Main()
     {
         Host.RegisterScenes("AndroidPermissionsChecker", "Ads Loader Scene", "Loader Scene", "Menu Scene", "Main Scene");
@@ -50,6 +51,13 @@ internal static class Program
                     case "tap" when words.Length > 1:
                         Tap(words[1], words.Length > 2 ? words[2] : null);
                         break;
+                    case "type":
+                        TypeText(line.Trim().Substring(words[0].Length).Trim());
+                        break;
+                    case "pause":
+                    case "resume":
+                        Host.Pause(words[0] == "pause");
+                        break;
                     case "key" when words.Length > 2:
                         Host.SetKey(words[1], words[2] == "down");
                         break;
@@ -73,7 +81,7 @@ internal static class Program
         return 0;
     }
 
-    /// <summary>Calls Type.Method on the live component of that type.</summary>
+    /// <summary>Calls the public handler Type.Method on the live component of that type on screen.</summary>
     private static void Tap(string target, string argument)
     {
         int dot = target.LastIndexOf('.');
@@ -82,23 +90,47 @@ internal static class Program
             .Where(a => a == typeof(Component).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine")).SelectMany(a => a.GetTypes())
             .FirstOrDefault(t => typeof(Component).IsAssignableFrom(t) && (t.Name == typeName || t.FullName == typeName))
             ?? throw new ArgumentException("no component type " + typeName);
-        MethodInfo method = null;
-        for (Type t = type; t != null && method == null; t = t.BaseType)
-        {
-            method = t.GetMethods(Members).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length <= (argument == null ? 0 : 1));
-        }
-        if (method == null)
-        {
-            throw new ArgumentException("no handler " + target);
-        }
+        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
+            .Where(m => m.DeclaringType.Assembly != typeof(Component).Assembly && m.DeclaringType != typeof(object) && !m.IsSpecialName && m.ReturnType == typeof(void))
+            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length <= (argument == null ? 0 : 1))
+            ?? throw new ArgumentException("no public handler " + target);
         ParameterInfo[] parameters = method.GetParameters();
         Component component = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
-            .Where(c => parameters.Length > 0 || argument == null || c.gameObject.name == argument)
-            .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault()
-            ?? throw new ArgumentException("no live " + typeName + (parameters.Length == 0 && argument != null ? " named " + argument : string.Empty));
+            .Where(c => OnScreen(c) && (parameters.Length > 0 || argument == null || c.gameObject.name == argument)).FirstOrDefault()
+            ?? throw new ArgumentException("no " + typeName + (parameters.Length == 0 && argument != null ? " named " + argument : string.Empty) + " on screen");
         object[] values = parameters.Select(p => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, argument)
             : Convert.ChangeType(argument, p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
         method.Invoke(component, values);
+    }
+
+    /// <summary>Types the text into the live input field on screen, as the player's keyboard does.</summary>
+    private static void TypeText(string text)
+    {
+        UnityEngine.UI.InputField field = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.InputField>().FirstOrDefault(OnScreen)
+            ?? throw new ArgumentException("no input field on screen");
+        if (field.readOnly)
+        {
+            throw new ArgumentException("the input field on screen is read-only");
+        }
+        field.text = text;
+    }
+
+    /// <summary>Whether the component is active in a view on screen: the current window (in a match, its GUI) or popup.</summary>
+    private static bool OnScreen(Component component)
+    {
+        if (!component.gameObject.activeInHierarchy || !WindowManager.IsInstanceValid)
+        {
+            return false;
+        }
+        GameObject[] views = { WindowManager.Instance.CurrentWindow?.GameObject, WindowManager.Instance.CurrentPopup?.GameObject };
+        for (Transform t = component.transform; t != null; t = t.parent)
+        {
+            if (views.Contains(t.gameObject))
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     private static void Print()

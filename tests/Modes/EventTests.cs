@@ -70,7 +70,8 @@ namespace Tests.Modes
             SagaEventsManager events = SagaEventsManager.Instance;
             Assert.Equal(new[] { "spring" }, events.ActiveEventsList.Select(e => e.key));
 
-            StartWorld.Tap<Main>("ConfigureEventsButtons");
+            // Nothing in the game calls Main.ConfigureEventsButtons yet: the test places the event buttons itself.
+            typeof(Main).GetMethod("ConfigureEventsButtons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(UnityEngine.Object.FindObjectOfType<Main>(), null);
             StartWorld.Tap<InputUnityAction>("Action", "Button - MainMenu_GameMode_Events(Clone)");
             Assert.Equal(WindowId.EventLobby, StartWorld.Window);
             Assert.Equal(Blackboard.GameMode.Events, Blackboard.Instance.gameMode);

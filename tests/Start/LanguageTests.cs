@@ -16,10 +16,10 @@ namespace Tests.Start
             Assert.Equal("English", Blackboard.Instance.user.Language);
             Assert.Equal("English", Localization.language);
 
-            StartWorld.Tap<InputWindowNavigation>("OnClick", "Button - Settings");
-            StartWorld.Tap<InputWindowNavigation>("OnClick", "Button - Languages");
+            StartWorld.Tap<InputWindowNavigation>("Action", "Button - Settings");
+            StartWorld.Tap<InputWindowNavigation>("Action", "Button - Languages");
             Assert.Equal(WindowId.Languages, StartWorld.Window);
-            StartWorld.Tap<InputLanguageSetting>("OnClick", "Spanish");
+            StartWorld.Tap<InputLanguageSetting>("Action", "Spanish");
             Assert.Equal(WindowId.Settings, StartWorld.Window);
             Assert.Equal("Spanish", Blackboard.Instance.user.Language);
             Assert.Equal("Español", Localization.Get("SELECTEDLANG"));

@@ -13,12 +13,12 @@ namespace Tests.Start
         public void TogglesChangeTheSettingsAndAreSaved()
         {
             StartWorld.StartAtMain();
-            StartWorld.Tap<InputWindowNavigation>("OnClick", "Button - Settings");
+            StartWorld.Tap<InputWindowNavigation>("Action", "Button - Settings");
             Assert.Equal(WindowId.Settings, StartWorld.Window);
-            StartWorld.Tap<InputSettingMusic>("OnClick");
-            StartWorld.Tap<InputSettingsSounds>("OnClick");
-            StartWorld.Tap<InputSettingsAlert>("OnClick");
-            StartWorld.Tap<InputSettingCloud>("OnClick");
+            StartWorld.Tap<InputSettingMusic>("Action");
+            StartWorld.Tap<InputSettingsSounds>("Action");
+            StartWorld.Tap<InputSettingsAlert>("Action");
+            StartWorld.Tap<InputSettingCloud>("Action");
             Assert.True(Singleton<SoundManager>.Instance.muteMusic);
             Assert.True(Singleton<SoundManager>.Instance.muteSfx);
             StartWorld.Press("Escape");

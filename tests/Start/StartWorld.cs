@@ -93,8 +93,8 @@ namespace Tests.Start
         }
 
         /// <summary>
-        /// Calls a handler of the live component of type T (named name when several are live), as
-        /// the press of the button wired to it, then runs a frame.
+        /// Calls a public handler of the live component of type T (named name when several are live),
+        /// as the press of the button wired to it, then runs a frame.
         /// </summary>
         public static void Tap<T>(string method, string name = null) where T : Component
         {
@@ -102,7 +102,7 @@ namespace Tests.Start
             MethodInfo handler = null;
             for (Type t = target.GetType(); handler == null; t = t.BaseType)
             {
-                handler = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                handler = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
             }
             handler.Invoke(target, null);
             Host.Frame();
