@@ -76,10 +76,16 @@ namespace Tests.Framework
 
     public class PickBResolver : DefaultConflictResolver
     {
-        protected override bool AppResolve(ConflictInfo userA, ConflictInfo userB)
+        protected override void Resolve(ConflictData dataA, ConflictData dataB)
         {
-            ChooseB();
-            return true;
+            if (dataB.UseSerializer)
+            {
+                ChooseB();
+            }
+            else
+            {
+                ChooseA();
+            }
         }
     }
 }

@@ -2,12 +2,15 @@
  * The cloud save from the main menu: the cloud button and popup sign the local user in through
  * Facebook and PlayFab and, with the permission granted, upload the save; another install of the same
  * user downloads it (the cloud side being ahead) or, when neither side is ahead, lets the player choose
- * in the SaveConflictPopup.
+ * in the SaveConflictPopup, and then keeps the cloud save under its own install.
  */
 using System;
 using System.IO;
+using ElmeNex.Core.App;
 using ElmeNex.Core.Utils;
 using Facebook.Unity;
+using PlayFab;
+using PlayFab.ClientModels;
 using Tests.Start;
 using UnityEngine;
 using Xunit;
@@ -54,43 +57,98 @@ namespace Tests.Services
             return slot;
         }
 
-        [Fact]
-        public void TheSaveGoesToTheCloudComesBackOnAnotherInstallAndAConflictIsLeftToThePlayer()
+        /// <summary>On a backend of its own, a first install signs in, grants the permission and uploads its progress.</summary>
+        private static void FirstInstallUploads()
         {
-            string backend = Path.Combine(Path.GetTempPath(), "playfab-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("PLAYFAB_DATA_PATH", backend);
+            Environment.SetEnvironmentVariable("PLAYFAB_DATA_PATH", Path.Combine(Path.GetTempPath(), "playfab-" + Guid.NewGuid().ToString("N")));
+            Install();
+            StartWorld.Tap<CloudButton>("ManageCloudSave");
+            Assert.Equal(WindowId.InfoPopup, StartWorld.Popup);
+            WindowManager.Instance.Back(true);
+            Online();
+            ConnectAndGrant();
+            Progress(2, 300, 4321);
+            StartWorld.Save();
+        }
+
+        private static void LeaveBackend()
+        {
+            FB.LogOut();
+            Environment.SetEnvironmentVariable("PLAYFAB_DATA_PATH", null);
+        }
+
+        [Fact]
+        public void TheSaveGoesToTheCloudAndComesBackOnAnotherInstall()
+        {
             try
             {
-                Install();
-                StartWorld.Tap<CloudButton>("ManageCloudSave");
-                Assert.Equal(WindowId.InfoPopup, StartWorld.Popup);
-                WindowManager.Instance.Back(true);
-                Online();
-                ConnectAndGrant();
-                Progress(2, 300, 4321);
-                StartWorld.Save();
+                FirstInstallUploads();
 
                 Install();
                 Online();
                 ConnectAndGrant();
                 Assert.Equal(4321, Blackboard.Instance.slot.Money);
+            }
+            finally
+            {
+                LeaveBackend();
+            }
+        }
 
+        [Fact]
+        public void ARestartedInstallIsStillSignedInAndItsOwnCloudSaveIsNoConflict()
+        {
+            try
+            {
+                FirstInstallUploads();
+
+                StartWorld.Restart();
+                Assert.True(Host.RunUntil(() => PlayFabClientAPI.IsClientLoggedIn(), 5));
+                Assert.Equal("fb-7", AccessToken.CurrentAccessToken.UserId);
+                Online();
+                StartWorld.Tap<CloudButton>("ManageCloudSave");
+                StartWorld.Tap<CloudSavePopup>("ConnectToFacebook");
+                Assert.True(Host.RunUntil(() => StartWorld.Popup == WindowId.CloudSavePopup, 5), "at " + StartWorld.Popup);
+                Assert.Equal(4321, Blackboard.Instance.slot.Money);
+                Assert.False(Blackboard.Instance.config.HaveConflict);
+            }
+            finally
+            {
+                LeaveBackend();
+            }
+        }
+
+        [Fact]
+        public void AConflictIsLeftToThePlayerAndTheChoiceGoesUpUnderTheSecondInstall()
+        {
+            try
+            {
+                FirstInstallUploads();
+
+                Install();
                 HeadSoccerSlot local = Progress(0, 300, 99);
                 local.PaidsInApp = true;
                 StartWorld.Save();
-                Assert.True(Blackboard.Instance.config.HaveConflict);
-                StartWorld.Tap<CloudButton>("ManageCloudSave");
-                Assert.True(Host.RunUntil(() => StartWorld.Popup == WindowId.SaveConflictPopup, 5), "at " + StartWorld.Popup);
+                Online();
+                ConnectAndGrant();
+                Assert.Equal(WindowId.SaveConflictPopup, StartWorld.Popup);
                 StartWorld.Tap<SaveConflictPopup>("SelectSaveGameB");
                 StartWorld.Tap<SaveConflictPopup>("Confirm");
                 Assert.True(Host.RunUntil(() => Blackboard.Instance.slot.Money == 4321, 5));
                 Assert.Equal(WindowId.None, StartWorld.Popup);
                 Assert.True(Blackboard.Instance.slot.PaidsInApp);
+
+                StartWorld.Save();
+                Host.Run(1);
+                Assert.False(Blackboard.Instance.config.HaveConflict);
+                string record = null;
+                PlayFabClientAPI.GetUserData(new GetUserDataRequest(), r => record = r.Data["Data0"].Value, e => { });
+                Assert.True(Host.RunUntil(() => record != null, 1));
+                Assert.StartsWith(GameApp.Instance.AppConfig.InstallID + "&", record);
             }
             finally
             {
-                FB.LogOut();
-                Environment.SetEnvironmentVariable("PLAYFAB_DATA_PATH", null);
+                LeaveBackend();
             }
         }
     }

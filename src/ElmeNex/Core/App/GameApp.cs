@@ -2,7 +2,9 @@
  * The app: collects the addons on its GameObject and children, configures and initializes them
  * ring by ring, loads its config and then reports ready. It owns the user and runs the game's
  * loads, new games and saves through the configured serializer, reporting each through its
- * events. The config is kept on the device only, in its own context next to the game save.
+ * events; a load that settled a conflict between two installs saves the chosen game back to both
+ * sides. An altered crypted value marks the current user and is reported as a hacker. The config
+ * is kept on the device only, in its own context next to the game save.
  */
 using System;
 using System.Collections;
@@ -275,6 +277,11 @@ namespace ElmeNex.Core.App
             }
 
             OnGameLoadedEvent.Invoke(user != null);
+
+            if (user != null && resolver != null && resolver.BetweenInstalls)
+            {
+                RequestSaveGame(parameters);
+            }
         }
 
         private IEnumerator SaveGame(Dictionary<string, object> parameters)

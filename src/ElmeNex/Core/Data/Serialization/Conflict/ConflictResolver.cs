@@ -29,6 +29,12 @@ namespace ElmeNex.Core.Data.Serialization.Conflict
 
         public bool IsResolved { get; private set; }
 
+        /// <summary>
+        /// Both sides held a save written by different installs: once the chosen one is loaded,
+        /// the app saves it to both sides, under this install.
+        /// </summary>
+        public bool BetweenInstalls { get; protected set; }
+
         public void Initialize(IConflict conflict, string context, string rootName, Dictionary<string, object> parameters)
         {
             m_conflict = conflict;

@@ -1,6 +1,7 @@
 /*
- * The usual resolution: a side that is not used or has no save loses at once; when both hold a
- * save the app may decide (AppResolve), else the user does (UserResolve), which by default picks
+ * The usual resolution: a side that is not used or has no save loses at once, and so does B when
+ * both saves were written by the same install (one save, not a conflict); when two installs wrote
+ * them the app may decide (AppResolve), else the user does (UserResolve), which by default picks
  * the side written last.
  */
 namespace ElmeNex.Core.Data.Serialization.Conflict
@@ -31,9 +32,17 @@ namespace ElmeNex.Core.Data.Serialization.Conflict
             {
                 ChooseB();
             }
-            else if (!AppResolve(infoA, infoB))
+            else if (infoA.Serializer.ConflictData.InstallId == infoB.Serializer.ConflictData.InstallId)
             {
-                UserResolve(infoA, infoB);
+                ChooseA();
+            }
+            else
+            {
+                BetweenInstalls = true;
+                if (!AppResolve(infoA, infoB))
+                {
+                    UserResolve(infoA, infoB);
+                }
             }
         }
 
