@@ -1,19 +1,25 @@
 /*
  * Stand-in for the Facebook SDK's FB entry point (the sign-in service). Init calls back at once.
  * Login signs in the one local user named by LocalUserSetting and issues an AccessToken for it (no
- * user set: the login answers cancelled). Graph calls answer for that user: profile fields, the
- * granted permissions, a blank picture, the scores posted here; friends and requests are empty.
+ * user set: the login answers cancelled); the session is kept in fb_session.json in the data folder
+ * until LogOut, and a new run resumes it while it belongs to the local user. Graph calls answer for
+ * that user: profile fields, the granted permissions, a blank picture, the scores posted here;
+ * friends and requests are empty.
  * App requests, shares and app events are logged and called back with a result.
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Facebook.Unity
 {
     public static class FB
     {
+        private const string SessionFileName = "fb_session.json";
+
         private static readonly HashSet<string> s_permissions = new HashSet<string>();
         /// <summary>Every token issued here, with its user id (PlayFab's stand-in checks tokens against it).</summary>
         private static readonly Dictionary<string, string> s_tokens = new Dictionary<string, string>();
@@ -44,6 +50,7 @@ namespace Facebook.Unity
             {
                 s_run = new GameObject("[FB]");
                 UnityEngine.Object.DontDestroyOnLoad(s_run);
+                ResumeSession();
             }
             Debug.Log("[FB] Init: app " + AppId);
             if (onInitComplete != null)
@@ -73,6 +80,7 @@ namespace Facebook.Unity
             AccessToken.CurrentAccessToken = null;
             s_permissions.Clear();
             s_user = null;
+            File.Delete(SessionPath);
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData)
@@ -139,6 +147,13 @@ namespace Facebook.Unity
                 s_user = user;
                 s_permissions.UnionWith(permissions);
                 AccessToken token = AccessToken.CurrentAccessToken;
+                File.WriteAllText(SessionPath, new JObject
+                {
+                    { "user_id", token.UserId },
+                    { "access_token", token.TokenString },
+                    { "expiration_time", token.ExpirationTime },
+                    { "permissions", new JArray(s_permissions) }
+                }.ToString());
                 result = new LoginResult(new ResultContainer(new Dictionary<string, object>
                 {
                     { "user_id", token.UserId },
@@ -151,6 +166,29 @@ namespace Facebook.Unity
             {
                 callback(result);
             }
+        }
+
+        private static string SessionPath
+        {
+            get { return Path.Combine(Application.persistentDataPath, SessionFileName); }
+        }
+
+        /// <summary>A new run starts with the session of the data folder, when the local user is the one it signed in.</summary>
+        private static void ResumeSession()
+        {
+            AccessToken.CurrentAccessToken = null;
+            s_permissions.Clear();
+            LocalUserSetting user = LocalUserSetting.Read();
+            JObject session = File.Exists(SessionPath) ? JObject.Parse(File.ReadAllText(SessionPath)) : null;
+            if (user == null || session == null || (string)session["user_id"] != user.Id)
+            {
+                return;
+            }
+            s_user = user;
+            AccessToken.CurrentAccessToken = new AccessToken((string)session["access_token"], s_user.Id, (DateTime)session["expiration_time"]);
+            s_tokens[AccessToken.CurrentAccessToken.TokenString] = s_user.Id;
+            s_permissions.UnionWith(session["permissions"].Values<string>());
+            Debug.Log("[FB] Init: session of " + s_user.Id + " resumed");
         }
 
         private static void Request(string message, OGActionType? actionType, string objectId, IEnumerable<string> to, string title, FacebookDelegate<IAppRequestResult> callback)
