@@ -55,18 +55,13 @@ public class HeadSoccerUser : UserData
 
     private bool markingHacker;
 
-    public HeadSoccerUser()
-    {
-        ICryptedData.OnHacked += MarkHacker;
-    }
-
     protected override void DefaultPostInitWithPropertiesCustom()
     {
         base.DefaultPostInitWithPropertiesCustom();
         DeviceName = SystemInfo.deviceModel;
     }
 
-    private void MarkHacker()
+    public override void MarkHacker()
     {
         if (markingHacker)
             return;

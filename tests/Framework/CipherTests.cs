@@ -1,7 +1,7 @@
 /*
  * The encodings data files need: StringCipher and the encrypted data files of DataUtils, the
- * tamper check of CryptedData (reported as a hacker by GameApp), the XOR of downloaded data
- * files, and Tag's "Key:Value" text.
+ * tamper check of CryptedData (reported as a hacker by GameApp, which marks the current user), the
+ * XOR of downloaded data files, and Tag's "Key:Value" text.
  */
 using System;
 using System.IO;
@@ -40,10 +40,10 @@ namespace Tests.Framework
         [Fact]
         public void CryptedDataReportsAnAlteredValueAsAHacker()
         {
-            AppWorld.Begin();
-            GameApp app = AppWorld.StartApp("BinaryStream");
+            Tests.Start.StartWorld.StartAtMain();
             int hacked = 0;
-            app.OnHackerEvent.AddListener(() => hacked++);
+            GameApp.Instance.OnHackerEvent.AddListener(() => hacked++);
+            HeadSoccerUser other = new HeadSoccerUser();
 
             CryptedData<int> money = new CryptedData<int>(500);
             Assert.Equal(500, money.StoredValue);
@@ -52,6 +52,8 @@ namespace Tests.Framework
             typeof(CryptedData<int>).GetField("m_storedValue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(money, 99999);
             Assert.Equal(500, money.StoredValue);
             Assert.Equal(1, hacked);
+            Assert.True(Blackboard.Instance.user.Hacker.StoredValue);
+            Assert.False(other.Hacker.StoredValue);
         }
 
         [Fact]

@@ -330,6 +330,10 @@ namespace ElmeNex.Core.App
 
         private void OnHacked()
         {
+            if (UserMgr != null && UserMgr.GetCurrentUser != null)
+            {
+                UserMgr.GetCurrentUser.MarkHacker();
+            }
             OnHackerEvent.Invoke();
         }
 

@@ -36,5 +36,12 @@ namespace ElmeNex.Core.SaveGame.Data
             }
             return slot;
         }
+
+        /// <summary>
+        /// Called on the current user when a crypted value is found altered.
+        /// </summary>
+        public virtual void MarkHacker()
+        {
+        }
     }
 }
