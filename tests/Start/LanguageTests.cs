@@ -1,7 +1,8 @@
 /*
  * The language: a start loads the user's language from its strings file in the data folder, else
- * the device's language or English; the settings' language list switches it.
+ * the device's language (the machine's culture) or English; the settings' language list switches it.
  */
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -36,6 +37,23 @@ namespace Tests.Start
             StartWorld.Restart();
             Assert.Equal("English", Blackboard.Instance.user.Language);
             Assert.Equal("English", Localization.language);
+        }
+
+        [Fact]
+        public void AMachineInSpanishStartsInSpanish()
+        {
+            CultureInfo machine = CultureInfo.CurrentUICulture;
+            CultureInfo.CurrentUICulture = CultureInfo.GetCultureInfo("es-ES");
+            try
+            {
+                StartWorld.StartAtMain();
+                Assert.Equal("Spanish", Blackboard.Instance.user.Language);
+                Assert.Equal("Español", Localization.Get("SELECTEDLANG"));
+            }
+            finally
+            {
+                CultureInfo.CurrentUICulture = machine;
+            }
         }
     }
 }

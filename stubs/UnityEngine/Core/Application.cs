@@ -1,6 +1,8 @@
 /* Stand-in for UnityEngine.Application: an Android player whose data folder is GAME_DATA_PATH (read on
- * every call) or a folder in the user's home; OpenURL logs the address; Quit asks the host to stop. */
+ * every call) or a folder in the user's home and whose language is this machine's culture; OpenURL
+ * logs the address; Quit asks the host to stop. */
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -57,9 +59,22 @@ namespace UnityEngine
             get { return "com.example.football"; }
         }
 
+        /// <summary>
+        /// The language of this machine's culture (CurrentUICulture); no culture (the C locale) is
+        /// English, a language not named below Unknown.
+        /// </summary>
         public static SystemLanguage systemLanguage
         {
-            get { return SystemLanguage.English; }
+            get
+            {
+                CultureInfo culture = CultureInfo.CurrentUICulture;
+                SystemLanguage language;
+                if (culture.Name.Length == 0)
+                {
+                    return SystemLanguage.English;
+                }
+                return Enum.TryParse(CultureInfo.GetCultureInfo(culture.TwoLetterISOLanguageName).EnglishName, out language) ? language : SystemLanguage.Unknown;
+            }
         }
 
         /// <summary>The game's server is a folder on this machine, reached as over a local network.</summary>
@@ -83,7 +98,19 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        English = 10
+        English = 10,
+        Arabic,
+        Chinese,
+        French,
+        German,
+        Hebrew,
+        Italian,
+        Japanese,
+        Korean,
+        Portuguese,
+        Russian,
+        Spanish,
+        Unknown
     }
 
     public enum NetworkReachability
