@@ -86,6 +86,7 @@ public class AI : MonoBehaviour
     private float waitTimer;
     private float timeStunned;
     private float timeFrozen;
+    private int forcesLevel;
     private float stunCooldown;
     private float powerUpTimer;
     private bool headshotDone;
@@ -167,8 +168,10 @@ public class AI : MonoBehaviour
         SetDecisions(level);
     }
 
+    /// <summary>The kick and head forces of that level on the feet; Start puts them on again once the feet are awake.</summary>
     private void SetForces(int level)
     {
+        forcesLevel = level;
         if (footControllerInTheFoot != null)
         {
             footControllerInTheFoot.kickForce = new Vector2(AIValue("KICK_X", level), AIValue("KICK_Y", level));
@@ -193,6 +196,8 @@ public class AI : MonoBehaviour
 
     private void Start()
     {
+        // The feet wake after the CPU and take the user's kick (FootController.Awake); QualityModifier tweaks these in its Start.
+        SetForces(forcesLevel);
         ball = GameObject.FindGameObjectWithTag("Ball");
         ballController = ball.GetComponent<BallController>();
         ballRigidbody = ball.GetComponent<Rigidbody2D>();
@@ -228,7 +233,7 @@ public class AI : MonoBehaviour
             }
         }
 
-        powerUpBreak = GameObject.Find("PowerUp_Break" + playerPosition);
+        powerUpBreak = GameObject.Find("PowerUp_Break_" + playerPosition);
         UnityEngine.Object breakResource = powerUpBreak == null ? Resources.Load("Prefabs/PowerUp_Break") : null;
         if (breakResource != null)
         {

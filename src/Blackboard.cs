@@ -297,6 +297,7 @@ public class Blackboard : PersistentSingleton<Blackboard>
         set
         {
             this.opponentTeam = value;
+            indexOpponent = HeadSoccerDatabaseManager.Instance.HeadSoccerDatabase.Teams.IndexOf(value);
             if (OnOpponentTeamChanged != null)
             {
                 OnOpponentTeamChanged();

@@ -56,6 +56,8 @@ public class MatchPlayers : WindowLogic
         FixClothesOption();
         Singleton<Blackboard>.Instance.OnPreUserPlayerChanged += Unsubscribe;
         Singleton<Blackboard>.Instance.OnUserPlayerChanged += Subscribe;
+        Singleton<Blackboard>.Instance.OnOpponentTeamChanged += cpuPlayerLoader.LoadPowerUp;
+        cpuPlayerLoader.LoadPowerUp();
         
         InitBadges();
         Subscribe();
@@ -206,6 +208,7 @@ public class MatchPlayers : WindowLogic
         {
             Singleton<Blackboard>.Instance.OnPreUserPlayerChanged -= Unsubscribe;
             Singleton<Blackboard>.Instance.OnUserPlayerChanged -= Subscribe;
+            Singleton<Blackboard>.Instance.OnOpponentTeamChanged -= cpuPlayerLoader.LoadPowerUp;
         }
         Unsubscribe();
     }

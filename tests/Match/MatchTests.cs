@@ -172,17 +172,14 @@ namespace Tests.Match
             Assert.Equal(AI.PlayerStates.Frozen, cpu.playerState);
             Assert.True(Host.RunUntil(() => MatchWorld.Ball.GetComponent<Rigidbody2D>().velocity.x > 15f, 3));
             Assert.True(Host.RunUntil(() => manager.userPowerUpState == GameManager.PowerUpStates.Ended, 2));
-            Assert.True(Host.RunUntil(() => manager.matchState == GameManager.MatchEnum.Playing && cpu.playerState == AI.PlayerStates.OnGround, cpu.maxTimeFrozen));
+            Assert.True(Host.RunUntil(() => manager.matchState == GameManager.MatchEnum.Playing, 1));
+            Assert.True(Host.RunUntil(() => cpu.playerState == AI.PlayerStates.OnGround, cpu.maxTimeFrozen));
         }
 
         [Fact]
         public void TheCpuRunsToTheBallKicksItJumpsForItAndLaunchesItsPowerUp()
         {
-            MatchWorld.Begin(() =>
-            {
-                StartWorld.Tap<Main>("GoToFriendly");
-                Blackboard.Instance.cpuPowerUpPrivateName = "Ice";
-            });
+            MatchWorld.Begin();
             GameManager manager = MatchWorld.Manager;
             AI cpu = MatchWorld.Cpu;
             Animator animator = cpu.GetComponentInChildren<Animator>();
@@ -202,8 +199,11 @@ namespace Tests.Match
 
             Assert.True(Host.RunUntil(() => manager.cpuPowerUpState == GameManager.PowerUpStates.Starting, cpu.timeToPowerUp + 3));
             Assert.Equal(GameManager.MatchEnum.PowerUp, manager.matchState);
-            Assert.NotNull(cpu.GetComponentInChildren<PowerUpTypeD>());
-            Assert.True(Host.RunUntil(() => MatchWorld.Ball.GetComponent<Rigidbody2D>().velocity.x < -15f, 4));
+            int team = HeadSoccerDatabaseManager.Instance.HeadSoccerDatabase.Teams.IndexOf(Blackboard.Instance.OpponentTeam);
+            Assert.Equal(EmblemFather.teamPowerups[team], Blackboard.Instance.cpuPowerUpPrivateName);
+            Rigidbody2D ball = MatchWorld.Ball.GetComponent<Rigidbody2D>();
+            Assert.NotNull(cpu.GetComponentInChildren<PowerUpFX>());
+            Assert.True(Host.RunUntil(() => ball.velocity.x < -5f, 4));
             Assert.True(Host.RunUntil(() => manager.cpuPowerUpState == GameManager.PowerUpStates.Ended, 2));
         }
 
