@@ -43,6 +43,8 @@ namespace Tests.Match
             Assert.Equal(-user.speedVelocity, body.velocity.x, 3);
             Assert.True(user.transform.position.x < -2f);
             Host.SetKey("LeftArrow", false);
+            Host.Run(0.3f);
+            Assert.Equal(0f, body.velocity.x);
 
             GameObject.Find("Controls/Right").GetComponent<GameInputGUI>().OnPointerDown(null);
             Host.Frame();

@@ -1,6 +1,8 @@
 /* Stand-in for the engine's animator: keeps its parameters and the state last played (no clips run;
    a state's normalized time moves by Update at speed over a one-second length). With a default state
-   set (the controller's), a played state goes back to it when its one-second clip ends. */
+   set (the controller's), a played state goes back to it when its one-second clip ends. A trigger that
+   the controller's transitions name moves to their state at once, and that state loops until another
+   is played or triggered. */
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -19,6 +21,16 @@ namespace UnityEngine
         /// <summary>The controller's default state ("Base Layer.Name"), set as the controller asset would: the
         /// animator is in it until a state is played, and a played state returns to it after its clip (1 s).</summary>
         public string defaultState;
+
+        /// <summary>The controller's transitions from any state, each a trigger and the state it leads to.</summary>
+        public List<Transition> transitions = new List<Transition>();
+
+        [Serializable]
+        public class Transition
+        {
+            public string trigger;
+            public string state;
+        }
 
         public float speed { get; set; } = 1f;
 
@@ -81,7 +93,18 @@ namespace UnityEngine
         {
         }
 
-        public void SetTrigger(string name) { _parameters[StringToHash(name)] = true; }
+        public void SetTrigger(string name)
+        {
+            Transition transition = transitions.Find(t => t.trigger == name);
+            if (transition == null)
+            {
+                _parameters[StringToHash(name)] = true;
+                return;
+            }
+            Play(transition.state);
+            _playedAt = float.PositiveInfinity; // it loops: its clip never ends
+        }
+
         public void ResetTrigger(string name) { _parameters.Remove(StringToHash(name)); }
         public void SetBool(string name, bool value) { _parameters[StringToHash(name)] = value; }
         public bool GetBool(string name) { return Get<bool>(name); }
