@@ -43,11 +43,6 @@ public class AdsLoaderLogic : WindowLogic
             app.OnGameLoadedEvent.AddListener(OnLoadReady);
             app.OnGameNewEvent.AddListener(OnNew);
         }
-        // A game loaded before this window showed (a late permission grant) raises no event here.
-        if (Blackboard.Instance.slot != null)
-        {
-            StartCoroutine(StartupLogic());
-        }
     }
 
     protected override void WindowPreHide(Window window, bool forward)

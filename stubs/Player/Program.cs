@@ -1,7 +1,7 @@
 /*
  * The start example: the engine's part and no more. It registers the scenes in build order, places the
- * first scene's root prefab (Blackboard with its AndroidPermissionsChecker child) and runs the player
- * loop, reading the player's input from standard input, a line each:
+ * first scene's root prefab (the AndroidPermissionsChecker), the Blackboard prefab (app, addons, Blackboard)
+ * in the ads loader scene, and runs the player loop, reading the player's input from standard input, a line each:
  *   tap Type.Method [argument]  the press of a button wired to that handler, on the live component of
  *                               that type (an active one first); the argument is converted to the
  *                               handler's parameter, or, for a handler without one, names the object
@@ -27,12 +27,20 @@ internal static class Program
     private static int Main()
     {
         Host.RegisterScenes("AndroidPermissionsChecker", "Ads Loader Scene", "Loader Scene", "Menu Scene", "Main Scene");
-        GameObject root = Resources.Load<GameObject>("Blackboard");
-        root.GetComponent<Blackboard>().serverURL = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-        root.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
-        // Each scene's main camera, the one object every engine scene holds (the canvases render with it).
-        Host.SceneObjects = scene => new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-        Host.LoadFirstScene(root);
+        GameObject blackboard = Resources.Load<GameObject>("Blackboard");
+        blackboard.GetComponent<Blackboard>().serverURL = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        blackboard.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
+        // Each scene's main camera, the one object every engine scene holds (the canvases render with it); the
+        // ads loader scene, the first one past the permission gate, also holds the Blackboard with the app.
+        Host.SceneObjects = scene =>
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            if (scene == "Ads Loader Scene")
+            {
+                UnityEngine.Object.Instantiate(blackboard).name = blackboard.name;
+            }
+        };
+        Host.LoadFirstScene(Resources.Load<GameObject>("AndroidPermissionsChecker"));
         Host.Run(5f);
         Print();
         string line;

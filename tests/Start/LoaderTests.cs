@@ -28,7 +28,7 @@ namespace Tests.Start
         {
             StartWorld.Begin();
             StartWorld.Restart(false);
-            Assert.True(Host.RunUntil(() => Blackboard.Instance.config != null, 5));
+            Assert.True(Host.RunUntil(() => Blackboard.IsInstanceValid && Blackboard.Instance.config != null, 5));
             Blackboard.Instance.config.serverDataSave.TutorialEnabled = true;
 
             Assert.True(Host.RunUntil(() => StartWorld.Scene == "Main Scene", 10));

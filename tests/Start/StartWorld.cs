@@ -1,7 +1,8 @@
 /*
  * The first scene as the start example builds it, for the start tests: a fresh engine world and data
- * folder, the scenes in build order and the Blackboard root prefab (its server and more-apps addresses
- * from GAME_SERVER_URL and MORE_APPS_URL, as the start sets them), run until the Main window.
+ * folder, the scenes in build order, the permission checker in the first and the Blackboard prefab in the
+ * ads loader scene (its server and more-apps addresses from GAME_SERVER_URL and MORE_APPS_URL, as the
+ * start sets them), run until the Main window.
  * Restart starts the game again on the same data folder.
  */
 using System;
@@ -62,12 +63,19 @@ namespace Tests.Start
         public static void Restart(bool toMain = true)
         {
             Host.Reset();
-            Host.SceneObjects = scene => new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             Host.RegisterScenes("AndroidPermissionsChecker", "Ads Loader Scene", "Loader Scene", "Menu Scene", "Main Scene");
-            GameObject root = Resources.Load<GameObject>("Blackboard");
-            root.GetComponent<Blackboard>().serverURL = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-            root.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
-            Host.LoadFirstScene(root);
+            GameObject blackboard = Resources.Load<GameObject>("Blackboard");
+            blackboard.GetComponent<Blackboard>().serverURL = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            blackboard.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
+            Host.SceneObjects = scene =>
+            {
+                new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+                if (scene == "Ads Loader Scene")
+                {
+                    UnityEngine.Object.Instantiate(blackboard).name = blackboard.name;
+                }
+            };
+            Host.LoadFirstScene(Resources.Load<GameObject>("AndroidPermissionsChecker"));
             if (toMain)
             {
                 RunUntilMain();
