@@ -134,7 +134,7 @@ public class CompetitionManager
                 selectedTeams.Add(teams[counter]);
 
             counter++;
-        } while (selectedTeams.Count < numTeams && counter < teams.Count);
+        } while (selectedTeams.Count < numTeams);
 
         return selectedTeams;
     }

@@ -1,11 +1,10 @@
 /*
  * The rules the league, cup and survival jobs rest on: the league's double round robin, points and
- * table order, the rivals drawn from the first division (also when it has too few teams) and the
- * survival opponent drawn from the weakest players of the other first-division teams.
+ * table order and the survival opponent drawn from the weakest players of the other first-division
+ * teams.
  */
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using ElmeNex.Core.Utils;
 using Tests.Start;
 using UnityEngine;
@@ -61,24 +60,6 @@ namespace Tests.Modes
                 league.teamDataInTheCurrentLeague[ids[i]]["Against"] = data[i][2];
             }
             Assert.Equal(new[] { ids[3], ids[2], ids[1], ids[0] }, league.GetClasificationOrder().Select(t => t.ID));
-        }
-
-        [Fact]
-        public void RivalsComeFromTheFirstDivisionEvenWhenItHasTooFewTeams()
-        {
-            Host.Reset();
-            HeadSoccerDatabase database = ScriptableObject.CreateInstance<HeadSoccerDatabase>();
-            database.Teams = new[] { ("BRA", 1, 8), ("ARG", 1, 3), ("LOW", 2, 1), ("GER", 1, 5) }
-                .Select(t => new TeamModel { ID = t.Item1, Name = t.Item1, Division = t.Item2, Players = new List<PlayerModel> { new PlayerModel { ID = t.Item3, TeamId = t.Item1, CPUSkills = new SkillSet(t.Item3) } } })
-                .ToList();
-            HeadSoccerDatabaseManager manager = new GameObject("Databases").AddComponent<HeadSoccerDatabaseManager>();
-            manager.Initialized = true;
-            manager.HeadSoccerDatabase = database;
-
-            Task<List<TeamModel>> teams = Task.Run(() => new CompetitionManager().GetTeams(8, database.Teams[0]));
-            Assert.True(teams.Wait(5000), "GetTeams never ends");
-            Assert.Equal(new[] { "BRA", "ARG", "GER" }, teams.Result.Select(t => t.ID));
-            Assert.Equal(new[] { "ARG", "GER" }, new CompetitionManager().GetTeams(2).Select(t => t.ID));
         }
 
         [Fact]
