@@ -64,7 +64,7 @@ public class GUIPlayerInfo : MonoBehaviour
 			int previousExperience = levelXP[Mathf.Clamp(Singleton<Blackboard>.Instance.slot.UserLevel - 1, 0, levelXP.Count - 1)];
 			int nextExperience = levelXP[Mathf.Clamp(Singleton<Blackboard>.Instance.slot.UserLevel, 0, levelXP.Count - 1)];
 			int currentExperience = Singleton<Blackboard>.Instance.slot.Experience - previousExperience;
-			int.TryParse(this.percentageLabel.text.Split('/')[0], out int cachedExperience);
+			int cachedExperience = int.Parse(this.percentageLabel.text.Split('/')[0]);
 			float progress = 0f;
 			if (Singleton<Blackboard>.Instance.slot.UserLevel < levelXP.Count)
 			{

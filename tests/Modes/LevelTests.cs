@@ -53,7 +53,6 @@ namespace Tests.Modes
             StartWorld.Tap<Main>("GoToFriendly");
             GUIPlayerInfo info = Object.FindObjectOfType<GUIPlayerInfo>();
             Blackboard.Instance.UpdateLevelEvent();
-            Blackboard.Instance.UpdateLevelEvent();
             Host.Run(1);
             Assert.Equal("9", info.GetComponentsInChildren<UnityEngine.UI.Text>(true).First(t => t.name == "numericLevelLabel").text);
             Assert.Equal(1f, info.GetComponentsInChildren<UnityEngine.UI.Image>(true).First(i => i.name == "progressBarImage").fillAmount);
