@@ -5,7 +5,8 @@
  * key itself.
  */
 using System.Collections.Generic;
-using Newtonsoft.Json;
+using DebugTools;
+using LitJson;
 using UnityEngine;
 
 public static class Localization
@@ -26,7 +27,7 @@ public static class Localization
     {
         if (string.IsNullOrEmpty(text))
         {
-            Debug.LogWarning("Localization: no strings for " + language + "; keeping " + Localization.language);
+            Debugger.LogWarning("Localization: no strings for " + language + "; keeping " + Localization.language);
             return;
         }
         strings = Parse(text);
@@ -73,11 +74,11 @@ public static class Localization
         {
             try
             {
-                return JsonConvert.DeserializeObject<Dictionary<string, string>>(trimmed) ?? new Dictionary<string, string>();
+                return JsonMapper.ToObject<Dictionary<string, string>>(trimmed) ?? new Dictionary<string, string>();
             }
             catch (JsonException e)
             {
-                Debug.LogWarning("Localization: not a strings object, reading it as lines. " + e.Message);
+                Debugger.LogWarning("Localization: not a strings object, reading it as lines. " + e.Message);
             }
         }
         Dictionary<string, string> result = new Dictionary<string, string>();

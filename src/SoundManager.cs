@@ -6,6 +6,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using DebugTools;
 using ElmeNex.Core.Utils;
 using UnityEngine;
 
@@ -67,7 +68,7 @@ public class SoundManager : PersistentSingleton<SoundManager>
             clip = Resources.Load<AudioClip>("Music/" + name);
             if (clip == null)
             {
-                Debug.LogWarning("Music not found: " + name);
+                Debugger.LogWarning("Music not found: " + name);
                 return;
             }
             musicClips.Add(clip);
@@ -146,7 +147,7 @@ public class SoundManager : PersistentSingleton<SoundManager>
             clip = Resources.Load<AudioClip>("Sounds/" + name);
             if (clip == null)
             {
-                Debug.LogWarning("Sound not found: " + name);
+                Debugger.LogWarning("Sound not found: " + name);
                 return;
             }
             sfxClips[name] = clip;

@@ -1,7 +1,8 @@
 /*
  * The game's console logger: each level writes through UnityEngine.Debug, wrapped in the rich-text
- * colour and style asked for. Init switches logging on or off, lets the verbose and debug levels
- * through only in debug builds, and can stamp each line with the real time since start.
+ * colour and style asked for. Init, called by the game at start, switches logging on or off, the
+ * verbose and debug levels on or off (the game passes Debug.isDebugBuild) and the stamp of the real
+ * time since start on each line.
  */
 using UnityEngine;
 
