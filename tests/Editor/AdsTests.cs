@@ -43,6 +43,7 @@ namespace Tests.Editor
             StartWorld.EndMatch(1, 0);
             Assert.Equal((1, 1, 1), (shown, dismissed, Blackboard.Instance.slot.NumberTimesIntersitial));
 
+            StartWorld.CloseChallenges();
             StartWorld.Tap<ScoreMenu>("GoToNext");
             StartWorld.StartMatch();
             StartWorld.EndMatch(1, 0);

@@ -71,15 +71,7 @@ namespace Tests.Match
                 toMatchPlayers();
             }
             Assert.Equal(WindowId.MatchPlayers, StartWorld.Window);
-            Host.SceneObjects = scene =>
-            {
-                if (scene == "Main Scene")
-                {
-                    PlaceScene();
-                }
-            };
-            StartWorld.Tap<MatchPlayers>("GoToMatch");
-            Assert.True(Host.RunUntil(() => StartWorld.Scene == "Main Scene" && StartWorld.Window == WindowId.MatchGUI, 10), "no match; at " + StartWorld.Scene + " / " + StartWorld.Window);
+            StartWorld.StartMatch();
             if (toPlaying)
             {
                 Assert.True(Host.RunUntil(() => Manager.matchState == GameManager.MatchEnum.Playing, 5));
@@ -87,7 +79,8 @@ namespace Tests.Match
             }
         }
 
-        private static void PlaceScene()
+        /// <summary>The objects "Main Scene" holds, placed as it loads (StartWorld's scenes).</summary>
+        internal static void PlaceScene()
         {
             GameObject scene = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MatchScene"));
             GameManager manager = scene.GetComponentInChildren<GameManager>();

@@ -29,14 +29,13 @@ namespace Tests.Modes
             StartWorld.Restart();
         }
 
-        /// <summary>From the lobby, a division match recorded as GameManager records it.</summary>
+        /// <summary>From the lobby, a division match ended user - cpu by the program's own end.</summary>
         private static void Play(uint user, uint cpu)
         {
             StartWorld.Tap<DivisionLobby>("GoToNext");
             StartWorld.StartMatch();
-            Blackboard b = Blackboard.Instance;
-            DivisionManager.Instance.DivisionMatchEnded(new MatchStatistics(b.UserTeam.ID, (int)user, b.OpponentTeam.ID, (int)cpu, true, false, false, false));
             StartWorld.EndMatch(user, cpu);
+            StartWorld.CloseChallenges();
         }
 
         private static void ToLobby()

@@ -85,9 +85,13 @@ namespace Tests.Modes
             HeadSoccerSlot slot = Blackboard.Instance.slot;
             int money = slot.Money;
             StartWorld.StartMatch();
-            ShowReward(events.CurrentChapter.rewards.First(r => r.level == events.CurrentChapterProgression.TimesWon + 1));
-            Assert.Equal(money + 100, slot.Money);
-            StartWorld.EndMatch(2, 0);
+            StartWorld.EndMatch(2, 0, () =>
+            {
+                Assert.Equal(WindowId.EventRewardPopup, StartWorld.Popup);
+                Host.Run(2);
+                StartWorld.Tap<ChestController>("CloseRewardPopup");
+                Assert.Equal(money + 100, slot.Money);
+            });
             StartWorld.Tap<ScoreMenu>("GoToNext");
             Assert.Equal(WindowId.EventLobby, StartWorld.Window);
             Assert.Equal(2, events.CurrentChapter.number);

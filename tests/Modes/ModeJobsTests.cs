@@ -1,7 +1,7 @@
 /*
  * The main menu's match modes from the start, by taps on their handlers: a friendly, a league, a cup
- * and survival, from the mode button to the pre-match screen, and from a match result recorded as
- * GameManager records it to the score screen, its coins, the next screen and the saved progress;
+ * and survival, from the mode button to the pre-match screen, and from the match's own end to the
+ * score screen, its coins, the next screen and the saved progress;
  * the unlock popup of a locked league and the yes/no popups of the modes.
  */
 using System.Linq;
@@ -19,32 +19,16 @@ namespace Tests.Modes
         }
 
         /// <summary>
-        /// The match from the pre-match screen, ended as GameManager's End does first for a league or
-        /// cup (the round simulated with the user's score), then by StartWorld.EndMatch; runs until
+        /// The match from the pre-match screen, ended user - cpu by the program's own end; runs until
         /// the score screen has given its coins.
         /// </summary>
         internal static void Play(uint user, uint cpu)
         {
             StartWorld.StartMatch();
             Assert.Equal(Blackboard.Scene.Game, Blackboard.Instance.sceneToLoad);
-            Blackboard blackboard = Blackboard.Instance;
-            if (blackboard.gameMode == Blackboard.GameMode.Tournament && Slot.CurrentTournament.Active && Slot.CurrentTournament.CurrentPhase != Phase.Ended)
-            {
-                Slot.CurrentTournamentMatch = Slot.CurrentTournament.GetNextMatchForUser();
-                Slot.CurrentTournamentMatch.ScoreLocal = (int)user;
-                Slot.CurrentTournamentMatch.ScoreVisitor = (int)cpu;
-                blackboard.competitionManager.SimulateTournament(Slot.CurrentTournamentMatch);
-            }
-            else if (blackboard.gameMode == Blackboard.GameMode.League && Slot.CurrentLeague.Active && Slot.CurrentLeague.CurrentStage < Slot.CurrentLeague.Stages.Count)
-            {
-                Slot.CurrentLeagueMatch = Slot.CurrentLeague.GetNextMatchForUser();
-                Slot.CurrentLeagueMatch.ScoreLocal = (int)user;
-                Slot.CurrentLeagueMatch.ScoreVisitor = (int)cpu;
-                blackboard.competitionManager.SimulateLeague(Slot.CurrentLeagueMatch);
-            }
             StartWorld.EndMatch(user, cpu);
             Assert.Equal(WindowId.ScoreMenu, StartWorld.Window);
-            Host.Run(0.5f);
+            StartWorld.CloseChallenges();
         }
 
         /// <summary>The button of the competition at index in the League or Tournament window.</summary>

@@ -2,10 +2,10 @@
  * The team challenge: the edited player joins the chosen team and goes on to the divisions; the
  * challenges popup counts a team's completed challenges; the lost-challenge retry charges gold.
  */
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Tests.Match;
 using Tests.Start;
 
 namespace Tests.Modes
@@ -63,20 +63,16 @@ namespace Tests.Modes
         {
             StartWorld.StartAtMain();
             StartWorld.Tap<Main>("GoToFriendly");
-            StartWorld.StartMatch();
-            // A 3-0 win without power-up, as GameManager.CheckChallenges records it.
             Blackboard b = Blackboard.Instance;
             string team = b.OpponentTeam.ID;
-            List<Challenge> challenges = b.slot.Challenges[team].ToList;
-            challenges[0].Completed = challenges[1].Completed = true;
-            b.slot.Challenges[team] = new ChallengeList(challenges);
-            b.MustShowChallengesPopup = true;
+            StartWorld.StartMatch();
+            // 3-0 with goals not kicked in: clean sheet, no power-up, goal difference and no sprint.
             StartWorld.EndMatch(3, 0);
 
             Assert.Equal(WindowId.ChallengePopup, StartWorld.Popup);
             Host.Run(1);
-            Assert.Equal("2/6", UnityEngine.Object.FindObjectOfType<ChallengePopup>().GetComponentsInChildren<UnityEngine.UI.Text>(true).First(t => t.name == "rewardCounterText").text);
-            Assert.Equal(new[] { true, true, false, false, false, false }, b.slot.Challenges[team].ToList.Select(c => c.Showed));
+            Assert.Equal("4/6", UnityEngine.Object.FindObjectOfType<ChallengePopup>().GetComponentsInChildren<UnityEngine.UI.Text>(true).First(t => t.name == "rewardCounterText").text);
+            Assert.Equal(new[] { true, true, false, true, false, true }, b.slot.Challenges[team].ToList.Select(c => c.Showed));
         }
 
         [Fact]
@@ -89,12 +85,15 @@ namespace Tests.Modes
             WindowManager.Instance.NavigateTo(WindowId.MatchPlayers);
             StartWorld.StartMatch();
             Blackboard b = Blackboard.Instance;
-
-            // As GameManager.TeamChallengeMatchEnded records a lost match.
-            b.slot.ChallengeMatchesPlayed++;
             b.slot.Gold = 1;
-            WindowManager.Instance.NavigateTo(WindowId.TeamChallengeLostPopup, new WindowViewConfiguration(WindowContext.EditorTeamMatch, new List<object> { "1/1", Localization.Get("YOULOSE"), Localization.Get("RETRY"), Localization.Get("EXIT"), 2 }));
-            Host.Frame();
+
+            // The match lost as the program ends it.
+            Assert.True(Host.RunUntil(() => MatchWorld.Manager.matchState == GameManager.MatchEnum.Playing, 5));
+            MatchWorld.BallIntoGoal("Goal Left");
+            MatchWorld.BannerEnds("Goal");
+            MatchWorld.LastSeconds(1);
+            Assert.True(Host.RunUntil(() => StartWorld.Popup == WindowId.TeamChallengeLostPopup, 10));
+            Assert.Equal(1, b.slot.ChallengeMatchesPlayed);
             StartWorld.Tap<TeamChallengeLostPopupLogic>("PurchasePressed");
             Assert.Equal(WindowId.YesOrNoPopup, StartWorld.Popup);
             Assert.Equal(1, b.slot.Gold);

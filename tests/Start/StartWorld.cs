@@ -2,13 +2,14 @@
  * The first scene as the start example builds it, for the start tests: a fresh engine world and data
  * folder, the scenes in build order, the permission checker in the first and the Blackboard prefab in the
  * ads loader scene (its server and more-apps addresses from GAME_SERVER_URL and MORE_APPS_URL, as the
- * start sets them), run until the Main window.
+ * start sets them) and the match's objects in "Main Scene" (MatchWorld), run until the Main window.
  * Restart starts the game again on the same data folder.
  */
 using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Tests.Match;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +70,11 @@ namespace Tests.Start
             blackboard.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
             Host.SceneObjects = scene =>
             {
+                if (scene == "Main Scene")
+                {
+                    MatchWorld.PlaceScene();
+                    return;
+                }
                 new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
                 if (scene == "Ads Loader Scene")
                 {
@@ -135,8 +141,7 @@ namespace Tests.Start
         }
 
         /// <summary>
-        /// From MatchPlayers, starts the match and runs until its window. The match is not played: the
-        /// test records what GameManager records for the mode, then calls EndMatch.
+        /// From MatchPlayers, starts the match and runs until its window shows in "Main Scene".
         /// </summary>
         public static void StartMatch()
         {
@@ -145,17 +150,36 @@ namespace Tests.Start
         }
 
         /// <summary>
-        /// The rest of GameManager's end of a match: the final score kept, the menu as the scene to
-        /// load after the Loader Scene; runs until the menu scene's window.
+        /// Plays the started match to user - cpu and lets it end as the program ends it: the goals
+        /// scored, the clock run out, GameManager's end. A popup on the way is answered by answer, or
+        /// else is a losing user's retry offer, declined; runs until the menu scene's window, then for
+        /// the time its score screen holds the input (its coins, then the challenges popup it may show).
         /// </summary>
-        public static void EndMatch(uint user, uint cpu)
+        public static void EndMatch(uint user, uint cpu, Action answer = null)
         {
-            Blackboard.Instance.FinalScores(user, cpu);
-            Blackboard.Instance.sceneToLoad = Blackboard.Scene.Menu;
-            Blackboard.Instance.selectedStadiumSprite = null;
-            Blackboard.Instance.matchPlayed = true;
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Loader Scene");
+            Assert.True(Host.RunUntil(() => MatchWorld.Manager.matchState == GameManager.MatchEnum.Playing, 5));
+            for (uint goal = 0; goal < user + cpu; goal++)
+            {
+                MatchWorld.BallIntoGoal(goal < user ? "Goal Right" : "Goal Left");
+                MatchWorld.BannerEnds("Goal");
+            }
+            MatchWorld.LastSeconds(1);
+            Assert.True(Host.RunUntil(() => Popup != WindowId.None || Scene != "Main Scene", 10), "no end; at " + Scene + " / " + Window);
+            if (Popup != WindowId.None)
+            {
+                (answer ?? (() => Tap<RetryMatchVideoPopup>("CloseButtonAction")))();
+            }
             Assert.True(Host.RunUntil(() => Scene == "Menu Scene" && Window != WindowId.LoaderScene && Window != WindowId.MatchGUI, 30), "no menu; at " + Scene + " / " + Window);
+            Host.Run(2.5f);
+        }
+
+        /// <summary>Closes the challenges popup that the score screen may show, as the player would.</summary>
+        public static void CloseChallenges()
+        {
+            if (Popup == WindowId.ChallengePopup)
+            {
+                Press("Escape");
+            }
         }
 
         /// <summary>
