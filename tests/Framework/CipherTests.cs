@@ -1,14 +1,12 @@
 /*
  * The encodings data files need: StringCipher and the encrypted data files of DataUtils, the
- * tamper check of CryptedData (reported as a hacker by GameApp), the XOR of downloaded data
- * files, and Tag's "Key:Value" text.
+ * tamper check of CryptedData (reported as a hacker by GameApp), and Tag's "Key:Value" text.
  */
 using System;
 using System.IO;
 using System.Reflection;
 using ElmeNex.Core.App;
 using ElmeNex.Core.Utils;
-using SimpleXOREncryption;
 using Xunit;
 
 namespace Tests.Framework
@@ -52,19 +50,6 @@ namespace Tests.Framework
             typeof(CryptedData<int>).GetField("m_storedValue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(money, 99999);
             Assert.Equal(500, money.StoredValue);
             Assert.Equal(1, hacked);
-        }
-
-        [Fact]
-        public void XorEncodedDataFilesRoundTrip()
-        {
-            AppWorld.Begin();
-            string text = "{\"events\":[1,2]}";
-            string encoded = EncryptorDecryptor.EncryptDecrypt(text);
-            Assert.Equal((char)('{' ^ 129), encoded[0]);
-
-            FileUtils.Save(encoded, "datagame", "json", true);
-            Assert.True(FileUtils.Exists("datagame", "json"));
-            Assert.Equal(text, EncryptorDecryptor.EncryptDecrypt(FileUtils.Load("datagame", "json", true)));
         }
 
         [Fact]

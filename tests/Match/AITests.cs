@@ -1,7 +1,7 @@
 /*
  * The CPU opponent's decisions in a match: it runs to the ball and attacks, kicks a low ball in
- * front of it, jumps for a high one and heads it, defends its goal at the kick-off, and is stopped by
- * a stun or a freeze for their time (its power-up is in MatchTests). The scene holds only what the CPU
+ * front of it, jumps for a high one and heads it and defends its goal at the kick-off (its stun,
+ * freeze and power-up are in MatchTests). The scene holds only what the CPU
  * looks up: the ball, the goals, a GameManager in play (its own loop off) and the CPU with its animator
  * and feet.
  */
@@ -144,31 +144,6 @@ namespace Tests.Match
             Assert.Equal(AI.PlayerStates.Jumping, cpu.playerState);
             Assert.True(InState("Head_Shot"));
             Assert.True(head.headshotAllowed);
-        }
-
-        [Fact]
-        public void StunAndFreezeStopItUntilTheirTimeRunsOut()
-        {
-            BuildScene();
-            PlaceBall(4f, 0f);
-            cpu.CPUStunned(true);
-            Host.Run(cpu.maxTimeStunned - 0.5f);
-            Assert.Equal(AI.PlayerStates.Stunned, cpu.playerState);
-            Assert.Equal(0f, VelocityX);
-            Assert.True(InState("Tired"));
-
-            Host.Run(1f);
-            Assert.Equal(AI.PlayerStates.OnGround, cpu.playerState);
-            Assert.True(VelocityX < 0);
-            cpu.CPUStunned(true);
-            Assert.Equal(AI.PlayerStates.OnGround, cpu.playerState);
-
-            cpu.FreezeThePlayer();
-            Host.Run(cpu.maxTimeFrozen - 0.5f);
-            Assert.Equal(AI.PlayerStates.Frozen, cpu.playerState);
-            Assert.Equal(0f, VelocityX);
-            Host.Run(1f);
-            Assert.Equal(AI.PlayerStates.OnGround, cpu.playerState);
         }
     }
 }

@@ -153,6 +153,8 @@ namespace Tests.Match
             }
             Assert.Equal(AI.PlayerStates.Stunned, cpu.playerState);
             Assert.True(Host.RunUntil(() => cpu.playerState == AI.PlayerStates.OnGround, cpu.maxTimeStunned + 0.5f));
+            cpu.CPUStunned(true);
+            Assert.Equal(AI.PlayerStates.OnGround, cpu.playerState);
 
             Assert.True(user.havePowerup);
             Host.Run(user.timeToPowerUp);
@@ -176,7 +178,7 @@ namespace Tests.Match
         }
 
         [Fact]
-        public void TheCpuRunsToTheBallKicksItJumpsForItAndLaunchesItsPowerUp()
+        public void TheCpuLaunchesItsPowerUp()
         {
             MatchWorld.Begin(() =>
             {
@@ -185,20 +187,6 @@ namespace Tests.Match
             });
             GameManager manager = MatchWorld.Manager;
             AI cpu = MatchWorld.Cpu;
-            Animator animator = cpu.GetComponentInChildren<Animator>();
-            int kick = Animator.StringToHash("Base Layer.Playerstandar_Foot_Shot");
-
-            Assert.True(Host.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).fullPathHash == kick, 3));
-            Assert.InRange(cpu.transform.position.x, 0f, 1.5f);
-            animator.SendMessage("EnableKick");
-            cpu.FootControllerInTheFoot.SendMessage("OnCollisionEnter2D", new Collision2D(MatchWorld.Ball.GetComponent<Collider2D>()));
-            Assert.True(MatchWorld.Ball.GetComponent<Rigidbody2D>().velocity.x < 0f);
-
-            Assert.True(Host.RunUntil(() =>
-            {
-                MatchWorld.Ball.transform.position = cpu.transform.position + new Vector3(-0.2f, cpu.minHeightToJump + 0.5f, 0f);
-                return cpu.playerState == AI.PlayerStates.Jumping;
-            }, 3));
 
             Assert.True(Host.RunUntil(() => manager.cpuPowerUpState == GameManager.PowerUpStates.Starting, cpu.timeToPowerUp + 3));
             Assert.Equal(GameManager.MatchEnum.PowerUp, manager.matchState);

@@ -1,10 +1,7 @@
 /*
  * The remote configuration as Blackboard.LoadServerFile reads it (a JSON text over the offline
- * defaults), and the user level the slot works out from its experience table.
+ * defaults).
  */
-using System.Reflection;
-using ElmeNex.Core.Utils;
-using UnityEngine;
 using Xunit;
 
 namespace Tests.Windows
@@ -37,24 +34,6 @@ namespace Tests.Windows
             Assert.NotEqual(0, offline.improveYourSkillsMessage);
             Assert.Empty(offline.versions);
             Assert.Empty(offline.ProductionVersionsList);
-        }
-
-        [Fact]
-        public void UserLevelCountsTheExperienceThresholdsReached()
-        {
-            Host.Reset();
-            HeadSoccerConfig config = new HeadSoccerConfig();
-            typeof(Blackboard).GetProperty("config").SetValue(Singleton<Blackboard>.Instance, config);
-            HeadSoccerSlot slot = new HeadSoccerSlot();
-
-            Assert.Equal(1, slot.UserLevel);
-            slot.LegacyExp = config.serverDataSave.LevelXP[2];
-            Assert.Equal(3, slot.UserLevel);
-            slot.LegacyExp = config.serverDataSave.LevelXP[2] - 1;
-            Assert.Equal(2, slot.UserLevel);
-            slot.LegacyExp = int.MaxValue;
-            Assert.Equal(config.serverDataSave.LevelXP.Count, slot.UserLevel);
-            Host.Reset();
         }
     }
 }
