@@ -1,11 +1,7 @@
-/* Stand-in for ArabicSupport's ArabicFixer, which shapes Arabic text for display: here the text passes as is. */
+/* Stand-in for ArabicSupport's ArabicFixer, which shapes Arabic text for display: the namespace the game imports; it calls nothing in it. */
 namespace ArabicSupport
 {
     public static class ArabicFixer
     {
-        public static string Fix(string str)
-        {
-            return str;
-        }
     }
 }

@@ -1,18 +1,16 @@
 /*
- * Stand-in for the iOS native plugin's GameCenterManager: keeps the achievements registered and the
- * leaderboards asked for (each one kept by id). Nothing here signs in to Game Center, so no scores
- * are loaded.
+ * Stand-in for the iOS native plugin's GameCenterManager: keeps the leaderboards asked for (each one
+ * kept by id); a registered achievement is not kept, as nothing reads it. Nothing here signs in to
+ * Game Center, so no scores are loaded.
  */
 using System.Collections.Generic;
 
 public static class GameCenterManager
 {
-    private static readonly HashSet<string> achievements = new HashSet<string>();
     private static readonly Dictionary<string, GK_Leaderboard> leaderboards = new Dictionary<string, GK_Leaderboard>();
 
     public static void RegisterAchievement(string achievementId)
     {
-        achievements.Add(achievementId);
     }
 
     public static GK_Leaderboard GetLeaderboard(string leaderboardId)

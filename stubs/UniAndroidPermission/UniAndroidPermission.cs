@@ -3,20 +3,24 @@
  * request is answered on the player loop (the next update) through OnRequestPermissionListResponse
  * with all the asked permissions ("android.permission.X") permitted and none refused, then the
  * request's own callback is called. Like the plugin, an answer goes to each response listener and
- * then drops them (the game subscribes again). Denied is the one switch: empty by default, filled
- * by tests only; a permission in it is refused (and may be asked for again).
+ * then drops them (the game subscribes again). Denied is the one switch: empty by default, internal
+ * and seen by the test assembly alone, filled by tests only; a permission in it is refused (and may
+ * be asked for again).
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
+
+[assembly: InternalsVisibleTo("Tests")]
 
 public static class UniAndroidPermission
 {
     public static event Action<List<string>, List<string>> OnRequestPermissionListResponse;
 
     /// <summary>The permissions the player refuses; set by tests only.</summary>
-    public static readonly HashSet<AndroidPermission> Denied = new HashSet<AndroidPermission>();
+    internal static readonly HashSet<AndroidPermission> Denied = new HashSet<AndroidPermission>();
 
     public static bool IsPermitted(AndroidPermission permission)
     {

@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get; private set; } = Step;
 
-        public static float fixedDeltaTime { get; set; } = Step;
-
         public static float timeScale { get; set; } = 1f;
 
         public static int frameCount { get; private set; }
@@ -61,7 +59,6 @@ namespace UnityEngine
             scaled = unscaled = levelStart = 0;
             frameCount = 0;
             timeScale = 1f;
-            fixedDeltaTime = Step;
             deltaTime = unscaledDeltaTime = Step;
         }
     }

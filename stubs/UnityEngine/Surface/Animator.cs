@@ -84,11 +84,6 @@ namespace UnityEngine
         public void SetTrigger(string name) { _parameters[StringToHash(name)] = true; }
         public void ResetTrigger(string name) { _parameters.Remove(StringToHash(name)); }
         public void SetBool(string name, bool value) { _parameters[StringToHash(name)] = value; }
-        public bool GetBool(string name) { return Get<bool>(name); }
-        public void SetFloat(string name, float value) { _parameters[StringToHash(name)] = value; }
-        public float GetFloat(string name) { return Get<float>(name); }
-        public void SetInteger(string name, int value) { _parameters[StringToHash(name)] = value; }
-        public int GetInteger(string name) { return Get<int>(name); }
 
         private T Get<T>(string name)
         {

@@ -10,6 +10,5 @@ namespace UnityEngine.UI
         public float decelerationRate { get; set; } = 0.135f;
         public Vector2 velocity { get; set; }
         public float horizontalNormalizedPosition { get; set; }
-        public float verticalNormalizedPosition { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-/* Stand-in for the engine's UI shadow effect: its colour and offset. */
+/* Stand-in for the engine's UI shadow effect: its colour. */
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -6,6 +6,5 @@ namespace UnityEngine.UI
     public class Shadow : UIBehaviour
     {
         public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
     }
 }
