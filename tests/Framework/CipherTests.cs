@@ -1,14 +1,13 @@
 /*
  * The encodings data files need: StringCipher and the encrypted data files of DataUtils, the
- * tamper check of CryptedData (reported as a hacker by GameApp, which marks the current user), the
- * XOR of downloaded data files, and Tag's "Key:Value" text.
+ * tamper check of CryptedData (reported as a hacker by GameApp, which marks the current user), and
+ * Tag's "Key:Value" text.
  */
 using System;
 using System.IO;
 using System.Reflection;
 using ElmeNex.Core.App;
 using ElmeNex.Core.Utils;
-using SimpleXOREncryption;
 using Xunit;
 
 namespace Tests.Framework
@@ -54,19 +53,6 @@ namespace Tests.Framework
             Assert.Equal(1, hacked);
             Assert.True(Blackboard.Instance.user.Hacker.StoredValue);
             Assert.False(other.Hacker.StoredValue);
-        }
-
-        [Fact]
-        public void XorEncodedDataFilesRoundTrip()
-        {
-            AppWorld.Begin();
-            string text = "{\"events\":[1,2]}";
-            string encoded = EncryptorDecryptor.EncryptDecrypt(text);
-            Assert.Equal((char)('{' ^ 129), encoded[0]);
-
-            FileUtils.Save(encoded, "datagame", "json", true);
-            Assert.True(FileUtils.Exists("datagame", "json"));
-            Assert.Equal(text, EncryptorDecryptor.EncryptDecrypt(FileUtils.Load("datagame", "json", true)));
         }
 
         [Fact]

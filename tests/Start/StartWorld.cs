@@ -1,13 +1,15 @@
 /*
  * The first scene as the start example builds it, for the start tests: a fresh engine world and data
- * folder, the scenes in build order and the Blackboard root prefab (its server and more-apps addresses
- * from GAME_SERVER_URL and MORE_APPS_URL, as the start sets them), run until the Main window.
+ * folder, the scenes in build order, the permission checker in the first and the Blackboard prefab in the
+ * ads loader scene (its server and more-apps addresses from GAME_SERVER_URL and MORE_APPS_URL, as the
+ * start sets them) and the match's objects in "Main Scene" (MatchWorld), run until the Main window.
  * Restart starts the game again on the same data folder.
  */
 using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Tests.Match;
 using UnityEngine;
 using Xunit;
 
@@ -62,12 +64,24 @@ namespace Tests.Start
         public static void Restart(bool toMain = true)
         {
             Host.Reset();
-            Host.SceneObjects = scene => new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             Host.RegisterScenes("AndroidPermissionsChecker", "Ads Loader Scene", "Loader Scene", "Menu Scene", "Main Scene");
-            GameObject root = Resources.Load<GameObject>("Blackboard");
-            root.GetComponent<Blackboard>().serverURL = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-            root.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
-            Host.LoadFirstScene(root);
+            GameObject blackboard = Resources.Load<GameObject>("Blackboard");
+            blackboard.GetComponent<Blackboard>().serverURL = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            blackboard.GetComponent<SingletonAlleRoMoreAppsManager>().moreAppsURLAndroid = Environment.GetEnvironmentVariable("MORE_APPS_URL");
+            Host.SceneObjects = scene =>
+            {
+                if (scene == "Main Scene")
+                {
+                    MatchWorld.PlaceScene();
+                    return;
+                }
+                new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+                if (scene == "Ads Loader Scene")
+                {
+                    UnityEngine.Object.Instantiate(blackboard).name = blackboard.name;
+                }
+            };
+            Host.LoadFirstScene(Resources.Load<GameObject>("AndroidPermissionsChecker"));
             if (toMain)
             {
                 RunUntilMain();
@@ -127,8 +141,7 @@ namespace Tests.Start
         }
 
         /// <summary>
-        /// From MatchPlayers, starts the match and runs until its window. The match is not played: the
-        /// test records what GameManager records for the mode, then calls EndMatch.
+        /// From MatchPlayers, starts the match and runs until its window shows in "Main Scene".
         /// </summary>
         public static void StartMatch()
         {
@@ -137,17 +150,36 @@ namespace Tests.Start
         }
 
         /// <summary>
-        /// The rest of GameManager's end of a match: the final score kept, the menu as the scene to
-        /// load after the Loader Scene; runs until the menu scene's window.
+        /// Plays the started match to user - cpu and lets it end as the program ends it: the goals
+        /// scored, the clock run out, GameManager's end. A popup on the way is answered by answer, or
+        /// else is a losing user's retry offer, declined; runs until the menu scene's window, then for
+        /// the time its score screen holds the input (its coins, then the challenges popup it may show).
         /// </summary>
-        public static void EndMatch(uint user, uint cpu)
+        public static void EndMatch(uint user, uint cpu, Action answer = null)
         {
-            Blackboard.Instance.FinalScores(user, cpu);
-            Blackboard.Instance.sceneToLoad = Blackboard.Scene.Menu;
-            Blackboard.Instance.selectedStadiumSprite = null;
-            Blackboard.Instance.matchPlayed = true;
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Loader Scene");
+            Assert.True(Host.RunUntil(() => MatchWorld.Manager.matchState == GameManager.MatchEnum.Playing, 5));
+            for (uint goal = 0; goal < user + cpu; goal++)
+            {
+                MatchWorld.BallIntoGoal(goal < user ? "Goal Right" : "Goal Left");
+                MatchWorld.BannerEnds("Goal");
+            }
+            MatchWorld.LastSeconds(1);
+            Assert.True(Host.RunUntil(() => Popup != WindowId.None || Scene != "Main Scene", 10), "no end; at " + Scene + " / " + Window);
+            if (Popup != WindowId.None)
+            {
+                (answer ?? (() => Tap<RetryMatchVideoPopup>("CloseButtonAction")))();
+            }
             Assert.True(Host.RunUntil(() => Scene == "Menu Scene" && Window != WindowId.LoaderScene && Window != WindowId.MatchGUI, 30), "no menu; at " + Scene + " / " + Window);
+            Host.Run(2.5f);
+        }
+
+        /// <summary>Closes the challenges popup that the score screen may show, as the player would.</summary>
+        public static void CloseChallenges()
+        {
+            if (Popup == WindowId.ChallengePopup)
+            {
+                Press("Escape");
+            }
         }
 
         /// <summary>
