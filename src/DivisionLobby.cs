@@ -63,7 +63,7 @@ public class DivisionLobby : WindowLogic
     {
         if (forwardNavigation && Singleton<WindowManager>.Instance.WindowHistory[1] != WindowId.Main)
         {
-            divisionProgression.SetViewAndAnimate(Singleton<DivisionManager>.Instance.CurrentDivision.Length, Singleton<DivisionManager>.Instance.CurrentDivision.PreviousPosition, Singleton<DivisionManager>.Instance.CurrentDivision.CurrentPosition, Singleton<DivisionManager>.Instance.CurrentDivision.CanDescend);
+            divisionProgression.AnimatePosition(Singleton<DivisionManager>.Instance.CurrentDivision.PreviousPosition, Singleton<DivisionManager>.Instance.CurrentDivision.CurrentPosition, Singleton<DivisionManager>.Instance.CurrentDivision.Length);
         }
 
         if (Singleton<DivisionManager>.Instance.FirstTimePlayingDivisionsMode && !Singleton<Blackboard>.Instance.slot.DivisionsTutorialShown)

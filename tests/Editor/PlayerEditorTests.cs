@@ -23,8 +23,8 @@ namespace Tests.Editor
         {
             StartWorld.Tap<Main>("GoToPlayerEditor");
             Host.Run(1);
-            StartWorld.Tap<PlayerEditorTutorialPopupLogic>("Exit");
             StartWorld.Press("Escape");
+            StartWorld.Tap<PlayerEditorTutorialPopupLogic>("Exit");
             Assert.Equal((WindowId.PlayerEditorPlayerSelection, WindowId.None), (StartWorld.Window, StartWorld.Popup));
         }
 

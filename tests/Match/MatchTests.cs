@@ -231,6 +231,7 @@ namespace Tests.Match
             int gold = Blackboard.Instance.slot.Gold;
             StartWorld.Tap<RetryMatchVideoPopup>("WasteGemsToRetry");
             Assert.True(Host.RunUntil(() => StartWorld.Popup == WindowId.None, 4));
+            StartWorld.Settle();
             Assert.Equal(gold - 2, Blackboard.Instance.slot.Gold);
             Assert.Equal(0u, manager.cpuScore);
             Assert.Equal(60, manager.timeLeft);

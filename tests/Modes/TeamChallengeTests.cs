@@ -73,7 +73,7 @@ namespace Tests.Modes
             b.MustShowChallengesPopup = true;
             StartWorld.EndMatch(3, 0);
 
-            Assert.Equal(WindowId.ChallengePopup, StartWorld.Popup);
+            Assert.True(Host.RunUntil(() => StartWorld.Popup == WindowId.ChallengePopup, 3));
             Host.Run(1);
             Assert.Equal("2/6", UnityEngine.Object.FindObjectOfType<ChallengePopup>().GetComponentsInChildren<UnityEngine.UI.Text>(true).First(t => t.name == "rewardCounterText").text);
             Assert.Equal(new[] { true, true, false, false, false, false }, b.slot.Challenges[team].ToList.Select(c => c.Showed));

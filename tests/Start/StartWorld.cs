@@ -93,11 +93,13 @@ namespace Tests.Start
         }
 
         /// <summary>
-        /// Calls a handler of the live component of type T (named name when several are live), as
-        /// the press of the button wired to it, then runs a frame.
+        /// Once the windows are still, calls a handler of the live component of type T (named name when
+        /// several are live), as the press of the button wired to it, then runs until the windows it
+        /// moves have shown.
         /// </summary>
         public static void Tap<T>(string method, string name = null) where T : Component
         {
+            Host.RunUntil(Still, 1);
             T target = UnityEngine.Object.FindObjectsOfType<T>().First(c => name == null || c.gameObject.name == name);
             MethodInfo handler = null;
             for (Type t = target.GetType(); handler == null; t = t.BaseType)
@@ -105,16 +107,28 @@ namespace Tests.Start
                 handler = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
             }
             handler.Invoke(target, null);
-            Host.Frame();
+            Settle();
         }
 
-        /// <summary>A key pressed and released.</summary>
+        /// <summary>A key pressed and released, then the windows it moves shown.</summary>
         public static void Press(string key)
         {
             Host.SetKey(key, true);
             Host.Frame();
             Host.SetKey(key, false);
+            Settle();
+        }
+
+        /// <summary>Runs a frame, then until the window manager has ended its windows' animations.</summary>
+        public static void Settle()
+        {
             Host.Frame();
+            Host.RunUntil(Still, 1);
+        }
+
+        private static bool Still()
+        {
+            return !WindowManager.IsInstanceValid || WindowManager.Instance.IsReady;
         }
 
         /// <summary>Saves and runs until the save is written.</summary>
@@ -147,7 +161,7 @@ namespace Tests.Start
             Blackboard.Instance.selectedStadiumSprite = null;
             Blackboard.Instance.matchPlayed = true;
             UnityEngine.SceneManagement.SceneManager.LoadScene("Loader Scene");
-            Assert.True(Host.RunUntil(() => Scene == "Menu Scene" && Window != WindowId.LoaderScene && Window != WindowId.MatchGUI, 30), "no menu; at " + Scene + " / " + Window);
+            Assert.True(Host.RunUntil(() => Scene == "Menu Scene" && Window != WindowId.LoaderScene && Window != WindowId.MatchGUI && Still(), 30), "no menu; at " + Scene + " / " + Window);
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 /* The engine stand-in's player loop: the live objects, the message dispatch (messages found by
- * reflection through the type hierarchy, private ones too), Start, coroutines, Invoke, the Destroy
- * queue and the asynchronous operations. A message that throws is logged and the loop goes on. */
+ * reflection through the type hierarchy, private ones too), Start, coroutines, Invoke, the animators'
+ * events, the Destroy queue and the asynchronous operations. A message that throws is logged and the loop goes on. */
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -254,6 +254,13 @@ namespace UnityEngine
             Broadcast("Update", true, NoArg);
             RunInvokes();
             RunCoroutines(false);
+            foreach (Component c in components.ToArray())
+            {
+                if (c is Animator animator && Running(c) && !c.gameObject.isAsset)
+                {
+                    animator.SendEvents();
+                }
+            }
             Broadcast("LateUpdate", true, NoArg);
             RunCoroutines(true);
             RunDestroys();

@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class Animator : Behaviour
+    public partial class Animator : Behaviour
     {
         private const string BaseLayer = "Base Layer.";
         private readonly Dictionary<int, object> _parameters = new Dictionary<int, object>();
@@ -65,6 +65,7 @@ namespace UnityEngine
             _shortNameHash = shortNameHash;
             _time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
             _playedAt = Time.time;
+            EventsFrom(normalizedTime);
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration)
