@@ -34,20 +34,21 @@ namespace UnityEngine
             SceneManager.names.AddRange(names);
         }
 
-        /// <summary>Makes scene 0 active, puts the root prefab's copy in it (Awake/OnEnable; a live object is
-        /// taken as it is) and raises sceneLoaded.</summary>
+        /// <summary>Makes scene 0 active, places its objects, puts the root prefab's copy in it (Awake/OnEnable;
+        /// a live object is taken as it is) and raises sceneLoaded.</summary>
         public static void LoadFirstScene(GameObject rootPrefab = null)
         {
-            SceneManager.activeIndex = 0;
-            if (rootPrefab != null && rootPrefab.isAsset)
+            SceneManager.Activate(0, () =>
             {
-                Cloner.Instantiate(rootPrefab, rootPrefab.name);
-            }
-            else if (rootPrefab != null)
-            {
-                rootPrefab.transform.root.gameObject.sceneIndex = 0;
-            }
-            SceneManager.Activate(0);
+                if (rootPrefab != null && rootPrefab.isAsset)
+                {
+                    Cloner.Instantiate(rootPrefab, rootPrefab.name);
+                }
+                else if (rootPrefab != null)
+                {
+                    rootPrefab.transform.root.gameObject.sceneIndex = 0;
+                }
+            });
         }
 
         /// <summary>One frame: Time moves 1/60 s (scaled); pending loads; Start; FixedUpdate and physics;

@@ -54,12 +54,14 @@ namespace UnityEngine.SceneManagement
             });
         }
 
-        /// <summary>Makes the scene active and raises sceneLoaded (its objects are awake by then).</summary>
-        internal static void Activate(int index)
+        /// <summary>Makes the scene active, places its objects (then the root, for the first scene) and raises
+        /// sceneLoaded (its objects are awake by then).</summary>
+        internal static void Activate(int index, System.Action placeRoot = null)
         {
             activeIndex = index;
             Time.LevelLoaded();
             Host.SceneObjects?.Invoke(new Scene(index).name);
+            placeRoot?.Invoke();
             foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded?.GetInvocationList() ?? new System.Delegate[0])
             {
                 try
