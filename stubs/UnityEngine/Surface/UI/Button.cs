@@ -12,5 +12,9 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        /// <summary>The handler ("Type.Method") its click is wired to in the view, as the editor keeps it; the
+        /// start example's tap of that handler is this button's press.</summary>
+        public string handler;
     }
 }
