@@ -102,6 +102,7 @@ public class CompetitionManager
     public void CreateSurvival(TeamModel playerTeam)
     {
         Singleton<Blackboard>.Instance.slot.CurrentSurvival = new Survival(playerTeam);
+        Singleton<Blackboard>.Instance.slot.CurrentSurvival.Active = true;
     }
 
     //Choose new SurvivalMatch and write on Blackboard

@@ -76,7 +76,7 @@ namespace Tests.Modes
             StartWorld.Tap<DivisionEnd>("GoToNext");
             Assert.Equal(WindowId.Gatcha, StartWorld.Window);
             StartWorld.Tap<GatchaItem>("GetItem");
-            StartWorld.Tap<GatchaItem>("AddGatchaPrize");
+            Host.Run(1);
             Assert.True(DivisionManager.Instance.GatchaReceived);
             Assert.Equal(money + 5, slot.Money);
             StartWorld.Tap<Gatcha>("GoToNext");

@@ -70,7 +70,6 @@ namespace Tests.Modes
             SagaEventsManager events = SagaEventsManager.Instance;
             Assert.Equal(new[] { "spring" }, events.ActiveEventsList.Select(e => e.key));
 
-            StartWorld.Tap<Main>("ConfigureEventsButtons");
             StartWorld.Tap<InputUnityAction>("Action", "Button - MainMenu_GameMode_Events(Clone)");
             Assert.Equal(WindowId.EventLobby, StartWorld.Window);
             Assert.Equal(Blackboard.GameMode.Events, Blackboard.Instance.gameMode);
