@@ -52,7 +52,8 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: Time moves 1/60 s (scaled); pending loads; Start; FixedUpdate and physics;
-        /// Update; Invoke; coroutines; animation events; LateUpdate; end of frame (WaitForEndOfFrame, then Destroy).</summary>
+        /// Update; Invoke; coroutines; animation events; LateUpdate; end of frame (WaitForEndOfFrame, then
+        /// Destroy).</summary>
         public static void Frame()
         {
             World.Frame();

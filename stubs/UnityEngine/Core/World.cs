@@ -1,6 +1,7 @@
 /* The engine stand-in's player loop: the live objects, the message dispatch (messages found by
  * reflection through the type hierarchy, private ones too), Start, coroutines, Invoke, the animators'
- * events, the Destroy queue and the asynchronous operations. A message that throws is logged and the loop goes on. */
+ * events, the Destroy queue and the asynchronous operations. A message that throws is logged and the
+ * loop goes on. */
 using System;
 using System.Collections;
 using System.Collections.Generic;
