@@ -69,7 +69,7 @@ namespace Tests.Modes
             // 3-0 with goals not kicked in: clean sheet, no power-up, goal difference and no sprint.
             StartWorld.EndMatch(3, 0);
 
-            Assert.Equal(WindowId.ChallengePopup, StartWorld.Popup);
+            Assert.True(Host.RunUntil(() => StartWorld.Popup == WindowId.ChallengePopup, 3));
             Host.Run(1);
             Assert.Equal("4/6", UnityEngine.Object.FindObjectOfType<ChallengePopup>().GetComponentsInChildren<UnityEngine.UI.Text>(true).First(t => t.name == "rewardCounterText").text);
             Assert.Equal(new[] { true, true, false, true, false, true }, b.slot.Challenges[team].ToList.Select(c => c.Showed));
