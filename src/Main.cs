@@ -360,5 +360,12 @@ public class Main : WindowLogic
         Debugger.LogInfo($"Internet status: {InternetManager.Instance.internetStatus}");
         Debugger.LogInfo($"Checked internet connection at {Time.realtimeSinceStartup}");
         this.internetStatus = status;
+
+        // Events load only online: once the status turns Online after the menu showed, load them and place their buttons.
+        if (status == InternetStatus.Online && !SagaEventsManager.Instance.AnyActiveEvent)
+        {
+            SagaEventsManager.Instance.Init();
+            ConfigureEventsButtons();
+        }
     }       
 }

@@ -98,6 +98,19 @@ namespace Tests.Modes
         }
 
         [Fact]
+        public void ARestartLoadsTheDownloadedEventsOnceTheGameIsOnline()
+        {
+            StartWithEvents();
+            StartWorld.Restart();
+            Assert.False(SagaEventsManager.Instance.AnyActiveEvent);
+
+            typeof(InternetManager).GetProperty("internetStatus").SetValue(InternetManager.Instance, InternetStatus.Online);
+            Assert.Equal(new[] { "spring" }, SagaEventsManager.Instance.ActiveEventsList.Select(e => e.key));
+            StartWorld.Tap<InputUnityAction>("Action", "Button - MainMenu_GameMode_Events(Clone)");
+            Assert.Equal(WindowId.EventLobby, StartWorld.Window);
+        }
+
+        [Fact]
         public void SkillRewardGivesFreeUpgrades()
         {
             StartWithEvents();
