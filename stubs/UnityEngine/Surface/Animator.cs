@@ -109,12 +109,6 @@ namespace UnityEngine
         public void ResetTrigger(string name) { _parameters.Remove(StringToHash(name)); }
         public void SetBool(string name, bool value) { _parameters[StringToHash(name)] = value; }
 
-        private T Get<T>(string name)
-        {
-            object v;
-            return _parameters.TryGetValue(StringToHash(name), out v) && v is T t ? t : default(T);
-        }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (!string.IsNullOrEmpty(defaultState) && (_fullPathHash == 0 || Time.time - _playedAt >= 1f) && _fullPathHash != StringToHash(defaultState))
