@@ -200,6 +200,7 @@ public class PlayerConfiguration: WindowLogic {
 			Blackboard.Instance.UserPlayer.UserSkills.UpgradeSpeed();
 			Blackboard.Instance.UpgradeSkill();
 			InputManager.Instance.AddLockContext(InputManagerLockContext.ImprovingSkill);
+			UpdateSpeed(true);
 		} else {
 			ShowExchangePopup(price);
 		}
@@ -223,6 +224,7 @@ public class PlayerConfiguration: WindowLogic {
 			Blackboard.Instance.UserPlayer.UserSkills.UpgradeKick();
 			Blackboard.Instance.UpgradeSkill();
 			InputManager.Instance.AddLockContext(InputManagerLockContext.ImprovingSkill);
+			UpdateKick(true);
 		} else {
 			ShowExchangePopup(price);
 		}
@@ -246,6 +248,7 @@ public class PlayerConfiguration: WindowLogic {
 			Blackboard.Instance.UserPlayer.UserSkills.UpgradeJump();
 			Blackboard.Instance.UpgradeSkill();
 			InputManager.Instance.AddLockContext(InputManagerLockContext.ImprovingSkill);
+			UpdateJump(true);
 		} else {
 			ShowExchangePopup(price);
 		}
@@ -269,6 +272,7 @@ public class PlayerConfiguration: WindowLogic {
 			Blackboard.Instance.UserPlayer.UserSkills.UpgradeDash();
 			Blackboard.Instance.UpgradeSkill();
 			InputManager.Instance.AddLockContext(InputManagerLockContext.ImprovingSkill);
+			UpdateDash(true);
 		} else {
 			ShowExchangePopup(price);
 		}
@@ -292,6 +296,7 @@ public class PlayerConfiguration: WindowLogic {
 			Blackboard.Instance.UserPlayer.UserSkills.UpgradePowerUp();
 			Blackboard.Instance.UpgradeSkill();
 			InputManager.Instance.AddLockContext(InputManagerLockContext.ImprovingSkill);
+			UpdatePowerUp(true);
 		} else {
 			ShowExchangePopup(price);
 		}

@@ -7,7 +7,9 @@
  *                               and popup; in a match, its GUI), never a manager's (#n the n-th of
  *                               them); the argument is converted to the handler's parameter, or, for a
  *                               handler without one, names the object to press when several are live;
- *                               refused while the button wired to it (Button.handler) is not interactable
+ *                               refused while the button wired to it (Button.handler) is not interactable;
+ *                               a GUIInput's Action is pressed through its own button's click, so the
+ *                               game's input manager runs it or, while input is locked, logs "Input locked"
  *   type [TEXT]                 types TEXT (empty allowed) into the live input field on screen
  *   pause, resume               the system sends the application to the background and back
  *   key NAME down|up            a key (KeyCode name) or input button held or released
@@ -118,6 +120,17 @@ internal static class Program
         if (buttons.Length > 0 && !buttons.Any(b => b.IsInteractable()))
         {
             throw new ArgumentException("the button of " + target + " is not interactable");
+        }
+        if (component is GUIInput && methodName == nameof(GUIInput.Action))
+        {
+            // A touch reaches a GUIInput's Action through its own button's click, so the game's input lock holds.
+            UnityEngine.UI.Button button = component.GetComponent<UnityEngine.UI.Button>();
+            if (!button.IsInteractable())
+            {
+                throw new ArgumentException("the button of " + target + " is not interactable");
+            }
+            button.onClick.Invoke();
+            return;
         }
         object[] values = parameters.Select(p => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, argument)
             : Convert.ChangeType(argument, p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();

@@ -50,7 +50,7 @@ namespace Tests.Match
             GameObject button = new GameObject("League 1");
             button.AddComponent<UnityEngine.UI.Button>();
             button.AddComponent<CompetitionButton>().Init(CompetitionType.League, 0);
-            button.GetComponent<CompetitionButton>().Action();
+            button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Host.Frame();
         }
 

@@ -25,22 +25,39 @@ namespace Tests.Modes
             int gold = slot.Gold;
 
             StartWorld.Tap<PlayerConfiguration>("ExpandSpeedButton");
+            Assert.Equal(WindowId.None, StartWorld.Popup);
+            Assert.True(slot.Leagues[1].locked);
             StartWorld.Tap<PlayerConfiguration>("ExpandSpeedButton");
             Assert.Equal(1000 - 100 - 200, slot.Money);
             Assert.Equal(3, Blackboard.Instance.UserPlayer.UserSkills.Speed.CurrentLevel);
             Assert.Equal(100, slot.Experience);
             Assert.Equal(2, slot.UserLevel);
-            Assert.True(slot.Leagues[1].locked);
-
-            StartWorld.Tap<PlayerConfiguration>("ExpandSpeedButton");
             Assert.Equal(WindowId.LevelUpPopup, StartWorld.Popup);
             Assert.Equal("1", ((LevelUpPopupViewConfigurator)WindowManager.Instance.CurrentPopup.WindowViewConfigurator).oldLevel.text);
             Assert.False(slot.Leagues[1].locked);
             Assert.False(slot.Tournaments[1].locked);
             Assert.Equal(gold + 5, slot.Gold);
-            Assert.Equal(1000 - 100 - 200 - 300, slot.Money);
             StartWorld.Press("Escape");
             Assert.Equal(WindowId.None, StartWorld.Popup);
+        }
+
+        [Fact]
+        public void ASkillBoughtOnTheSkillsWindowIsSavedAndTheButtonsAnswerAfterIt()
+        {
+            DivisionTests.StartWithJoinedPlayer();
+            StartWorld.Tap<Main>("GoToDivisionOrEditor");
+            StartWorld.Tap<DivisionModeTutorialPopupLogic>("Exit");
+            StartWorld.Tap<DivisionLobby>("GoToSkills");
+            StartWorld.Tap<PlayerConfiguration>("ExpandSpeedButton");
+            StartWorld.Press("Escape");
+            StartWorld.Press("Escape");
+            Assert.Equal(WindowId.Main, StartWorld.Window);
+            StartWorld.Tap<InputWindowNavigation>("Action", "Button - Settings");
+            Assert.Equal(WindowId.Settings, StartWorld.Window);
+
+            StartWorld.Restart();
+            StartWorld.Tap<Main>("GoToDivisionOrEditor");
+            Assert.Equal(2, Blackboard.Instance.UserPlayer.UserSkills.Speed.CurrentLevel);
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace Tests.Modes
 
         private static void Start(int index)
         {
-            Competition(index).Action();
+            Competition(index).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Host.Frame();
         }
 

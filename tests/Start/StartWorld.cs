@@ -108,13 +108,19 @@ namespace Tests.Start
 
         /// <summary>
         /// Once the windows are still, calls a public handler of the live component of type T (named name
-        /// when several are live), as the press of the button wired to it, then runs until the windows it
-        /// moves have shown.
+        /// when several are live), as the press of the button wired to it (a GUIInput's Action through its
+        /// button's click, and so the game's input lock), then runs until the windows it moves have shown.
         /// </summary>
         public static void Tap<T>(string method, string name = null) where T : Component
         {
             Host.RunUntil(Still, 1);
             T target = UnityEngine.Object.FindObjectsOfType<T>().First(c => name == null || c.gameObject.name == name);
+            if (target is GUIInput && method == nameof(GUIInput.Action))
+            {
+                target.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Settle();
+                return;
+            }
             MethodInfo handler = null;
             for (Type t = target.GetType(); handler == null; t = t.BaseType)
             {
