@@ -1,12 +1,11 @@
 /*
  * The encodings data files need: StringCipher and the encrypted data files of DataUtils, the
- * tamper check of CryptedData (reported as a hacker by GameApp, which marks the current user), and
+ * tamper check of CryptedData in a loaded save (GameApp marks the user that the save holds), and
  * Tag's "Key:Value" text.
  */
 using System;
 using System.IO;
 using System.Reflection;
-using ElmeNex.Core.App;
 using ElmeNex.Core.Utils;
 using Xunit;
 
@@ -37,22 +36,41 @@ namespace Tests.Framework
         }
 
         [Fact]
-        public void CryptedDataReportsAnAlteredValueAsAHacker()
+        public void ASaveWithAnAlteredValueFlagsItsUserAndLosesTheCloudButton()
         {
             Tests.Start.StartWorld.StartAtMain();
-            int hacked = 0;
-            GameApp.Instance.OnHackerEvent.AddListener(() => hacked++);
+            int money = Blackboard.Instance.slot.Money;
+            Tests.Start.StartWorld.Save();
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<CloudButton>());
+
+            // The money's plain copy (the first crypted int) no longer matches its scrambled bytes.
+            string file = Tests.Start.StartWorld.DataFile("HeadSoccer.dat");
+            byte[] save = File.ReadAllBytes(file);
+            int record = IndexOf(save, System.Text.Encoding.ASCII.GetBytes("CryptedData`1[[System.Int32"), 0);
+            int value = IndexOf(save, BitConverter.GetBytes(money), record);
+            Array.Copy(BitConverter.GetBytes(99999), 0, save, value, 4);
+            File.WriteAllBytes(file, save);
             HeadSoccerUser other = new HeadSoccerUser();
 
-            CryptedData<int> money = new CryptedData<int>(500);
-            Assert.Equal(500, money.StoredValue);
-            Assert.Equal(0, hacked);
-
-            typeof(CryptedData<int>).GetField("m_storedValue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(money, 99999);
-            Assert.Equal(500, money.StoredValue);
-            Assert.Equal(1, hacked);
+            Tests.Start.StartWorld.Restart();
+            Assert.Equal(money, Blackboard.Instance.slot.Money);
             Assert.True(Blackboard.Instance.user.Hacker.StoredValue);
             Assert.False(other.Hacker.StoredValue);
+            Tests.Start.StartWorld.Restart();
+            Assert.True(Blackboard.Instance.user.Hacker.StoredValue);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<CloudButton>());
+        }
+
+        private static int IndexOf(byte[] data, byte[] part, int from)
+        {
+            for (int i = from; i <= data.Length - part.Length; i++)
+            {
+                if (data.AsSpan(i, part.Length).SequenceEqual(part))
+                {
+                    return i;
+                }
+            }
+            throw new InvalidDataException("not in the save");
         }
 
         [Fact]

@@ -3,8 +3,9 @@
  * ring by ring, loads its config and then reports ready. It owns the user and runs the game's
  * loads, new games and saves through the configured serializer, reporting each through its
  * events; a load that settled a conflict between two installs saves the chosen game back to both
- * sides. An altered crypted value marks the current user and is reported as a hacker. The config
- * is kept on the device only, in its own context next to the game save.
+ * sides. An altered crypted value marks the current user (during a load, the user being loaded)
+ * and is reported as a hacker. The config is kept on the device only, in its own context next to
+ * the game save.
  */
 using System;
 using System.Collections;
@@ -66,6 +67,11 @@ namespace ElmeNex.Core.App
         #endregion
 
         private List<Addon> m_addons;
+
+        /// <summary>
+        /// The user a load is reading, whom the game goes on with; null outside a load.
+        /// </summary>
+        private UserData m_loadingUser;
 
         public SaveGameAppConfig AppConfig { get; private set; }
 
@@ -253,7 +259,7 @@ namespace ElmeNex.Core.App
             {
                 try
                 {
-                    DataContainer data = UserMgr.CreateUser();
+                    DataContainer data = m_loadingUser = UserMgr.CreateUser();
                     if (DataContainerFactory.Deserialize(reader, ContextName, USER_KEY, ref data))
                     {
                         user = (UserData)data;
@@ -263,6 +269,7 @@ namespace ElmeNex.Core.App
                 {
                     Logger.LogWarning("[GameApp] - LoadGame: Unable to load the game: {0}", e.Message);
                 }
+                m_loadingUser = null;
 
                 yield return StartCoroutine(reader.Close());
             }
@@ -330,9 +337,10 @@ namespace ElmeNex.Core.App
 
         private void OnHacked()
         {
-            if (UserMgr != null && UserMgr.GetCurrentUser != null)
+            UserData user = m_loadingUser ?? (UserMgr != null ? UserMgr.GetCurrentUser : null);
+            if (user != null)
             {
-                UserMgr.GetCurrentUser.MarkHacker();
+                user.MarkHacker();
             }
             OnHackerEvent.Invoke();
         }
