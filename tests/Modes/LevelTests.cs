@@ -1,7 +1,7 @@
 /*
  * Levels and skills: upgrading a skill charges its price and raises it, the experience it brings
- * gives the level, and the level-up popup unlocks the next league and cup and pays gold; the level
- * bar at the top level.
+ * gives the level, and the level-up popup unlocks the next league and cup and pays gold; the upgrade
+ * is saved and frees the buttons' input; the level bar at the top level.
  */
 using System.Linq;
 using UnityEngine;
