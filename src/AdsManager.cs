@@ -284,6 +284,7 @@ public class AdsManager : PersistentSingleton<AdsManager>
         this.timeoutCacheCounting = true;
         yield return new WaitForSeconds(timeout);
         this.AdsManagerState = States.Idle;
+        this.cacheTime.Reset();
         DebugDebugger.LogInfo("[Iron Source] Caching timeout reached: " + timeout + " seconds.", default(LogColor), default(LogStyle));
         if (this.CachedFailed != null)
             this.CachedFailed.Invoke(timeout);
