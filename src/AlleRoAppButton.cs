@@ -93,11 +93,12 @@ public class AlleRoAppButton : MonoBehaviour {
             yield return request;
             if (string.IsNullOrEmpty(request.error))
             {
-                icon.sprite = Sprite.Create(request.texture, new Rect(0, 0, request.texture.width, request.texture.height), new Vector2(0.5f, 0.5f));
+                Texture2D texture = request.texture;
+                icon.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 Debug.Log("<color=green>[LALIGAAPPBUTTON] - WRITING icon to: " + Application.persistentDataPath + "/MoreApps/" + GetIconName() + "</color>");
                 // The downloaded texture is re-encoded as PNG and cached for later runs, whatever
                 // format the server sent.
-                File.WriteAllBytes(Application.persistentDataPath + "/" + GetIconName(), request.texture.EncodeToPNG());
+                File.WriteAllBytes(Application.persistentDataPath + "/" + GetIconName(), texture.EncodeToPNG());
             } else
             {
                 // A failed download falls back to the cached file or the bundled icon.
@@ -175,6 +176,9 @@ public class AlleRoAppButton : MonoBehaviour {
             DebugTools.Debugger.LogError("Error trying to open the bundle id: " + bundleId + ". Intent not found:.");
             SingletonAnalyticsManager.Instance.DesignCrossPromoGoToStore();
             Application.OpenURL(appURL);
+            up.Dispose();
+            ca.Dispose();
+            packageManager.Dispose();
             return;
         }else{
              SingletonAnalyticsManager.Instance.DesignCrossPromoGoToGame();
