@@ -124,9 +124,9 @@ public class AndroidPermissionsChecker : MonoBehaviour
         }
 
         // After "ANDROIDPERMISSION =" the class takes letters, digits, whitespace and non-word
-        // characters, so the match runs across lines until a character outside it, such as an
-        // underscore.
-        string inputString = @"ANDROIDPERMISSION\s+=\s+[A-Za-z0-9\p{L}\s\W]+";
+        // characters except line breaks, so the match ends at the end of the line or at a
+        // character outside it, such as an underscore.
+        string inputString = @"ANDROIDPERMISSION\s+=\s+[A-Za-z0-9\p{L}\s\W-[\r\n]]+";
         string replaceString = @"ANDROIDPERMISSION\s+=\s+";
         Regex androidPermissionRegex = new Regex(inputString);
         Regex replacePermissionRegex = new Regex(replaceString);
