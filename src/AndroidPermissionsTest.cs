@@ -17,6 +17,11 @@ public class AndroidPermissionsTest : MonoBehaviour
 			AndroidPermissionsHelper.OnPermissionsRequested -= AndroidPermissionsHelper_OnPermissionsRequested;
 		}
 
+		private void OnDestroy()
+		{
+			Destroy();
+		}
+
 		public void RequestPermissions()
 		{
 			if (Requesting == false)
