@@ -139,9 +139,16 @@ public class AssetID
             int hashCode = (Category != null ? Category.GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ (Element != null ? Element.GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ (Type != null ? Type.GetHashCode() : 0);
-            hashCode = (hashCode * 397) ^ (Variations != null ? Variations.GetHashCode() : 0);
+            hashCode = (hashCode * 397) ^ (Variations != null ? SetHash(Variations) : 0);
             return hashCode;
         }
+    }
+
+    private static int SetHash(List<string> list)
+    {
+        int h = 0;
+        foreach (var s in new HashSet<string>(list)) h ^= (s != null ? s.GetHashCode() : 0);
+        return h;
     }
 
     /// <summary>
