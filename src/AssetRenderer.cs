@@ -82,8 +82,10 @@ public class AssetRenderer : MonoBehaviour
 
 	public void SetCurrentAssetData(AssetID assetID)
 	{
-		// Writes assetID into the existing data object. If that object came from the AssetData
+		// Writes assetID into the existing data object, creating one when none is set. If that object came from the AssetData
 		// overload, the caller's instance changes too, since both hold the same reference.
+		if (this._currentAssetData == null)
+			this._currentAssetData = new AssetData();
 		this._currentAssetData.assetID = assetID;
 		_currentAssetData.CheckResourcePath();
 	}
