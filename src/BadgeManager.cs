@@ -194,6 +194,13 @@ public class BadgeManager
 
 	private void EnableBadge()
 	{
+		if (_unseenBadge != null)
+		{
+			_unseenBadge.DOKill();
+			Color color = _unseenBadge.color;
+			color.a = 1f;
+			_unseenBadge.color = color;
+		}
 		gameObject.SetActive(true);
 	}
 }

@@ -27,6 +27,23 @@ namespace DG.Tweening
             return Add(new Tweener(null, duration, () => t => setter(startValue + (endValue - startValue) * t)));
         }
 
+        /// <summary>Kills the live tweens of a target; returns how many.</summary>
+        public static int Kill(object target, bool complete = false)
+        {
+            if (updater == null)
+                return 0;
+            int killed = 0;
+            foreach (Tween tween in updater.tweens.ToArray())
+            {
+                if (ReferenceEquals(tween.target, target) && tween.IsActive())
+                {
+                    tween.Kill(complete);
+                    killed++;
+                }
+            }
+            return killed;
+        }
+
         internal static Tweener Add(Tweener tween)
         {
             if (updater == null)

@@ -69,6 +69,12 @@ namespace DG.Tweening
             }));
         }
 
+        /// <summary>Kills every tween of this component; with complete, each first jumps to its end.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
+
         private static Tweener Shortcut<T>(UnityEngine.Object target, float duration, Func<T> getter, Action<T> setter, T endValue,
             Func<T, T, float, T> lerp)
         {

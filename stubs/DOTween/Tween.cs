@@ -22,7 +22,7 @@ namespace DG.Tweening
         internal bool killed;
 
         /// <summary>The object animated by a shortcut; the tween dies with it.</summary>
-        private readonly UnityEngine.Object target;
+        internal readonly UnityEngine.Object target;
         /// <summary>Reads the start values when the tween starts and returns what applies an eased position.</summary>
         private readonly Func<Action<float>> startup;
         private Action<float> apply;
