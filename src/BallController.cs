@@ -43,6 +43,7 @@ public class BallController : MonoBehaviour
     private SpriteRenderer shadow;
     private ParticleSystem shadowIce;
     private Vector2 originalShadowPoint;
+    private Vector3 originalShadowScale;
     private RaycastHit2D hit;
 
     private Transform myTransform;
@@ -89,6 +90,7 @@ public class BallController : MonoBehaviour
             {
                 shadow = s;
                 this.originalShadowPoint = this.shadow.transform.position;
+                this.originalShadowScale = this.shadow.transform.localScale;
             }
             if (s.tag == "Ball" || s.tag == "FakeBall")
             {
@@ -504,7 +506,7 @@ public class BallController : MonoBehaviour
             }
             else if (bh > 0)
             {
-                if (this.shadow.transform.localScale.x < 0.5f)
+                if (this.shadow.transform.localScale.x < this.originalShadowScale.x)
                 {
                     this.shadow.transform.localScale = new Vector3
                         (

@@ -14,6 +14,9 @@ public class BallControllerMenu : MonoBehaviour
 
 	bool started = false;
 
+	Vector3 shadowOriginalScale;
+	bool shadowScaleCached = false;
+
 	readonly Vector3 originalPosition = new Vector3(-20, 10, 0);
 
 	public void Init()
@@ -42,6 +45,12 @@ public class BallControllerMenu : MonoBehaviour
 		myTransform = gameObject.transform;
 		ballRigidbody = gameObject.GetComponent<Rigidbody2D>();
 
+		if (!shadowScaleCached)
+		{
+			shadowOriginalScale = shadow.transform.localScale;
+			shadowScaleCached = true;
+		}
+
 		shadow.gameObject.SetActive(true);
 	}
 
@@ -62,7 +71,7 @@ public class BallControllerMenu : MonoBehaviour
 		}
 		else if(distance > 0)
 		{
-			if (shadow.transform.localScale.x < 0.5f)
+			if (shadow.transform.localScale.x < shadowOriginalScale.x)
 			{
 				shadow.transform.localScale = new Vector3(shadow.transform.localScale.x + (distance - distance / 2) * 0.05f, shadow.transform.localScale.y + (distance - distance / 2) * 0.05f, shadow.transform.localScale.z + (distance - distance / 2) * 0.05f);
 			}
