@@ -34,7 +34,7 @@ public class BestFitWithoutCutting : MonoBehaviour
         {
             if (rectTransform.rect.height != 0)
             {
-                if (lastText != text.text)
+                if (lastText != text.text && text.preferredWidth != 0 && text.preferredHeight != 0)
                 {
                     // Example: max 40, width 200 over preferred 400 gives 20, height 50 over
                     // preferred 40 gives 50; min 20, minus 1 is 19.
