@@ -1126,12 +1126,14 @@ public class Blackboard : PersistentSingleton<Blackboard>
 
     public void OnCloudSaveSuccessfull()
     {
+        RemoteSaveSuccess();
         CheckCloudSaveConflictStatus();
         SingletonAnalyticsManager.Instance.DesignCloudSave(true);
     }
 
     public void OnCloudSaveFailure(string error)
     {
+        RemoteSaveFail();
         SingletonAnalyticsManager.Instance.DesignCloudSave(false);
     }
 
@@ -1180,6 +1182,7 @@ public class Blackboard : PersistentSingleton<Blackboard>
     protected override void OnDestroy()
     {
         DoPlayfabEventsUnsubscription();
+        SceneManager.sceneLoaded -= SceneManagerOnSceneLoaded;
         if (InternetManager.IsInstanceValid)
         {
             InternetManager.Instance.InternetOrSystemTimeFetched -= InternetOrSystemTimeFetched;
@@ -1189,6 +1192,9 @@ public class Blackboard : PersistentSingleton<Blackboard>
         if (GameApp.IsInstanceValid)
         {
             app.OnGameLoadedEvent.RemoveListener(OnLoadReady);
+            app.OnAppReadyEvent.RemoveListener(OnAppReady);
+            app.OnGameNewEvent.RemoveListener(OnNew);
+            app.OnHackerEvent.RemoveListener(OnHacked);
         }
 
         if (_downloader != null)
@@ -1323,13 +1329,17 @@ public class Blackboard : PersistentSingleton<Blackboard>
                 }
             }
 
+            if (players.Count == 0)
+            {
+                return;
+            }
             if (next)
             {
                 repeatedIndex = repeatedIndex == players.Count - 1 ? 0 : repeatedIndex + 1;
             }
             else
             {
-                repeatedIndex = repeatedIndex == 0 ? players.Count - 1 : repeatedIndex - 1;
+                repeatedIndex = repeatedIndex <= 0 ? players.Count - 1 : repeatedIndex - 1;
             }
             UserPlayer = players[repeatedIndex].ToPlayerModel();
             UserTeam = HeadSoccerDatabaseManager.Instance.HeadSoccerDatabase.GetTeamByID(UserPlayer.TeamId);
@@ -1736,7 +1746,7 @@ public class Blackboard : PersistentSingleton<Blackboard>
             WWW languagesWWW = new WWW(config.serverDataSave.localizationFilesURL + Constants.knownLanguages[i] + ".json" + randomParameterToAvoidCache);
             yield return languagesWWW;
 
-            if (!string.IsNullOrEmpty(languagesWWW.text))
+            if (string.IsNullOrEmpty(languagesWWW.error) && !string.IsNullOrEmpty(languagesWWW.text))
             {
                 Debugger.LogVerbose("Fetching the new " + Constants.knownLanguages[i] + " strings file...");
                 FileUtils.Save(languagesWWW.text, Constants.knownLanguages[i], "json");
@@ -2024,7 +2034,7 @@ public class Blackboard : PersistentSingleton<Blackboard>
         WWW languagesWWW = new WWW(config.serverDataSave.localizationFilesURL + user.Language + ".json" + randomParameterToAvoidCache);
         yield return languagesWWW;
 
-        if (!string.IsNullOrEmpty(languagesWWW.text))
+        if (string.IsNullOrEmpty(languagesWWW.error) && !string.IsNullOrEmpty(languagesWWW.text))
         {
             Debugger.LogInfo("Fetching the new " + user.Language + " strings file...");
             FileUtils.Save(languagesWWW.text, user.Language, "json");
@@ -2264,7 +2274,8 @@ public class Blackboard : PersistentSingleton<Blackboard>
                 forceUpdate = true;
                 break;
             }
-            else if (MinorVersionOutdated(int.Parse(currentSubstrings[MINOR_UPDATE_INTEGER]), int.Parse(remoteSubstrings[MINOR_UPDATE_INTEGER]))
+            else if (MajorVersionUpToDate(int.Parse(currentSubstrings[MAJOR_UPDATE_INTEGER]), int.Parse(remoteSubstrings[MAJOR_UPDATE_INTEGER]))
+                && MinorVersionOutdated(int.Parse(currentSubstrings[MINOR_UPDATE_INTEGER]), int.Parse(remoteSubstrings[MINOR_UPDATE_INTEGER]))
                 && config.serverDataSave.ForceUpdateEnabled)
             {
                 Debugger.LogInfo("Detected minor version change with force update enabled. Remote version: " + config.serverDataSave.ProductionVersionsList[i]);
