@@ -128,6 +128,7 @@ public class BodyPartSelectorController : PlayerEditorFather
         beardSelected = Blackboard.Instance.slot.BodyParts.GetValueOrDefault(pathsKeys.Beard_path.ToString(), beardsPaths[0]);
 
         skinColorSelected = SkinColorStringToEnum(Blackboard.Instance.slot.BodyParts.GetValueOrDefault(pathsKeys.Skin_path.ToString(), "White"));
+        skinColor = skinColorSelected;
 
         string skinPath = GetSkinPath();
 
@@ -1942,6 +1943,14 @@ public class BodyPartSelectorController : PlayerEditorFather
         if (color == SkinColor.Black.ToString())
         {
             return SkinColor.Black;
+        }
+        if (color == SkinColor.BlackEbony.ToString())
+        {
+            return SkinColor.BlackEbony;
+        }
+        if (color == SkinColor.BrownMedium.ToString())
+        {
+            return SkinColor.BrownMedium;
         }
 
         Debugger.LogError("Failed use of SkinColorStringToEnum, color has to match SkinColor.Any.ToString()");
