@@ -27,6 +27,11 @@ public class CanvasConfigurator : MonoBehaviour
         Configure();
     }
 
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= this.SceneManagerOnSceneLoaded;
+    }
+
     private void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
     {
         if (canvas.worldCamera == null)
