@@ -90,7 +90,7 @@ public class ClothesButtonLoader : MonoBehaviour
 
             string[] splitHideThirdKits = Blackboard.Instance.config.serverDataSave.HideThirdKits.Split(',');
 
-            if (splitHideThirdKits.Contains(Blackboard.Instance.UserTeam.ID))
+            if (splitHideThirdKits.Contains(teamModel.ID))
             {
                 kits = new List<List<AssetData>>()
                 {
