@@ -40,6 +40,8 @@ public class CloudLoadingPopup : WindowLogic
 
         Singleton<GameApp>.Instance.OnGameSavedEvent.RemoveListener(GameSaved);
         Singleton<GameApp>.Instance.OnGameLoadedEvent.RemoveListener(GameLoaded);
+        (Singleton<GameApp>.Instance.GetAddon<ILoginAddon>("Facebook") as LoginAddon).OnLoginEvent.RemoveListener(OnLoginInFacebook);
+        (Singleton<GameApp>.Instance.GetAddon<ILoginAddon>("Playfab") as LoginAddon).OnLoginEvent.RemoveListener(OnLoginInPlayfab);
     }
 
     private void Login()
