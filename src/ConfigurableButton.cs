@@ -88,6 +88,7 @@ public class ConfigurableButton : MonoBehaviour
         if (currentActivity == null)
         {
             Debugger.LogError("Unable to the current Android activity. Won't open the bundle: " + _bundleIdAndroid);
+            unityPlayer.Dispose();
             return;
         }
 
@@ -96,6 +97,8 @@ public class ConfigurableButton : MonoBehaviour
         if (packageManager == null)
         {
             Debugger.LogError("Unable to get the Android package manager. Won't open the bundle: " + _bundleIdAndroid);
+            unityPlayer.Dispose();
+            currentActivity.Dispose();
             return;
         }
 
@@ -111,13 +114,13 @@ public class ConfigurableButton : MonoBehaviour
         {
             SingletonAnalyticsManager.Instance.DesignCrossPromoGoToGame();
             currentActivity.Call("startActivity", intent);
-
-            unityPlayer.Dispose();
-            currentActivity.Dispose();
-            packageManager.Dispose();
-
-            if(intent != null)
-                intent.Dispose();
         }
+
+        unityPlayer.Dispose();
+        currentActivity.Dispose();
+        packageManager.Dispose();
+
+        if(intent != null)
+            intent.Dispose();
     }
 }
