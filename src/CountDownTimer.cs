@@ -13,6 +13,7 @@ public class CountDownTimer : MonoBehaviour {
     System.TimeSpan ts;
     System.Timers.Timer timer;
     string countDownTime;
+    volatile bool tickPending;
 
     public void configureTimer(DateTime endTime) {
         double timeInterval = (endTime - System.DateTime.Now).TotalMilliseconds;
@@ -30,11 +31,17 @@ public class CountDownTimer : MonoBehaviour {
     }
 
     void onTimeDown(object sender, ElapsedEventArgs args) {
-        timeDown();
+        tickPending = true;
     }
 
     void timeDown() {
         TimeSpan ElapsedTS = ts - (System.DateTime.Now - this.startTime);
+        if(ElapsedTS <= TimeSpan.Zero) {
+            ElapsedTS = TimeSpan.Zero;
+            if(timer != null) {
+                timer.Stop();
+            }
+        }
 
         if(ElapsedTS.Days > 0) {
             this.countDownTime = String.Format(Localization.Get("ENDS"), ElapsedTS.Days);
@@ -56,6 +63,10 @@ public class CountDownTimer : MonoBehaviour {
     }
 
     void Update() {
+        if (tickPending) {
+            tickPending = false;
+            timeDown();
+        }
         if (contdownText.text != countDownTime) {
             contdownText.text = countDownTime;
         }
