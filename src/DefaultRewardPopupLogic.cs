@@ -10,6 +10,7 @@ public class DefaultRewardPopupLogic : WindowLogic
     private bool   Gems;
     private int    amount;
     private string description;
+    private bool   rewardAccepted;
 
     [SerializeField]
     private RectTransform prizeParticlesOrigin;
@@ -24,10 +25,14 @@ public class DefaultRewardPopupLogic : WindowLogic
         Gems          = (bool)windowViewConfiguration.parameters[5];
         description   = windowViewConfiguration.parameters[1] as string;
         amount        = int.Parse(windowViewConfiguration.parameters[2] as string);
+        rewardAccepted = false;
     }
 
     public void AcceptReward()
     {
+        if (rewardAccepted)
+            return;
+        rewardAccepted = true;
         Singleton<SingletonCurrencyManager>.Instance.ModifyCurrency(CurrencyAction.Add, (Gems ? Currency.Gold : Currency.Money), amount, CurrencyContext.NoIAP);
 
         AssetData particle;
