@@ -180,7 +180,7 @@ public class DivisionManager : PersistentSingleton<DivisionManager>
             {
                 Debug.LogVerbose("Selecting the next skill to improve...");
                 skillToUpgrade = (SkillsEnum) skills.GetValue(r.Next(skills.Length));
-            } while (used.Contains(skillToUpgrade) && IsSkillMax(opponent, skillToUpgrade));
+            } while (IsSkillMax(opponent, skillToUpgrade) || (used.Contains(skillToUpgrade) && skills.Cast<SkillsEnum>().Any(s => !used.Contains(s) && !IsSkillMax(opponent, s))));
             Debug.LogVerbose("Improving: " + skillToUpgrade);
 
             switch (skillToUpgrade)
