@@ -26,6 +26,7 @@ public class EditorNameController : MonoBehaviour
     public void Init(string gender, bool allowSelection)
     {
         Blackboard.Instance.OnUserPlayerChanged += InstanceOnOnUserPlayerChanged;
+        inventorySelector.OnSubCategorySelected -= InventorySelectorOnOnSubCategorySelected;
         inventorySelector.OnSubCategorySelected += InventorySelectorOnOnSubCategorySelected;
 
         if (Blackboard.Instance.slot.FirstTimeEditor)
@@ -129,6 +130,11 @@ public class EditorNameController : MonoBehaviour
         if (Blackboard.IsInstanceValid)
         {
             Blackboard.Instance.OnUserPlayerChanged -= InstanceOnOnUserPlayerChanged;
+        }
+
+        if (inventorySelector != null)
+        {
+            inventorySelector.OnSubCategorySelected -= InventorySelectorOnOnSubCategorySelected;
         }
     }
 
