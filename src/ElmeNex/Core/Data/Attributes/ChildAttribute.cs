@@ -134,7 +134,7 @@ namespace ElmeNex.Core.Data.Attributes
             }
             else
             {
-                var genericType = valueType.GetGenericTypeDefinition();
+                var genericType = valueType.IsGenericType ? valueType.GetGenericTypeDefinition() : null;
                 if (genericType == typeof(List<>))
                 {
                     success = DeserializeImp_List(data, context, value, valueType, out ret);
@@ -167,7 +167,7 @@ namespace ElmeNex.Core.Data.Attributes
             }
             else
             {
-                var genericType = valueType.GetGenericTypeDefinition();
+                var genericType = valueType.IsGenericType ? valueType.GetGenericTypeDefinition() : null;
                 if (genericType == typeof(List<>))
                 {
                     SerializeImp_List(data, context, value, valueType);
@@ -214,7 +214,7 @@ namespace ElmeNex.Core.Data.Attributes
                 // already be typed as DataContainer.
                 var chain = new SerializationChain();
                 // item has the implicit type!
-                var success = chain.Deserialize(data, nameInParent, context, ref item);
+                var success = chain.Deserialize(data, nameInParent, finalContext, ref item);
                 if (!success)
                 {
                     item = null;
@@ -391,9 +391,9 @@ namespace ElmeNex.Core.Data.Attributes
             var retValue = (value != null ? value : Activator.CreateInstance(valueType)) as IDictionary;
             IList keysToRemove = null;
 
-            // Existing keys are gathered as removal candidates, but only when the saved count is
-            // positive; each key read back is struck from this list below.
-            if (countDict > 0)
+            // Existing keys are gathered as removal candidates, but only when the dictionary
+            // already holds entries; each key read back is struck from this list below.
+            if (retValue.Count > 0)
             {
                 keysToRemove = Activator.CreateInstance(typeof(List<>).MakeGenericType(generics[0])) as IList;
                 foreach (var key in retValue.Keys)
@@ -517,7 +517,7 @@ namespace ElmeNex.Core.Data.Attributes
             // knowing the type arguments at compile time.
             var valueAsDict = Convert.ChangeType(value, valueType) as IDictionary;
 
-            var count = valueAsDict.Count;
+            var count = valueAsDict != null ? valueAsDict.Count : 0;
             data.WriteInt(TransformKey(data.CAPA.IsEditor, Count_Key, typeof(int), isTemp: true , editorReadOnly: true, editorTooltip: "Number of Items"),
                 count, context);
 
@@ -689,11 +689,11 @@ namespace ElmeNex.Core.Data.Attributes
 
             // The count is written before the entries because the reader loops on it and trims the
             // list against it.
-            data.WriteInt(TransformKey(data.CAPA.IsEditor, Count_Key, typeof(int), isTemp: true, editorReadOnly: true, editorTooltip: "Number of Items"), valueAsList.Count, context);
+            data.WriteInt(TransformKey(data.CAPA.IsEditor, Count_Key, typeof(int), isTemp: true, editorReadOnly: true, editorTooltip: "Number of Items"), valueAsList != null ? valueAsList.Count : 0, context);
 
             var valueIsDataContainer = IsSameOrSubClass(generics[0], typeof(DataContainer));
 
-            for (var index = 0; index < valueAsList.Count; index++)
+            for (var index = 0; valueAsList != null && index < valueAsList.Count; index++)
             {
                 var childName = string.Format("{0} ({1})", Name, index);
                 Logger.LogInfo(LogLevel.VERBOSE, "[ChildListAttribute] - SerializeImp_List: about to serialize [{0}]",
