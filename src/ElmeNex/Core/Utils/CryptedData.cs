@@ -85,7 +85,7 @@ namespace ElmeNex.Core.Utils
 
         public override bool Equals(object obj)
         {
-            return StoredValue.Equals((T)obj);
+            return obj is T && StoredValue.Equals((T)obj);
         }
 
         public Type GetType()
