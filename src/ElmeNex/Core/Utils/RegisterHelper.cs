@@ -104,6 +104,6 @@ namespace ElmeNex.Core.Utils
         /// <summary>
         /// Enemy in namespace A.B gives the key B.Enemy.
         /// </summary>
-        private static string	GetName(System.Type item) { return string.Format("{0}.{1}", item.Namespace.Split('.').Last(), item.Name); }
+        private static string	GetName(System.Type item) { return string.Format("{0}.{1}", (item.Namespace ?? string.Empty).Split('.').Last(), item.Name); }
 	}
 }
