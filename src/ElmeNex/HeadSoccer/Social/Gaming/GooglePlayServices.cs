@@ -88,7 +88,7 @@ namespace ElmeNex.HeadSoccer.Social.Gaming
 
         public void UnlockAchievement (string achievementCommonName)
         {
-            if (!SocialDataLoaded && !IsUserAuthenticated ())
+            if (!SocialDataLoaded || !IsUserAuthenticated ())
             {
                 Debugger.LogWarning ("ElmeNex.HeadSoccer.Social.Gaming - Trying to UNLOCK ACHIEVEMENT, but user or socialdata are not logged in");
                 return;
@@ -126,7 +126,7 @@ namespace ElmeNex.HeadSoccer.Social.Gaming
 
         public void ShowLeaderBoard (string leaderBoard)
         {
-            if (!SocialDataLoaded && !IsUserAuthenticated ())
+            if (!SocialDataLoaded || !IsUserAuthenticated ())
             {
                 Debugger.LogWarning ("ElmeNex.HeadSoccer.Social.Gaming - Trying to SHOW LEADERBOARD, but user or socialdata are not logged in");
                 return;
@@ -158,7 +158,7 @@ namespace ElmeNex.HeadSoccer.Social.Gaming
 
         public void SubmitToLeaderBoard(string leaderBoardID, object value, Action<bool> submitCallback = null)
         {
-            if (!SocialDataLoaded && !IsUserAuthenticated())
+            if (!SocialDataLoaded || !IsUserAuthenticated())
             {
                 Debugger.LogWarning("ElmeNex.HeadSoccer.Social.Gaming - Trying to SUBMIT LEADERBOARD, but user or socialdata are not logged in");
                 return;
