@@ -149,7 +149,7 @@ namespace ElmeNex.Platform.iOS.ForceTouch
                     // gives 0.5.
                     float percent = m_presure.LowPassValue() / t.maximumPossiblePressure;
 
-                    if (percent >= MinimunThresshold && m_touchDuration >= MinimunDelay)
+                    if (percent * 100f >= MinimunThresshold && m_touchDuration >= MinimunDelay)
                     {
                         // The first qualifying frame fires only Start; progress events begin the
                         // following frame with the ratio, the seconds held and whether the finger
