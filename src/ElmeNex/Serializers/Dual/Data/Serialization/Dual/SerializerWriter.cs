@@ -18,7 +18,7 @@ namespace ElmeNex.Serializers.Dual.Data.Serialization.Dual
 {
     public class ContextWriter : DataContextWriter
     {
-        public override bool SupportRandomAccess { get { return true; } }
+        public override bool SupportRandomAccess { get { return false; } }
 
         /// <summary>
         /// True only when each present context is valid; with both sides null it is true.
