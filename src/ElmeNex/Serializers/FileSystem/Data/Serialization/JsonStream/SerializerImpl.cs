@@ -123,7 +123,10 @@ namespace ElmeNex.Serializers.FileSystem.Data.Serialization.JsonStream
         protected override bool DeleteContextImpl(Dictionary<string, object> parameters)
         {
             // Get filename
-            string fileName = (string)parameters[FILENAME_TOKEN];
+            object fileNameObject;
+            if (!parameters.TryGetValue(FILENAME_TOKEN, out fileNameObject))
+                return false;
+            string fileName = (string)fileNameObject;
 
             // Concatenate file path
             fileName = Path.Combine(UnityEngine.Application.persistentDataPath, fileName);
