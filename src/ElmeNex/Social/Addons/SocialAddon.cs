@@ -331,6 +331,7 @@ namespace ElmeNex.Social.Addons
             }
             #endregion sanity_checks
 
+            m_postScoreInProgress = true;
             StartCoroutine(PostScore(data));
             return true;
         }
@@ -476,10 +477,14 @@ namespace ElmeNex.Social.Addons
         }
         /// <summary>
         /// Detaches listeners before Clear, so clearing does not reach OnCleanMessageListEvent
-        /// subscribers; it reads m_messages without checking it first.
+        /// subscribers; it does nothing when m_messages is null.
         /// </summary>
         protected virtual void DeinitializeMessage()
         {
+            if (m_messages == null)
+            {
+                return;
+            }
             m_messages.OnCleanListEvent.RemoveListener(OnCleanMessageListEventHandler);
             m_messages.OnDeletedItemEvent.RemoveListener(OnDeletedMessageEventHandler);
             m_messages.OnPopulateListEvent.RemoveListener(OnPopulateMessageListEventHandler);
