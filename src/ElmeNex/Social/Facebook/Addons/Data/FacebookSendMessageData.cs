@@ -27,7 +27,7 @@ namespace ElmeNex.Social.Facebook.Addons.Data
         {
             // Valid only when title, message and item id are non-empty and SendToList has at least
             // one entry; ActionType is not checked.
-            return !(string.IsNullOrEmpty(Title) || string.IsNullOrEmpty(Message) || string.IsNullOrEmpty(ItemID) || SendToList.Length == 0);
+            return !(string.IsNullOrEmpty(Title) || string.IsNullOrEmpty(Message) || string.IsNullOrEmpty(ItemID) || SendToList == null || SendToList.Length == 0);
         }
         #endregion
     }
