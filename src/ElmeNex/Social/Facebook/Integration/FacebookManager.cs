@@ -351,11 +351,11 @@ namespace ElmeNex.Social.Facebook.Integration
 			{
 				if (url.Contains("?"))
 				{
-					reqstr += string.Format("&limit={0}", limitCount - 1); //API says limit max is 400
+					reqstr += string.Format("&limit={0}", limitCount); //API says limit max is 400
 				}
 				else
 				{
-					reqstr += string.Format("?limit={0}", limitCount - 1); //API says limit max is 400
+					reqstr += string.Format("?limit={0}", limitCount); //API says limit max is 400
 				}
 			}
 
@@ -536,7 +536,7 @@ namespace ElmeNex.Social.Facebook.Integration
 
 			var queryParams = new Dictionary<string, string>()
 			{
-				{"access_token", AccessToken.CurrentAccessToken.TokenString},
+				{"access_token", AccessToken.CurrentAccessToken != null ? AccessToken.CurrentAccessToken.TokenString : string.Empty},
 			};
 
 			APIcallback(String.Format("/{0}/scores", FB.AppId), HttpMethod.GET, (responseDict, error) =>
@@ -607,7 +607,7 @@ namespace ElmeNex.Social.Facebook.Integration
 			m_isAvatarsByScoreRequestPending = true;
 			Logger.LogInfo(LogLevel.VERBOSE, "[FacebookManager] - GetFriendsAvatarsByScore: called...");
 
-			GetScoreLeaderboard(overrideUserScore, (isResponseOk, leaderboardList, currentUserIdx) =>
+			if (!GetScoreLeaderboard(overrideUserScore, (isResponseOk, leaderboardList, currentUserIdx) =>
 			{
 				List<FacebookAddonUserData> filteredList = null;
 				if (isResponseOk)
@@ -627,7 +627,10 @@ namespace ElmeNex.Social.Facebook.Integration
 
 				if (callback != null)
 					callback(filteredList);
-			});
+			}))
+			{
+				m_isAvatarsByScoreRequestPending = false;
+			}
 		}
 
 		/// <summary>
@@ -1047,7 +1050,7 @@ namespace ElmeNex.Social.Facebook.Integration
 			{
 				{"height", height.ToString()},
 				{"width", width.ToString()},
-				{"access_token", AccessToken.CurrentAccessToken.TokenString}
+				{"access_token", AccessToken.CurrentAccessToken != null ? AccessToken.CurrentAccessToken.TokenString : string.Empty}
 			};
 
 			APIcallback("/me/picture", HttpMethod.GET, (response, error) =>
@@ -1191,7 +1194,7 @@ namespace ElmeNex.Social.Facebook.Integration
 						responseDict = dataList[0] as Dictionary<string, object>;
 						if (responseDict.TryGetValue("score", out dataValue))
 						{
-							if (long.TryParse(dataValue as string, out score))
+							if (long.TryParse(Convert.ToString(dataValue), out score))
 							{
 								isSuccess = true;
 							}
@@ -1258,6 +1261,8 @@ namespace ElmeNex.Social.Facebook.Integration
 							{
 								m_isScoreSendRequestPending = false;
 								Logger.LogError("<color=red>[FacebookManager] - SetUserScoreWithPermissions</color>: couldn't request permission...");
+								if (OnScoreSentEvent != null)
+									OnScoreSentEvent(false, newScore);
 							}
 						});
 					}
@@ -1285,7 +1290,7 @@ namespace ElmeNex.Social.Facebook.Integration
 			var queryParams = new Dictionary<string, string>()
 			{
 				{"score", newScore.ToString()},
-				{"access_token", AccessToken.CurrentAccessToken.TokenString}
+				{"access_token", AccessToken.CurrentAccessToken != null ? AccessToken.CurrentAccessToken.TokenString : string.Empty}
 			};
 
 			APIcallback("/me/scores", HttpMethod.POST, (IDictionary<string, object> responseDict, string error) =>
