@@ -168,6 +168,7 @@ namespace ElmeNex.Social.Facebook.Integration.Tools
                 // Decrementing i makes the loop's ++i land on the same URL, so with retry on, the
                 // loop moves past a URL only once it succeeds; success is cleared on any failure,
                 // even if a later retry works.
+                success &= scrappedOk;
                 if(!scrappedOk && autoRetryOnFail)
                 {
                     scrappingStatus += "E";
