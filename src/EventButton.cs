@@ -62,6 +62,6 @@ public class EventButton : MonoBehaviour {
     }
 
     public void Disable() {
-        _unityAction.action.RemoveAllListeners();
+        if (_unityAction != null) _unityAction.action.RemoveAllListeners();
     }
 }
