@@ -37,6 +37,7 @@ public class EventRewardPopup : WindowLogic
         var rewardType = _reward.getType();
 
         string animToPlay = ANIM_COINS;
+        particle = null;
 
         switch (rewardType)
         {
