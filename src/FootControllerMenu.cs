@@ -22,6 +22,11 @@ public class FootControllerMenu : MonoBehaviour
         CacheTheBallVelocity();
     }
 
+    void FixedUpdate()
+    {
+        CacheTheBallVelocity();
+    }
+
     void CacheTheBallVelocity()
     {
         ballVelocity = ball.GetComponent<Rigidbody2D>().velocity;
