@@ -64,7 +64,8 @@ public class GUIPlayerInfo : MonoBehaviour
 			int previousExperience = levelXP[Mathf.Clamp(Singleton<Blackboard>.Instance.slot.UserLevel - 1, 0, levelXP.Count - 1)];
 			int nextExperience = levelXP[Mathf.Clamp(Singleton<Blackboard>.Instance.slot.UserLevel, 0, levelXP.Count - 1)];
 			int currentExperience = Singleton<Blackboard>.Instance.slot.Experience - previousExperience;
-			int cachedExperience = int.Parse(this.percentageLabel.text.Split('/')[0]);
+			int cachedExperience;
+			int.TryParse(this.percentageLabel.text.Split('/')[0], out cachedExperience);
 			float progress = 0f;
 			if (Singleton<Blackboard>.Instance.slot.UserLevel < levelXP.Count)
 			{
@@ -75,7 +76,11 @@ public class GUIPlayerInfo : MonoBehaviour
 				progress = 1f;
 				this.percentageLabel.text = "MAX";
 			}
-			if (animate)
+			if (Singleton<Blackboard>.Instance.slot.UserLevel >= levelXP.Count)
+			{
+				this.progressBarImage.fillAmount = progress;
+			}
+			else if (animate)
 			{
 				this.progressBarImage.DOFillAmount(progress, 0.5f);
 				DOTween.To(() => cachedExperience, delegate (int incrementedCachedExperience)

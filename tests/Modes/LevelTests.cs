@@ -73,6 +73,7 @@ namespace Tests.Modes
             Host.Run(1);
             Assert.Equal("9", info.GetComponentsInChildren<UnityEngine.UI.Text>(true).First(t => t.name == "numericLevelLabel").text);
             Assert.Equal(1f, info.GetComponentsInChildren<UnityEngine.UI.Image>(true).First(i => i.name == "progressBarImage").fillAmount);
+            Assert.Equal("MAX", info.GetComponentsInChildren<UnityEngine.UI.Text>(true).First(t => t.name == "percentageLabel").text);
         }
     }
 }
