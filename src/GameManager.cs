@@ -928,13 +928,13 @@ public class GameManager : Singleton<GameManager>
 
         if (matchState == MatchEnum.Playing || matchState == MatchEnum.Goal || matchState == MatchEnum.Foul || matchState == MatchEnum.PowerUp || matchState == MatchEnum.SuddenDeath)
         {
-            elapsedTime += Time.deltaTime;
-            matchGuiConfigurator.SetTimerLineFill(Time.deltaTime / originalTimeLeft);
-
             if (ElmeNex.Core.Utils.Singleton<Blackboard>.Instance.gameMode == Blackboard.GameMode.Tutorial && _stopCounter)
             {
                 return;
             }
+
+            elapsedTime += Time.deltaTime;
+            matchGuiConfigurator.SetTimerLineFill(Time.deltaTime / originalTimeLeft);
             
             if (elapsedTime > 1.0f)
             {
