@@ -66,7 +66,7 @@ public class HeadSoccerAssetDatabase : ScriptableObject
 	{
 		List<AssetData> lstAssetData = AssetsData.Where(p => p.AssetId.Type == gender && p.AssetId.Element == teamId && p.AssetId.Variations.Contains(variation)).ToList();
 
-		if(lstAssetData != null)
+		if(lstAssetData.Count > 0)
 		{
 			Debugger.LogDebug("Kit found for team id: "+teamId+"and variation: "+variation);
 			return lstAssetData;
