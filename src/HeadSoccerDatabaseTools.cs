@@ -22,12 +22,13 @@ public static class HeadSoccerDatabaseTools
 	/// <returns>A string with the new path ..</returns>
 	public static string AssetPathToSystemPath(string path)
     {
-        return Path.Combine(UnityEngine.Application.dataPath.Replace("Assets", string.Empty), path);
+        string dataPath = UnityEngine.Application.dataPath;
+        return Path.Combine(dataPath.Substring(0, dataPath.Length - "Assets".Length), path);
     }
 
     public static string RemoveParametersFromString(string input)
     {
-        string pattern = "(\\[.*\\])|(\".*\")|('.*')|(\\(.*\\))";
+        string pattern = "(\\[.*?\\])|(\".*?\")|('.*?')|(\\(.*?\\))";
         return Regex.Replace(input, pattern, string.Empty);
     }
 
@@ -86,7 +87,11 @@ public static class HeadSoccerDatabaseTools
 
         if (enumerable.Count() == 2)
         {
-            if (currentIndex == 1)
+            if (increment == 0)
+            {
+                myIndex = currentIndex;
+            }
+            else if (currentIndex == 1)
             {
                 myIndex = 0;
             }
