@@ -73,6 +73,7 @@ public class IAPViewConfigurator : MonoBehaviour
             }
             if (animator != null)
             {
+                animator.enabled = true;
                 animator.Play("Bounce");
             }
         }
@@ -89,7 +90,7 @@ public class IAPViewConfigurator : MonoBehaviour
 
             if (animator != null)
             {
-                animator.StopPlayback();
+                animator.enabled = false;
             }
         }
     }
