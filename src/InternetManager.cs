@@ -188,12 +188,16 @@ public class InternetManager : PersistentSingleton<InternetManager>
 
         try
         {
-            var responseRequest = (HttpWebResponse)request.GetResponse();
-            if (responseRequest.StatusCode == HttpStatusCode.OK)
+            using (var responseRequest = (HttpWebResponse)request.GetResponse())
             {
-                // Process the response stream... (could be JSON, XML or HTML etc.)
-                var sr = new StreamReader(responseRequest.GetResponseStream());
-                response = sr.ReadToEnd();
+                if (responseRequest.StatusCode == HttpStatusCode.OK)
+                {
+                    // Process the response stream... (could be JSON, XML or HTML etc.)
+                    using (var sr = new StreamReader(responseRequest.GetResponseStream()))
+                    {
+                        response = sr.ReadToEnd();
+                    }
+                }
             }
         }
         catch (Exception e)
