@@ -93,6 +93,7 @@ public class InventoryCategoryButton : MonoBehaviour
     public void Unselect()
     {        
         this.buttonImage.color = new Color32(79, 79, 79, 255);      
+        layoutElement.DOKill();
         buttonLabel.gameObject.SetActive(false);
 
         layoutElement.DOMinSize(new Vector2(170, layoutElement.minHeight), 0.25f);
