@@ -110,6 +110,11 @@ public class InventoryElementButton : MonoBehaviour
         Singleton<WindowManager>.Instance.OnWindowPreShow += InstanceOnOnWindowPreShow;
         Singleton<WindowManager>.Instance.OnWindowHidden += InstanceOnOnWindowHidden;
 
+        if (this.inventorySelector != null)
+        {
+            this.inventorySelector.ElementsLoadedHandler -= InventorySelectorOnElementsLoadedHandler;
+        }
+        inventorySelector.ElementsLoadedHandler -= InventorySelectorOnElementsLoadedHandler;
         inventorySelector.ElementsLoadedHandler += InventorySelectorOnElementsLoadedHandler;
 
         scrollRect = inventorySelector.elementContent.transform.parent.parent.GetComponent<ScrollRectEx>();
@@ -280,8 +285,8 @@ public class InventoryElementButton : MonoBehaviour
     void InstanceOnOnWindowPreShow(Window window, bool forward) {
         if (window is PopupWindow) {
         if (!playersInBackground) {
+                playersInBackground = true;
                 foreach (SpriteRenderer sprite in sprites) {
-                    playersInBackground = true;
                     if (sprite != null) {
                         if (!sprite.sortingLayerName.Equals("Background")) {
                             sprite.sortingLayerName = "Players";
@@ -730,8 +735,12 @@ public class InventoryElementButton : MonoBehaviour
                 case Currency.Videos:
                     ChangeButtonColor(ButtonForeground, ButtonLabel, ButtonBlueColor, TextBlueColor);
                     ButtonLabel.text = Localization.Get("Watch");
-                    var button = Button.gameObject.AddComponent<AdRequester>();
-                    button.ConfigureForVideos();
+                    var button = Button.gameObject.GetComponent<AdRequester>();
+                    if (button == null)
+                    {
+                        button = Button.gameObject.AddComponent<AdRequester>();
+                        button.ConfigureForVideos();
+                    }
                     break;
             }
         }
@@ -866,7 +875,7 @@ public class InventoryElementButton : MonoBehaviour
                 RemoveButton.gameObject.SetActive(activeByHasRemove);
             }
         }
-        else
+        else if (RemoveButton != null)
         {
             RemoveButton.gameObject.SetActive(false);
         }
@@ -1069,6 +1078,10 @@ public class InventoryElementButton : MonoBehaviour
                             if (canFadeIn)
                                 sprite.color = new Color(1, 1, 1, 1f);
                         }
+                        else if (sprite.color.a == 0)
+                        {
+                            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1f);
+                        }
                     }
 
                     if (!centered && !playerPrefabButton.interactable && item.InventoryItemId.GetTagValue("Zone") != "PreInventory")
@@ -1085,7 +1098,7 @@ public class InventoryElementButton : MonoBehaviour
                 if (sprite.color.a == 0)
                     return;
 
-                sprite.color = new Color(1, 1, 1, 0f);
+                sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 0f);
 
                 if (playerPrefabButton.interactable && item.InventoryItemId.GetTagValue("Zone") != "PreInventory")
                 {
@@ -1130,6 +1143,14 @@ public class InventoryElementButton : MonoBehaviour
         {
             Singleton<WindowManager>.Instance.OnWindowPreShow -= InstanceOnOnWindowPreShow;
             Singleton<WindowManager>.Instance.OnWindowHidden -= InstanceOnOnWindowHidden;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (inventorySelector != null)
+        {
+            inventorySelector.ElementsLoadedHandler -= InventorySelectorOnElementsLoadedHandler;
         }
     }
 
