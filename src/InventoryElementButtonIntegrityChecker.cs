@@ -88,6 +88,10 @@ public class InventoryElementButtonIntegrityChecker : MonoBehaviour
         AssetData inventoryItemDictionary =
             Blackboard.Instance.UserPlayer.Parts.FirstOrDefault(asset =>
                 asset.AssetId.Category == subcategory);
+        if (inventoryItemDictionary == null)
+        {
+            return null;
+        }
         string element = inventoryItemDictionary.AssetId.Element;
 
         PlayerModelDynamicParts playerData =
@@ -118,6 +122,10 @@ public class InventoryElementButtonIntegrityChecker : MonoBehaviour
                          i.inventoryItemID.GetTagValue("Subcategory").Equals(subcategory) &&
                          i.inventoryItemID.GetTagValue("Element").Equals(element) &&
                          i.inventoryItemID.GetTagValue("Color").Equals(color));
+                    if (globalItem == null)
+                    {
+                        return null;
+                    }
                     Blackboard.Instance.slot.GlobalInventory.AddItem(new InventoryItemDynamic(globalItem.InventoryItemId, globalItem.administrationId, InventoryItem.States.Available, 1));
                 }
 
