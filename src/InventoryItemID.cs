@@ -74,7 +74,8 @@ public class InventoryItemID
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        // IsSame compares tag count and tag membership, so only the count is guaranteed equal for equal IDs
+        return Tags.Count;
     }
 
     public static bool operator ==(InventoryItemID left, InventoryItemID right)
@@ -109,16 +110,15 @@ public class InventoryItemID
 
     public void ChangeTag(string oldKey, string oldValue, string newKey, string newValue)
     {
-        var tagToRemove = new Tag(oldKey, oldValue);
         var tagToUpdate = Tags.FirstOrDefault(tag => tag.Key == oldKey);
 
         if (tagToUpdate != null)
         {
-            tagToUpdate = new Tag(newKey, newValue);
+            var index = Tags.IndexOf(tagToUpdate);
 
-            var index = Tags.IndexOf(tagToRemove);
+            tagToUpdate = new Tag(newKey, newValue);
             
-            Tags.Remove(tagToRemove);
+            Tags.RemoveAt(index);
             Tags.Insert(index, tagToUpdate);
         }
         else
