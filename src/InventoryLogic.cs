@@ -278,7 +278,7 @@ public class InventoryLogic : WindowLogic
 
     protected override void WindowOnBackground(Window window)
     {
-        base.WindowOnForeground(window);
+        base.WindowOnBackground(window);
         if (window.WindowId == WindowId.InventoryPopup)
         {
             HidePlayer();
@@ -366,6 +366,11 @@ public class InventoryLogic : WindowLogic
             Singleton<Blackboard>.Instance.OnUserPlayerChanged -= UpdateControllers;
             Singleton<Blackboard>.Instance.OnPreUserPlayerChanged -= Unsubscribe;
             Singleton<Blackboard>.Instance.OnUserPlayerChanged -= Subscribe;
+        }
+
+        if (Singleton<ParticleManager>.IsInstanceValid)
+        {
+            Singleton<ParticleManager>.Instance.AllParticlesDidFinishEvent -= InstanceOnAllParticlesDidFinishEvent;
         }
     }
 
