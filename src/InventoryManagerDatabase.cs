@@ -113,6 +113,9 @@ public class InventoryManagerDatabase : ScriptableObject
     {
         var item = Items.FirstOrDefault(a => a.resourcePath == resourcePath);
 
+        if (includeBundles && item == null)
+            item = Bundles.FirstOrDefault(a => a.resourcePath == resourcePath);
+
         return item;
     }
 
