@@ -852,9 +852,8 @@ public class InventorySelector : MonoBehaviour {
 
 		if (inmediate)
 		{
-			scrollRectContent.DOAnchorPos(new Vector2(-centeredPosition,
-				scrollRectContent.anchoredPosition.y), 0.1f).OnComplete(()
-				=> { onComplete(); centering = false; });
+			scrollRectContent.anchoredPosition = new Vector2(-centeredPosition,
+				scrollRectContent.anchoredPosition.y);
 			onComplete();
 			centering = false;
 		}
@@ -1154,26 +1153,23 @@ public class InventorySelector : MonoBehaviour {
 			{
 				//Check if the item is unlocked and it is not Equipped by the player
 				PlayerModelDynamicParts player = Singleton<Blackboard>.Instance.slot.PlayerModelDynamicPartsList.FirstOrDefault(player1 => player1.ID == Singleton<Blackboard>.Instance.UserPlayer.ID);
-				if (player != null)
+				InventoryItemDynamic inventoryItem = player != null ? player.GetItemWithAdministrationId(item.administrationId) : null;
+				if (inventoryItem != null) //UNLOCKED or EQUIPPED
 				{
-					InventoryItemDynamic inventoryItem = player.GetItemWithAdministrationId(item.administrationId);
-					if (inventoryItem != null) //UNLOCKED or EQUIPPED
+					item.state = inventoryItem.State;
+					unlockableItems.Add(item);
+				}
+				else
+				{
+					InventoryItem unlockable = Singleton<Blackboard>.Instance.slot.GlobalInventory.Items().FirstOrDefault(i => i.administrationId == item.administrationId);
+					if (unlockable != null) //UNLOCKABLE
 					{
-						item.state = InventoryItem.States.Equipped;
+						item.state = InventoryItem.States.Available;
 						unlockableItems.Add(item);
 					}
-					else
+					else //BLOCKED
 					{
-						InventoryItem unlockable = Singleton<Blackboard>.Instance.slot.GlobalInventory.Items().FirstOrDefault(i => i.administrationId == item.administrationId);
-						if (unlockable != null) //UNLOCKABLE
-						{
-							item.state = InventoryItem.States.Available;
-							unlockableItems.Add(item);
-						}
-						else //BLOCKED
-						{
-							lockedItems.Add(item);
-						}
+						lockedItems.Add(item);
 					}
 				}
 			}
