@@ -218,9 +218,10 @@ public class LeaderboardManager : PersistentSingleton<LeaderboardManager> {
             if (userScope == UserScope.FriendsOnly) {
                 collectionType = GK_CollectionType.FriendsOnly;
             }
-            int start = Mathf.Clamp(UserPlayerScore.Rank - (10 / 2), 1, int.MaxValue);
+            int rank = (UserPlayerScore != null) ? UserPlayerScore.Rank : 1;
+            int start = Mathf.Clamp(rank - (10 / 2), 1, int.MaxValue);
             int lenght = 10;
-            Debug.LogError("Will get leaderboard info centered in the position " + UserPlayerScore.Rank + " and starting in " + start);
+            Debug.LogError("Will get leaderboard info centered in the position " + rank + " and starting in " + start);
             social.GetLeaderboard(id, start, lenght, GK_TimeSpan.AllTime, collectionType);
         } else {
             Debugger.LogError("Initializing leaderboard...");
@@ -253,6 +254,10 @@ public class LeaderboardManager : PersistentSingleton<LeaderboardManager> {
 
     public void LoadMoreScoresLeaderboard(string leaderboard, bool nextPage, int startIndex, int numOfRows) {
         Debug.Log("LeaderboardScoreData " + leaderboard + " exist? " + leaderboardScoreData.ContainsKey(leaderboard).ToString());
+        if (!leaderboardScoreData.ContainsKey(leaderboard)) {
+            LoadScore(false, leaderboard, new IScore[0]);
+            return;
+        }
         ScorePageToken token = (nextPage) ? leaderboardScoreData[leaderboard].NextPageToken : leaderboardScoreData[leaderboard].PrevPageToken;
         if (token != null) {
             PlayGamesPlatform.Instance.LoadMoreScores(token, numOfRows, (success) => {
@@ -276,19 +281,19 @@ public class LeaderboardManager : PersistentSingleton<LeaderboardManager> {
         ILeaderboard leaderboard = GetLeaderboard(id);
 
         if (isLoaded) {
-            List<IScore> oldScores = new List<IScore>(leaderboard.scores);
+            List<IScore> oldScores = new List<IScore>((leaderboard != null) ? leaderboard.scores : new IScore[0]);
             oldScores.AddRange(scores);
-            if (leaderboardScores.ContainsKey(leaderboard.id)) {
-                leaderboardScores[leaderboard.id] = oldScores;
+            if (leaderboardScores.ContainsKey(id)) {
+                leaderboardScores[id] = oldScores;
             } else {
-                leaderboardScores.Add(leaderboard.id, oldScores);
+                leaderboardScores.Add(id, oldScores);
             }
             if (OnLeaderboardLoaded != null) {
-                OnLeaderboardLoaded(leaderboard.id, oldScores.ToArray());
+                OnLeaderboardLoaded(id, oldScores.ToArray());
             }
         } else {
             if (OnLeaderboardError != null) {
-                OnLeaderboardError(leaderboard.id);
+                OnLeaderboardError(id);
             }
         }
     }
@@ -350,6 +355,7 @@ public class LeaderboardManager : PersistentSingleton<LeaderboardManager> {
         } catch (Exception) {
             socialGamingSaveAux = null;
         }
+        www.Dispose();
 
         if (socialGamingSaveAux != null) {
             if (socialGamingSaveAux.version > socialGamingSave.version) {

@@ -1,10 +1,11 @@
 /* Stand-in for UnityEngine.WWW: a download (see Networking.Download) that a coroutine can wait for. */
+using System;
 using System.Text;
 using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly Download download;
 
@@ -56,6 +57,11 @@ namespace UnityEngine
                 image.LoadImage(download.data);
                 return image;
             }
+        }
+
+        /// <summary>The download holds nothing beyond managed memory.</summary>
+        public void Dispose()
+        {
         }
     }
 }
