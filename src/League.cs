@@ -418,9 +418,9 @@ public class League : DataContainer
                 {
                     candidate1 = order[0];
                 }
-                else if (i == 1)
+                else if (i == 1 || ReferenceEquals(candidate2, PlayerTeam))
                 {
-                    candidate2 = order[1];
+                    candidate2 = order[i];
                 }
                 else if (order[i].Quality > candidate1.Quality)
                 {
@@ -640,6 +640,10 @@ public class League : DataContainer
         for (int i = 0; i < B_Side.Length; i++)
         {
             RetVal += string.Format("Team {0} - Team {1};", A_Side[i], B_Side[i]);
+            if (A_Side[i] > order.Count || B_Side[i] > order.Count)
+            {
+                continue;
+            }
             Match aux = new Match();
             aux.Local = order[A_Side[i] - 1];
             aux.Visitor = order[B_Side[i] - 1];
