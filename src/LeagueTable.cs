@@ -13,6 +13,10 @@ public class LeagueTable : WindowLogic {
 			}
 
 			public void UpdateLeagueTable(){
+					foreach (Transform child in content.transform) {
+							Destroy(child.gameObject);
+					}
+
 					if(!Singleton<Blackboard>.Instance.slot.CurrentLeague.Active){
 							return;
 					}
