@@ -186,7 +186,7 @@ public class LoaderScene : WindowLogic
 		if (!Singleton<Blackboard>.Instance.slot.TutorialCompleted)
 			return;
 
-		if (MustShowInterstitial && Singleton<AdsManager>.IsInstanceValid)
+		if (Singleton<AdsManager>.IsInstanceValid)
 		{
 			Debugger.LogInfo("[Iron Source] Unsubscribing to AdsManager events.");
 			Singleton<AdsManager>.Instance.CacheSucceeded -= AdsManagerCacheSucceeded;
@@ -215,6 +215,8 @@ public class LoaderScene : WindowLogic
 	{
 		if (WaitingCoroutine != null)
 			StopCoroutine(WaitingCoroutine);
+		Debugger.LogInfo("[Iron Source] Going to Menu Scene...");
+		SceneManager.LoadScene("Menu Scene");
 	}
 
 	private void AdsManagerInterstitialShown()
