@@ -99,7 +99,7 @@ public class Match : DataContainer
 
     private int TweakTheSimulationForTheLeagueInGroupStage()
     {
-        int tweakTheSimulation = 0;
+        int tweakTheSimulation = raffle();
 
         // Candidate 2
         if (Local.ID == Singleton<Blackboard>.Instance.slot.Candidate2ForTournament)
@@ -126,7 +126,7 @@ public class Match : DataContainer
 
     private int TweakTheSimulationForTheLeague(ref bool allowTie)
     {
-        int tweakTheSimulation = 0;
+        int tweakTheSimulation = raffle();
 
         // Candidate 2
         if (Local.ID == Singleton<Blackboard>.Instance.slot.Candidate2ForLeague)
@@ -259,7 +259,7 @@ public class Match : DataContainer
 
     private int TweakTheSimulationForTheTournament()
     {
-        int tweakTheSimulation = 0;
+        int tweakTheSimulation = raffle();
 
         // Candidate 2
         if (Local.ID == Singleton<Blackboard>.Instance.slot.Candidate2ForTournament)

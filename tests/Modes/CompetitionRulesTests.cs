@@ -1,7 +1,7 @@
 /*
  * The rules the league, cup and survival jobs rest on: the league's double round robin, points and
- * table order and the survival opponent drawn from the weakest players of the other first-division
- * teams.
+ * table order, simulated results that favour the stronger team, and the survival opponent drawn
+ * from the weakest players of the other first-division teams.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -60,6 +60,20 @@ namespace Tests.Modes
                 league.teamDataInTheCurrentLeague[ids[i]]["Against"] = data[i][2];
             }
             Assert.Equal(new[] { ids[3], ids[2], ids[1], ids[0] }, league.GetClasificationOrder().Select(t => t.ID));
+        }
+
+        [Fact]
+        public void ASimulatedLeagueMatchIsWonByTheStrongerTeamAwayToo()
+        {
+            StartWorld.StartAtMain();
+            Blackboard.Instance.gameMode = Blackboard.GameMode.League;
+            var match = new global::Match { Local = new TeamModel { ID = "Weak", Quality = 1 }, Visitor = new TeamModel { ID = "Strong", Quality = 99 } };
+            int visitorWins = Enumerable.Range(0, 20).Count(i =>
+            {
+                match.Simulate(false);
+                return match.ScoreVisitor > match.ScoreLocal;
+            });
+            Assert.True(visitorWins > 10);
         }
 
         [Fact]
