@@ -25,6 +25,9 @@ public class MatchLoader : WindowLogic
         SetScrollBar();
         SetStadium();
 
+        userRendered = false;
+        opponentRendered = false;
+
         user.OnPlayerRendered += UserPlayerRenderCompleted;
         opponent.OnPlayerRendered += OpponentPlayerRenderCompleted;
         
