@@ -191,7 +191,7 @@ public class MatchPlayers : WindowLogic
 
     protected override void WindowPreHide(Window window, bool forward)
     {
-        if (Singleton<Blackboard>.Instance.gameMode == Blackboard.GameMode.Division && forward)
+        if (Singleton<Blackboard>.Instance.gameMode == Blackboard.GameMode.Division)
         {
             if (opponentDisplayer != null)
             {
