@@ -169,10 +169,10 @@ public class ParticleUIController : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		StopCoroutine(onParticleEnd);
-		StopCoroutine(autodestroy);
-		StopCoroutine(onParticleCustomEventReached);
-		StopCoroutine(playSound);
+		if (onParticleEnd != null) StopCoroutine(onParticleEnd);
+		if (autodestroy != null) StopCoroutine(autodestroy);
+		if (onParticleCustomEventReached != null) StopCoroutine(onParticleCustomEventReached);
+		if (playSound != null) StopCoroutine(playSound);
 	}
 
 	IEnumerator OnParticleEnd() {
