@@ -30,6 +30,7 @@ public class PlayerAverage : MonoBehaviour
   {
     if (Blackboard.IsInstanceValid)
     {
+      Blackboard.Instance.OnUserPlayerChanged -= SetUserIndividualPlayerStats;
       Blackboard.Instance.OnUserPlayerChanged += SetUserIndividualPlayerStats;
     }
   }
