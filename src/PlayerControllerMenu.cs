@@ -182,7 +182,7 @@ public class PlayerControllerMenu : MonoBehaviour
     void SetPlayerStats()
     {
         footControllerInTheFoot = gameObject.GetComponentsInChildren<FootController>().Where(footController => footController.gameObject.transform.tag == "Foot").FirstOrDefault();
-        footControllerInTheFoot = gameObject.GetComponentsInChildren<FootController>().Where(footController => footController.gameObject.transform.tag == "Head").FirstOrDefault();
+        footControllerInTheFoot = footControllerInTheFoot ?? gameObject.GetComponentsInChildren<FootController>().Where(footController => footController.gameObject.transform.tag == "Head").FirstOrDefault();
 
      
         speedVelocity = Singleton<Blackboard>.Instance.slot.Speed;
