@@ -64,11 +64,11 @@ public class PlayerDisplayer : MonoBehaviour {
 																		break;
 																case Skill.SkillType.Dash:
 																		StartCoroutine(PlayAnimationWithDelay("Playerstandar_dash", wait));
-																		StartCoroutine(GoBackToIdleWithDelayAndAnimation(playerRendererAnimator.GetCurrentAnimatorClipInfo(0).Length + wait, "Playerstandar_Idle"));
+																		StartCoroutine(GoBackToIdleWithDelayAndAnimation(wait, "Playerstandar_Idle"));
 																		break;
 																case Skill.SkillType.PowerUp:
 																		StartCoroutine(PlayAnimationWithDelay("Playerstandar_win05", wait));
-																		StartCoroutine(GoBackToIdleWithDelayAndAnimation(playerRendererAnimator.GetCurrentAnimatorClipInfo(0).Length + 0.5f + wait, "Playerstandar_Idle"));
+																		StartCoroutine(GoBackToIdleWithDelayAndAnimation(0.5f + wait, "Playerstandar_Idle"));
 																		break;
 																default:
 																		throw new System.ArgumentOutOfRangeException("type", type, null);
@@ -96,6 +96,8 @@ public class PlayerDisplayer : MonoBehaviour {
 								private IEnumerator GoBackToIdleWithDelayAndAnimation(float delay, string animationName)
 								{
 																yield return new WaitForSeconds(delay);
+																yield return null;
+																yield return new WaitForSeconds(playerRendererAnimator.GetCurrentAnimatorStateInfo(0).length);
 																playerRendererAnimator.Play(animationName);
 								}
 
