@@ -83,12 +83,12 @@ public class PlayerLoader : MonoBehaviour {
 				path = "PowerUps_Menu/" + privateName + "_Stroked";
 				powerUpTexture.sprite = (Sprite)Resources.Load(path, typeof(Sprite));
 			} else {
+				privateName = Constants.powerUpsDictionary.First(x => x["id"].Equals(Singleton<Blackboard>.Instance.slot.SelectedPowerup.ToString("D2")))["privateName"];
 				List<Tag> tags = new List<Tag>();
 				tags.Add(new Tag("Type", "Inventory"));
 				tags.Add(new Tag("Category", "Power Up"));
 				tags.Add(new Tag("Element", privateName));
 				InventoryItemDynamic powerUp = Singleton<Blackboard>.Instance.slot.GlobalInventory.GetItem(tags);
-				privateName = Constants.powerUpsDictionary.First(x => x["id"].Equals(Singleton<Blackboard>.Instance.slot.SelectedPowerup.ToString("D2")))["privateName"];
 				path = "PowerUps_Menu/" + privateName + "_Stroked";
 				powerUpTexture.sprite = (Sprite)Resources.Load(path, typeof(Sprite));
 				if (powerUp.Quantity() == 0) {
@@ -143,7 +143,7 @@ public class PlayerLoader : MonoBehaviour {
 	}
 
 	public void LoadDefaultOpponent() {
-		Singleton<Blackboard>.Instance.slot.EnemyClothes = Singleton<Blackboard>.Instance.slot.UserEquipation.GetValueOrDefault(Singleton<Blackboard>.Instance.OpponentTeam.ID, 0);
+		Singleton<Blackboard>.Instance.slot.EnemyClothes = Singleton<Blackboard>.Instance.slot.CpuEquipation.GetValueOrDefault(Singleton<Blackboard>.Instance.OpponentTeam.ID, 0);
 		if (!LoadSelectedPlayer(Singleton<Blackboard>.Instance.OpponentTeam.ID, Singleton<Blackboard>.Instance.cpuPlayerSelectedID, true)) {
 			CPUsNextPlayer();
 		}
