@@ -582,8 +582,7 @@ public class PlayerModel
 	private Tiers GenerateRandomTier()
 	{
 		Array values = Enum.GetValues(typeof(Tiers));
-		var random = new System.Random();
-		return (Tiers)values.GetValue(random.Next(values.Length));
+		return (Tiers)values.GetValue(UnityEngine.Random.Range(0, values.Length));
 	}
 
 	private void AddSkinPartsRandom(HeadSoccerAssetDatabase headSoccerAssetDatabase)
