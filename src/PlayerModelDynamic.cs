@@ -45,7 +45,7 @@ public class PlayerModelDynamic
         foreach (InventoryItemDynamic item in InventoryItems)
         {
             if (string.IsNullOrEmpty(item.administrationId))
-                return null;
+                continue;
             else if (item.administrationId.Equals(adminId, StringComparison.CurrentCultureIgnoreCase))
                 return item;
         }
