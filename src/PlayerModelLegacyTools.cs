@@ -43,7 +43,8 @@ public static class PlayerModelLegacyTools
 
             assets.AddRange(HeadTransformStarPlayer(playerObject));
             AssetData nose = LegacyAssetToPlayerPart(playerObject.Nose, new List<Dictionary<string, string>> { PlayerCategoryLegacy.CategoryLegacyDictionary, PlayerCategoryLegacy.PlayerCategoriesDictionary }, new List<Dictionary<string, string>> { PlayerElementLegacy.NoseLegacyDictionary }, new List<Dictionary<string, string>>());
-            nose.assetID.Variations.Add(playerSkinColorLong);
+            if (nose != null)
+                nose.assetID.Variations.Add(playerSkinColorLong);
             assets.Add(nose);
             assets.Add(LegacyAssetToPlayerPart(playerObject.Mouth, new List<Dictionary<string, string>> { PlayerCategoryLegacy.CategoryLegacyDictionary, PlayerCategoryLegacy.PlayerCategoriesDictionary }, new List<Dictionary<string, string>> { PlayerElementLegacy.MouthLegacyDictionary }, new List<Dictionary<string, string>> { PlayerVariationLegacy.StateLegacyDictionary, PlayerVariationLegacy.MouthLegacyDictionary }));
             assets.Add(LegacyAssetToPlayerPart(playerObject.Mouth.Replace("Normal", "Angry"), new List<Dictionary<string, string>> { PlayerCategoryLegacy.CategoryLegacyDictionary, PlayerCategoryLegacy.PlayerCategoriesDictionary }, new List<Dictionary<string, string>> { PlayerElementLegacy.MouthLegacyDictionary }, new List<Dictionary<string, string>> { PlayerVariationLegacy.StateLegacyDictionary, PlayerVariationLegacy.MouthLegacyDictionary }));
@@ -53,13 +54,16 @@ public static class PlayerModelLegacyTools
             AssetData hair = LegacyAssetToPlayerPart(playerObject.Hair, new List<Dictionary<string, string>> { PlayerCategoryLegacy.CategoryLegacyDictionary, PlayerCategoryLegacy.PlayerCategoriesDictionary }, new List<Dictionary<string, string>> { PlayerElementLegacy.HairLegacyDictionary }, new List<Dictionary<string, string>> { PlayerVariationLegacy.HairLegacyDictionary });
             assets.Add(hair);
             AssetData eyes = LegacyAssetToPlayerPart(playerObject.Eyes, new List<Dictionary<string, string>> { PlayerCategoryLegacy.CategoryLegacyDictionary, PlayerCategoryLegacy.PlayerCategoriesDictionary }, new List<Dictionary<string, string>> { PlayerElementLegacy.EyesLegacyDictionary }, new List<Dictionary<string, string>> { PlayerVariationLegacy.StateLegacyDictionary });
-            eyes.assetID.Variations.Add(hair != null ? hair.assetID.Variations[0] : "HairDark");
+            if (eyes != null)
+                eyes.assetID.Variations.Add(hair != null && hair.assetID.Variations.Count > 0 ? hair.assetID.Variations[0] : "HairDark");
             assets.Add(eyes);
             eyes = LegacyAssetToPlayerPart(playerObject.Eyes.Replace("Normal", "Angry"), new List<Dictionary<string, string>> { PlayerCategoryLegacy.CategoryLegacyDictionary, PlayerCategoryLegacy.PlayerCategoriesDictionary }, new List<Dictionary<string, string>> { PlayerElementLegacy.EyesLegacyDictionary }, new List<Dictionary<string, string>> { PlayerVariationLegacy.StateLegacyDictionary });
-            eyes.assetID.Variations.Add(hair != null ? hair.assetID.Variations[0] : "HairDark");
+            if (eyes != null)
+                eyes.assetID.Variations.Add(hair != null && hair.assetID.Variations.Count > 0 ? hair.assetID.Variations[0] : "HairDark");
             assets.Add(eyes);
             eyes = LegacyAssetToPlayerPart(playerObject.Eyes.Replace("Normal", "Happy"), new List<Dictionary<string, string>> { PlayerCategoryLegacy.CategoryLegacyDictionary, PlayerCategoryLegacy.PlayerCategoriesDictionary }, new List<Dictionary<string, string>> { PlayerElementLegacy.EyesLegacyDictionary }, new List<Dictionary<string, string>> { PlayerVariationLegacy.StateLegacyDictionary });
-            eyes.assetID.Variations.Add(hair != null ? hair.assetID.Variations[0] : "HairDark");
+            if (eyes != null)
+                eyes.assetID.Variations.Add(hair != null && hair.assetID.Variations.Count > 0 ? hair.assetID.Variations[0] : "HairDark");
             assets.Add(eyes);
 
             #endregion
@@ -85,6 +89,7 @@ public static class PlayerModelLegacyTools
             #endregion
         }
 
+        assets.RemoveAll(asset => asset == null);
 
         PlayerModel newPlayerModel = new PlayerModel(
             HeadSoccerDatabaseManager.Instance.HeadSoccerAssetDatabase,
