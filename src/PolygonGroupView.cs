@@ -199,7 +199,8 @@ public class PolygonGroupView : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
         
-        var skillset =  showTeamStaticstics? Singleton<Blackboard>.Instance.UserTeam.UserTeamSkillSet :
+        var skillset =  _userPlayerWithCPUStats? Singleton<Blackboard>.Instance.UserPlayer.CPUSkills :
+                        showTeamStaticstics? Singleton<Blackboard>.Instance.UserTeam.UserTeamSkillSet :
                                              Singleton<Blackboard>.Instance.UserPlayer.UserSkills;
 
         polygonsViews[playerIndex].Blink();
