@@ -183,7 +183,7 @@ public class PowerUpTypeA : PowerUpFX, IMultiball
 
                 foreach (var part in gameObject.GetComponentsInChildren<ParticleSystem>())
                 {
-                    part.Play();
+                    part.Stop();
                 }
 
             }
