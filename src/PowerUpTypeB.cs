@@ -269,7 +269,7 @@ public class PowerUpTypeB : PowerUpFX
             powerUpSprite.color = Color.white;
         }
 
-        if (ballSprite.transform.localScale.x > 0.5f)
+        if (powerUpSprite.transform.localScale.x > 0.5f)
         {
             powerUpSprite.transform.localScale -= Vector3.one * Time.deltaTime * 0.75f;
         }
