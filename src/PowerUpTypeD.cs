@@ -331,7 +331,7 @@ public class PowerUpTypeD : PowerUpFX
         
         // Let's name the Cold Ball power up according to the prefab name
         if (name == "Ice")
-            powerUpName = name + "_" + playerPosition;
+            powerUpName = name + "_" + position;
         else
             powerUpName = name;
         
