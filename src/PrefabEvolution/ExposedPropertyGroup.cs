@@ -25,9 +25,10 @@ namespace PrefabEvolution
             {
                 if (!expandedLoaded)
                 {
-                    // TryGetValue sets expanded to false when the Id has no entry, so an unseen
-                    // group reads as collapsed despite the true default.
-                    expandedDict.TryGetValue(Id, out expanded);
+                    // An Id with no entry keeps the true default, so an unseen group reads as expanded.
+                    bool stored;
+                    if (expandedDict.TryGetValue(Id, out stored))
+                        expanded = stored;
                     expandedLoaded = true;
                 }
                 return expanded;
