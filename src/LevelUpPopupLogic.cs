@@ -93,6 +93,7 @@ public class LevelUpPopupLogic : WindowLogic
 		tex.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
 		tex.Apply();
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy(tex);
 		WWWForm wwwForm = new WWWForm();
 		wwwForm.AddBinaryData("image", screenshot, "HeadSoccer.png");
 		wwwForm.AddField("message", Singleton<SingletonAlertManager>.Instance.facebookMessageLevelUp());

@@ -464,6 +464,7 @@ public class Prize : WindowLogic
         tex.Apply();
 
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         var wwwForm = new WWWForm();
         wwwForm.AddBinaryData("image", screenshot, "headSoccer.png");
