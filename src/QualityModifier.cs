@@ -101,7 +101,7 @@ public class QualityModifier : MonoBehaviour
             switch (skill.Type)
             {
                 case Skill.SkillType.Speed:
-                    valueDifference = CPU.speedVelocity - Player.speedVelocity;
+                    valueDifference = Mathf.Max(0f, CPU.speedVelocity - Player.speedVelocity);
                     valueToModify = Mathf.Clamp(CPU.speedVelocity - valueDifference * Multiplier,
                         CPU.speedVelocity - valueDifference, CPU.speedVelocity);
 
@@ -109,7 +109,7 @@ public class QualityModifier : MonoBehaviour
                     CPU.speedVelocity = valueToModify;
                     break;
                 case Skill.SkillType.Jump:
-                    valueDifference = CPU.jumpVelocity - Player.jumpVelocity;
+                    valueDifference = Mathf.Max(0f, CPU.jumpVelocity - Player.jumpVelocity);
                     valueToModify = Mathf.Clamp(CPU.jumpVelocity - valueDifference * Multiplier,
                         CPU.jumpVelocity - valueDifference, CPU.jumpVelocity);
                     
@@ -153,7 +153,7 @@ public class QualityModifier : MonoBehaviour
                     
                     break;
                 case Skill.SkillType.Dash:
-                    valueDifference = CPU.dashVelocity - Player.dashVelocity;
+                    valueDifference = Mathf.Max(0f, CPU.dashVelocity - Player.dashVelocity);
                     valueToModify = Mathf.Clamp(CPU.dashVelocity - valueDifference * Multiplier,
                         CPU.dashVelocity - valueDifference, CPU.dashVelocity);
                     
