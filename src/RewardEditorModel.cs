@@ -65,20 +65,20 @@ public class RewardEditorModel : RewardModel
         {
             string adminID = string.Empty;
 
-            if (coin != null)
+            if (!string.IsNullOrEmpty(coin))
             {
                 adminID = coin;
             }
-            else if (skill != null)
+            else if (!string.IsNullOrEmpty(skill))
             {
                 adminID = SkillItem.administrationId;
             }
 
-            else if (power != null)
+            else if (!string.IsNullOrEmpty(power))
             {
                 adminID = PowerUpInventoryItem.administrationId;
             }
-            else if (elementEditor != null)
+            else if (!string.IsNullOrEmpty(elementEditor))
             {
                 adminID = InventoryItem.administrationId;
             }
@@ -291,19 +291,19 @@ public class RewardEditorModel : RewardModel
     {
         string description = string.Format("Got {0} units of ", amount);
 
-        if (coin != null)
+        if (!string.IsNullOrEmpty(coin))
         {
             description += coin;
         }
-        else if (skill != null)
+        else if (!string.IsNullOrEmpty(skill))
         {
             description += skill;
         }
-        else if (power != null)
+        else if (!string.IsNullOrEmpty(power))
         {
             description += power;
         }
-        else if (elementEditor != null)
+        else if (!string.IsNullOrEmpty(elementEditor))
         {
             description += elementEditor;
         }
