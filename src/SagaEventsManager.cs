@@ -107,7 +107,7 @@ public class SagaEventsManager : PersistentSingleton<SagaEventsManager> {
     }
 
     public void GoToChapter(int chapterNumber) {
-        if (!_initialized || (!AnyActiveEvent && ActiveEvent == null)) return;
+        if (!_initialized || !AnyActiveEvent || ActiveEvent == null) return;
 
         var progression = ActiveEventProgression.Progression.FirstOrDefault(c => c.Level == chapterNumber);
 
