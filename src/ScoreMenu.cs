@@ -553,6 +553,7 @@ public class ScoreMenu : WindowLogic
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         WWWForm wwwForm = new WWWForm();
         wwwForm.AddBinaryData("image", screenshot, "headSoccer.png");
