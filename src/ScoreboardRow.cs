@@ -23,7 +23,8 @@ public class ScoreboardRow : MonoBehaviour {
         SpriteAvatar.sprite = Avatar;
         TextUserName.text = UserName;
         TextRank.text = Rank.ToString();
-        TextPoints.text = Points.ToString("D19").Substring(9).TrimStart(new char[]{'0'});
+        var pointsText = Points.ToString("D19").Substring(9).TrimStart(new char[]{'0'});
+        TextPoints.text = pointsText.Length == 0 ? "0" : pointsText;
         var id = int.Parse(Points.ToString("D19").Substring(0, 9));
         divisionEmblem.SetView(Singleton<DivisionManager>.Instance.Divisions.First(division => division.ID == id));
 
