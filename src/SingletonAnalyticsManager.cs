@@ -720,7 +720,7 @@ public class SingletonAnalyticsManager : ElmeNex.Core.Utils.PersistentSingleton<
 	
 	public void DesignRankingCup(float phase)
 	{
-		GameAnalytics.NewDesignEvent("Ranking:League", phase);
+		GameAnalytics.NewDesignEvent("Ranking:Cup", phase);
 	}
 	
 	#endregion
