@@ -103,6 +103,7 @@ public class SingletonCurrencyManager : PersistentSingleton<SingletonCurrencyMan
 
 	void UpdateGoldCounter(){
 		// Waits 0.8 s, then eases over 1.5 s from _displayGold to the new Gold.
+		if (_goldTween.IsActive()) _goldTween.Kill();
 		_goldTween = DOTween
 			.To(()=> _displayGold, x=> _displayGold = x, Gold, tweenTime)
 			.SetEase(tweenEase)
@@ -112,6 +113,7 @@ public class SingletonCurrencyManager : PersistentSingleton<SingletonCurrencyMan
 			.SetDelay(0.8f);
 	}
 	void UpdateMoneyCounter(){
+		if (_moneyTween.IsActive()) _moneyTween.Kill();
 		_moneyTween = DOTween
 			.To(()=> _displayMoney, x=> _displayMoney = x, Money, tweenTime)
 			.SetEase(tweenEase)
