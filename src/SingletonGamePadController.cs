@@ -22,18 +22,27 @@ public class SingletonGamePadController : PersistentSingleton<SingletonGamePadCo
 		while ( true )
 		{
 			string[] controllers = Input.GetJoystickNames ();
+			string firstController = null;
+			for (int i = 0; i < controllers.Length; i++)
+			{
+				if (!string.IsNullOrEmpty(controllers[i]))
+				{
+					firstController = controllers[i];
+					break;
+				}
+			}
 		
-            if ((connected == false) && (controllers.Length > 0))
+            if ((connected == false) && (firstController != null))
 			{
 				connected = true;
 				Debugger.LogError("[SINGLETONGAMEPADMANAGER] - Connected");
-				controllerName = controllers [0];
+				controllerName = firstController;
                 Singleton<SingletonAnalyticsManager>.Instance.DesignGamepadSettingChanged( connected );
 
                 if (SingletonGamePadControllerChanged != null)
 					SingletonGamePadControllerChanged(connected);
 			} 
-			else if ((connected == true) && (controllers.Length == 0))
+			else if ((connected == true) && (firstController == null))
 			{
 				connected = false;
 				Debugger.LogError("[SINGLETONGAMEPADMANAGER] - Disconnected");
