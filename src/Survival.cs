@@ -63,9 +63,9 @@ public class Survival : DataContainer
 		}
 
 
-		var candidates = players.GetRange(playersIndex, playersCount);
+		var candidates = playersCount > 0 ? players.GetRange(playersIndex, playersCount) : players;
 
-		int opponentIndex = Random.Range(0, candidates.Count - 1);
+		int opponentIndex = Random.Range(0, candidates.Count);
 
 		opponentPlayer = candidates[opponentIndex];
 		m.Local = Singleton<HeadSoccerDatabaseManager>.Instance.HeadSoccerDatabase.Teams.First(t => t.ID == PlayerTeam);
