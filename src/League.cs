@@ -424,6 +424,7 @@ public class League : DataContainer
                 }
                 else if (order[i].Quality > candidate1.Quality)
                 {
+                    candidate2 = candidate1;
                     candidate1 = order[i];
                 }
                 else if (order[i].Quality > candidate2.Quality)

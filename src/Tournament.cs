@@ -489,16 +489,16 @@ public class Tournament : DataContainer
 
 	private void SelectTheCandidatesFromTeams(List<TeamModel> candidates)
 	{
-		TeamModel player = candidates[0];
-		TeamModel cpu = candidates[1];
+		TeamModel player = null;
+		TeamModel cpu = null;
 
 		for (int i = 0; i < candidates.Count; i++)
 		{
-			if (candidates[i].ID != PlayerTeam.ID)
+			if (candidates[i].ID != PlayerTeam.ID && player == null)
 			{
 				player = candidates[i];
 			}
-			else if (candidates[i].ID != PlayerTeam.ID)
+			else if (candidates[i].ID != PlayerTeam.ID && cpu == null)
 			{
 				cpu = candidates[i];
 			}
@@ -509,27 +509,16 @@ public class Tournament : DataContainer
 
 		for (int i = 0; i < candidates.Count; i++)
 		{
-			if (candidates[i].ID != PlayerTeam.ID)
+			if (candidates[i].ID != PlayerTeam.ID && candidates[i].ID != player.ID)
 			{
-				if (i == 0)
+				if (candidates[i].Quality > player.Quality)
 				{
-					player = candidates[0];
+					cpu = player;
+					player = candidates[i];
 				}
-				else if (i == 1)
+				else if (candidates[i].ID != cpu.ID && candidates[i].Quality > cpu.Quality)
 				{
-					cpu = candidates[1];
-				}
-				else
-				{
-					if (candidates[i].Quality > player.Quality)
-					{
-						player = candidates[i];
-					}
-
-					if (candidates[i].Quality > cpu.Quality && candidates[i].ID != player.ID)
-					{
-						cpu = candidates[i];
-					}
+					cpu = candidates[i];
 				}
 			}
 		}
