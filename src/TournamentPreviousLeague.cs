@@ -49,6 +49,9 @@ public class TournamentPreviousLeague : WindowLogic {
 		teamName[3].text = historicRound[1].Visitor.Name;
 		teamScore[3].text = historicRound[1].ScoreVisitor >= 0 ? historicRound[1].ScoreVisitor.ToString () : string.Empty;
 
+		foreach ( Transform child in content.transform ) {
+			Destroy ( child.gameObject );
+		}
 		for ( int i = 0; i < classification.Count; i++ ) {
 			GameObject g = Instantiate ( leagueContentPrefab );
 			g.transform.SetParent ( content.transform );
