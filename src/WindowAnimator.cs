@@ -23,6 +23,8 @@ public class WindowAnimator : MonoBehaviour
     [SerializeField]
     private Animator animator;
 
+    private Coroutine delayRoutine;
+
     /// <summary>
     /// The animation end delegate.
     /// </summary>
@@ -57,9 +59,19 @@ public class WindowAnimator : MonoBehaviour
         // WaitDelay.
         animationToPlay.delay = Mathf.Clamp(animationToPlay.delay, 0, Mathf.Infinity);
 
+        if (delayRoutine != null)
+        {
+            StopCoroutine(delayRoutine);
+            delayRoutine = null;
+            if (animator != null)
+            {
+                animator.speed = 1;
+            }
+        }
+
         if (animationToPlay.delay != 0)
         {
-            StartCoroutine(WaitDelay(currentAnimation, animationToPlay));
+            delayRoutine = StartCoroutine(WaitDelay(currentAnimation, animationToPlay));
         }
         else
         {
@@ -79,6 +91,7 @@ public class WindowAnimator : MonoBehaviour
         Debugger.LogVerbose("Waiting delay ended animation: " + animationToPlay.animationContext);
         animator.speed = 1;
         animator.StopPlayback();
+        delayRoutine = null;
         PlayAnimation(currentAnimation, animationToPlay);
     }
 
