@@ -84,6 +84,10 @@ namespace ZipDownloader
 		/// </summary>
 		private IEnumerator Download(string url)
 		{
+			string storagePath = _storagePath[0];
+			_storagePath.RemoveAt(0);
+
+			_timeout.OnTimeoutReached -= OnTimeoutReached;
 			_timeout.OnTimeoutReached += OnTimeoutReached;
 			_timeout.Init();
 
@@ -98,12 +102,14 @@ namespace ZipDownloader
 				Debug.LogError(string.Format("Got the following error downloading from URL: {0}", www.url));
 				Debug.LogError(www.error);
 
+				www.Dispose();
 				OnError?.Invoke(ErrorCode.RequestError);
 				yield break;
 			}
 
 			if (!www.isDone)
 			{
+				www.Dispose();
 				OnError?.Invoke(ErrorCode.RequestError);
 				yield break;
 			}
@@ -111,16 +117,17 @@ namespace ZipDownloader
 			try
 			{
 				Debugger.LogInfo($"Download completed with {www.bytesDownloaded} bytes.", LogColor.white);
-				ZipFile.UnZip(_storagePath[0], www.bytes);
-				_storagePath.RemoveAt(0);
+				ZipFile.UnZip(storagePath, www.bytes);
 			}
 			catch (Exception exception)
 			{
 				Debug.LogError(string.Format(exception.GetBaseException().ToString()));
+				www.Dispose();
 				OnError?.Invoke(ErrorCode.UnzipError);
 				yield break;
 			}
 
+			www.Dispose();
 			OnSuccess?.Invoke();
 		}
 
@@ -128,7 +135,7 @@ namespace ZipDownloader
 		{
 			_timeout.OnTimeoutReached -= OnTimeoutReached;
 
-			StopCoroutine(_downloadCoroutine);
+			StopAllCoroutines();
 
 			OnError?.Invoke(ErrorCode.TimeoutError);
 		}
