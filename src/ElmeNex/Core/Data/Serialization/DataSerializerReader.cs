@@ -178,16 +178,14 @@ namespace ElmeNex.Core.Data.Serialization
         /// </summary>
         public string ReadBase64(string key, string context)
         {
-            var str = Utils.EncodeHelper.Base64Decode(GetContext(context).ReadString(key));
-            return str;
+            return Utils.EncodeHelper.Base64Decode(GetContext(context).ReadString(key));
         }
         public string ReadBase64(string key, string defaultValue, string context)
         {
             // The default is Base64-encoded before it is passed down, so a missing key decodes
             // back to the caller's plain default; for example "abc" is encoded, returned unchanged
             // by the context and decoded to "abc" again.
-            var str = Utils.EncodeHelper.Base64Decode(GetContext(context).ReadString(key, Utils.EncodeHelper.Base64Encode(defaultValue)));
-            return str;
+            return Utils.EncodeHelper.Base64Decode(GetContext(context).ReadString(key, Utils.EncodeHelper.Base64Encode(defaultValue)));
         }
         public decimal ReadDecimal(string key, string context) { return GetContext(context).ReadDecimal(key); }
         public decimal ReadDecimal(string key, decimal defaultValue, string context) { return GetContext(context).ReadDecimal(key, defaultValue); }
