@@ -446,9 +446,7 @@ namespace ElmeNex.Serializers.Dual.Data.Serialization.Dual
                     }
 
                     // The factory receives the shared parameters and the chosen capability.
-                    DataSerializerWriter innerSerializer = DataSerializerFactory.CreateWriter(serializerName, m_parameters, capa);
-
-                    return innerSerializer;
+                    return DataSerializerFactory.CreateWriter(serializerName, m_parameters, capa);
                 }
                 catch (Exception e)
                 {
