@@ -91,13 +91,13 @@ namespace ElmeNex.Social.Facebook.Network.Downloader.Handlers
         internal override IEnumerator HandleDownload()
         {
             // The yield below holds the coroutine until the manager's callback calls StopWaiting.
-            Wait4Permission aux = new Wait4Permission();
+            Wait4Permission avatarWait = new Wait4Permission();
             m_facebookMgr.GetFriendAvatar(m_friendId, m_width, m_height, (bool bOk, Texture2D avatar) =>
             {
-                aux.StopWaiting();
+                avatarWait.StopWaiting();
                 DoHandleDownload(bOk, avatar);
             });
-            yield return aux;
+            yield return avatarWait;
         }
         void DoHandleDownload(bool success, Texture2D avatar)
         {
