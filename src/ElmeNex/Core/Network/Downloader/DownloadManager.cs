@@ -154,7 +154,7 @@ namespace ElmeNex.Core.Network.Downloader
             Stats stats = new Stats
             {
                 InProgress = string.Format("{0}/{1}",
-                                            m_downloadList.Where((KeyValuePair<string, KeyValuePair<IDownloadNotify, BaseDownloadHandle>> aux) => { return aux.Value.Value.State == DownloadState.InProgress; }).Count(),
+                                            m_downloadList.Where((KeyValuePair<string, KeyValuePair<IDownloadNotify, BaseDownloadHandle>> entry) => { return entry.Value.Value.State == DownloadState.InProgress; }).Count(),
                                             m_maxConcurrentRequests),
 
                 Cache = string.Format("{0}/{1}/{2}", m_cacheList.Count, m_cache2Removed.Count, (m_cacheList.Count - m_cache2Removed.Count)),
@@ -184,7 +184,7 @@ namespace ElmeNex.Core.Network.Downloader
                                                                                                               where handle.Value.Value.State == DownloadState.Pending
                                                                                                               select handle)
             {
-                if (keyValuePair.Value.Value.FromCache && m_cacheList.Where((aux) => { return aux.Value.Value.State == DownloadState.InProgress; }).Count() >= m_maxConcurrentRequests)
+                if (keyValuePair.Value.Value.FromCache && m_cacheList.Where((entry) => { return entry.Value.Value.State == DownloadState.InProgress; }).Count() >= m_maxConcurrentRequests)
                 {
                     break;
                 }
@@ -220,7 +220,7 @@ namespace ElmeNex.Core.Network.Downloader
             {
                 // Here FromCache is false, so the limit applies to this queue on its own. Across
                 // both queues, up to twice the limit can run at once.
-                if (!keyValuePair.Value.Value.FromCache && m_downloadList.Where((aux) => { return aux.Value.Value.State == DownloadState.InProgress; }).Count() >= m_maxConcurrentRequests)
+                if (!keyValuePair.Value.Value.FromCache && m_downloadList.Where((entry) => { return entry.Value.Value.State == DownloadState.InProgress; }).Count() >= m_maxConcurrentRequests)
                 {
                     break;
                 }
