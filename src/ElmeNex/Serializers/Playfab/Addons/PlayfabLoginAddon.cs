@@ -96,7 +96,7 @@ namespace ElmeNex.Serializers.Playfab.Addons
         private void OnLoginEventHandler(string playfabID)
         {
             this.backend.PlayfabHelper.GetUserData(
-                (PlayfabPlayerData success) =>
+                (PlayfabPlayerData playerData) =>
                 {
                     DataSerializerFactory.RegisterReader(typeof(SerializerReader));
                     DataSerializerFactory.RegisterWriter(typeof(SerializerWriter));
