@@ -29,9 +29,9 @@ namespace ElmeNex.Core.Utils
             {
                 // IsSubclassOf leaves out T itself, and abstract types, which Activator cannot
                 // create, are skipped.
-                foreach (var i in asseblea.GetTypes().Where(t => t.IsSubclassOf(type) && !t.IsAbstract))
+                foreach (var derivedType in asseblea.GetTypes().Where(t => t.IsSubclassOf(type) && !t.IsAbstract))
                 {
-                    RegisterHelper<T>.Register(i);
+                    RegisterHelper<T>.Register(derivedType);
                 }
             }
 		}
