@@ -9,12 +9,12 @@ public class ExchangeMoneyLogic : WindowLogic
 
 	public void ExchangeGold()
 	{
-		int num = Singleton<SingletonCurrencyManager>.Instance.MoneyToGoldConversion((int)this.Window.WindowViewConfigurator.Configuration.parameters[0]);
-		if (Singleton<SingletonCurrencyManager>.Instance.Gold >= num)
+		int goldCost = Singleton<SingletonCurrencyManager>.Instance.MoneyToGoldConversion((int)this.Window.WindowViewConfigurator.Configuration.parameters[0]);
+		if (Singleton<SingletonCurrencyManager>.Instance.Gold >= goldCost)
 		{
-			Singleton<SingletonCurrencyManager>.Instance.ModifyCurrency(CurrencyAction.Substract, Currency.Gold, num, CurrencyContext.NoIAP);
-			Singleton<SingletonCurrencyManager>.Instance.ModifyCurrency(CurrencyAction.Add, Currency.Money, num * 200, CurrencyContext.NoIAP);
-			Singleton<SingletonAnalyticsManager>.Instance.ResourceExcangeGoldForCash(SingletonAnalyticsManager.resourceCurrency.premiumCurrency, num, "Skills");
+			Singleton<SingletonCurrencyManager>.Instance.ModifyCurrency(CurrencyAction.Substract, Currency.Gold, goldCost, CurrencyContext.NoIAP);
+			Singleton<SingletonCurrencyManager>.Instance.ModifyCurrency(CurrencyAction.Add, Currency.Money, goldCost * 200, CurrencyContext.NoIAP);
+			Singleton<SingletonAnalyticsManager>.Instance.ResourceExcangeGoldForCash(SingletonAnalyticsManager.resourceCurrency.premiumCurrency, goldCost, "Skills");
 			Singleton<WindowManager>.Instance.Back(true);
 		}
 		else
