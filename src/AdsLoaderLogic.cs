@@ -286,7 +286,7 @@ public class AdsLoaderLogic : WindowLogic
         StartCoroutine(StartupLogic());
     }
 
-    void OnLoadReady(bool arg0)
+    void OnLoadReady(bool loaded)
     {
         StartCoroutine(StartupLogic());
     }

@@ -32,7 +32,7 @@ public class CanvasConfigurator : MonoBehaviour
         SceneManager.sceneLoaded -= this.SceneManagerOnSceneLoaded;
     }
 
-    private void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
+    private void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
     {
         if (canvas.worldCamera == null)
         {
