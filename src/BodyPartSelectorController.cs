@@ -72,9 +72,9 @@ public class BodyPartSelectorController : PlayerEditorFather
         HeadButtonPressed();
     }
 
-    void HandleOnMenuChanged(string obj)
+    void HandleOnMenuChanged(string menuName)
     {
-        if (obj == "Editor Menu")
+        if (menuName == "Editor Menu")
         {
             BodyPartsPathsLoader();
         }
