@@ -1655,15 +1655,15 @@ public class Blackboard : PersistentSingleton<Blackboard>
         }
         else
         {
-            string tablet = GetSystemLanguage();
-            Debugger.LogDebug("Application System Language is:  " + tablet);
+            string systemLanguage = GetSystemLanguage();
+            Debugger.LogDebug("Application System Language is:  " + systemLanguage);
 
             user.Language = "English";
             for (int i = 0; i < Constants.knownLanguages.Length; i++)
             {
-                if (Constants.knownLanguages[i] == tablet)
+                if (Constants.knownLanguages[i] == systemLanguage)
                 {
-                    user.Language = tablet;
+                    user.Language = systemLanguage;
                     break;
                 }
             }
