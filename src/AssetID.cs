@@ -52,8 +52,8 @@ public class AssetID
     /// </summary>
     public bool IsCompatible(AssetID assetId)
     {
-        bool catIsEq = string.IsNullOrEmpty(assetId.Type) || assetId.Type.Equals(Type);
-        bool genIsEq = string.IsNullOrEmpty(assetId.Category) || assetId.Category.Equals(Category);
+        bool typeIsEq = string.IsNullOrEmpty(assetId.Type) || assetId.Type.Equals(Type);
+        bool categoryIsEq = string.IsNullOrEmpty(assetId.Category) || assetId.Category.Equals(Category);
         bool eleIsEq = string.IsNullOrEmpty(assetId.Element) || assetId.Element.Equals(Element);
         bool varIsEq = true;
         foreach (var variation in assetId.Variations)
@@ -65,7 +65,7 @@ public class AssetID
             }
         }
 
-        return catIsEq && genIsEq && eleIsEq && varIsEq;
+        return typeIsEq && categoryIsEq && eleIsEq && varIsEq;
     }
 
     /// <summary>
