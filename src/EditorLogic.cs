@@ -149,32 +149,32 @@ public class EditorLogic : WindowLogic
 	{
 		for (int i = 0; i < assets.Count; i++)
 		{
-			GameObject gameObject = this.InstantiateElementButton();
-			gameObject.GetComponent<EditorElementConfigurator>().SetAsset(assets[i]);
+			GameObject elementButton = this.InstantiateElementButton();
+			elementButton.GetComponent<EditorElementConfigurator>().SetAsset(assets[i]);
 		}
 	}
 
 	private void SetDeleteButton(AssetData assetData, Sprite sprite)
 	{
-		GameObject gameObject = this.InstantiateElementButton();
-		gameObject.GetComponent<EditorElementConfigurator>().SetDelete(assetData, sprite);
+		GameObject elementButton = this.InstantiateElementButton();
+		elementButton.GetComponent<EditorElementConfigurator>().SetDelete(assetData, sprite);
 	}
 
 	private void SetSkinSelector(List<AssetData> assets)
 	{
 		for (int i = 0; i < assets.Count; i++)
 		{
-			GameObject gameObject = this.InstantiateElementButton();
-			gameObject.GetComponent<EditorElementConfigurator>().SetSkin(assets[i]);
+			GameObject elementButton = this.InstantiateElementButton();
+			elementButton.GetComponent<EditorElementConfigurator>().SetSkin(assets[i]);
 		}
 	}
 
 	private GameObject InstantiateElementButton()
 	{
-		GameObject gameObject = (GameObject)Object.Instantiate(this.editorElement);
-		this.assets.Add(gameObject);
-		gameObject.transform.SetParent(this.content.transform);
-		gameObject.transform.localScale = Vector3.one;
-		return gameObject;
+		GameObject elementButton = (GameObject)Object.Instantiate(this.editorElement);
+		this.assets.Add(elementButton);
+		elementButton.transform.SetParent(this.content.transform);
+		elementButton.transform.localScale = Vector3.one;
+		return elementButton;
 	}
 }
