@@ -171,7 +171,7 @@ public class EditorLogic : WindowLogic
 
 	private GameObject InstantiateElementButton()
 	{
-		GameObject elementButton = (GameObject)Object.Instantiate(this.editorElement);
+		GameObject elementButton = Object.Instantiate(this.editorElement);
 		this.assets.Add(elementButton);
 		elementButton.transform.SetParent(this.content.transform);
 		elementButton.transform.localScale = Vector3.one;
