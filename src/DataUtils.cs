@@ -102,14 +102,14 @@ public static class DataUtils
 	{
         List<T> baseList = new List<T>(input);
         List<T> shuffledList = new List<T>();
-		int count;
+		int randomIndex;
 
 		while (baseList.Count > 0)
 		{
 			// shuffling position
-			count = UnityEngine.Random.Range(0, baseList.Count);
-			shuffledList.Add(baseList[count]);
-			baseList.RemoveAt(count);
+			randomIndex = UnityEngine.Random.Range(0, baseList.Count);
+			shuffledList.Add(baseList[randomIndex]);
+			baseList.RemoveAt(randomIndex);
 
         }
 		return shuffledList;
