@@ -82,18 +82,18 @@ public class DivisionEnd : WindowLogic
     protected override void WindowOnForeground(Window window)
     {
         ParticleSystem[] particles = this.GetComponentsInChildren<ParticleSystem>();
-        foreach (ParticleSystem go in particles)
+        foreach (ParticleSystem particle in particles)
         {
-            go.GetComponent<Renderer>().sortingLayerName = "Foreground";
+            particle.GetComponent<Renderer>().sortingLayerName = "Foreground";
         }
     }
 
     protected override void WindowOnBackground(Window window)
     {
         ParticleSystem[] particles = this.GetComponentsInChildren<ParticleSystem>();
-        foreach (ParticleSystem go in particles)
+        foreach (ParticleSystem particle in particles)
         {
-            go.GetComponent<Renderer>().sortingLayerName = "Background";
+            particle.GetComponent<Renderer>().sortingLayerName = "Background";
         }
     }
 
