@@ -75,7 +75,7 @@ public class GUITeamInfo : MonoBehaviour
 
     public void LoadSelectedUserOpponentTeam()
     {
-        string sprite = string.Empty;
+        string spritePath = string.Empty;
         // isOpponent picks which Blackboard team is read, and the same flag chose which change
         // event was subscribed.
         TeamModel team = (isOpponent ? Singleton<Blackboard>.Instance.OpponentTeam : Singleton<Blackboard>.Instance.UserTeam);
@@ -85,11 +85,11 @@ public class GUITeamInfo : MonoBehaviour
 
         if (!this.flatEmblem)
         {
-            sprite = team.EmblemRound.ResourcePath;
+            spritePath = team.EmblemRound.ResourcePath;
         }
         else
         {
-            sprite = team.EmblemFlat.ResourcePath;
+            spritePath = team.EmblemFlat.ResourcePath;
         }
 
         if (this.rating != null)
@@ -100,6 +100,6 @@ public class GUITeamInfo : MonoBehaviour
 
         // Resources.Load returns null when nothing is found at the path, which leaves the image
         // with no sprite.
-        this.emblem.sprite = (Sprite)Resources.Load(sprite, typeof(Sprite));
+        this.emblem.sprite = (Sprite)Resources.Load(spritePath, typeof(Sprite));
     }
 }
