@@ -24,15 +24,15 @@ public class DataUrls
         this.events = events;
     }
 
-    public static string ToStringSerialization(DataUrls sagaEventsProgression)
+    public static string ToStringSerialization(DataUrls dataUrls)
     {
         // Only types marked Serializable are encoded; any other type gives null.
-        if (!sagaEventsProgression.GetType().IsSerializable)
+        if (!dataUrls.GetType().IsSerializable)
         {
             return null;
         }
 
-        string json = JsonUtility.ToJson(sagaEventsProgression);
+        string json = JsonUtility.ToJson(dataUrls);
         return Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
     }
 
