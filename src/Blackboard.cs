@@ -1757,7 +1757,7 @@ public class Blackboard : PersistentSingleton<Blackboard>
             }
             else
             {
-                Debug.LogError("Error fetching the new " + Constants.knownLanguages[i] + " strings file: " + languagesWWW.error as object);
+                Debug.LogError("Error fetching the new " + Constants.knownLanguages[i] + " strings file: " + languagesWWW.error);
             }
         }
 
