@@ -290,7 +290,7 @@ public class DivisionScoreboardPopup : WindowLogic
 
                 Sprite userSprite = tempUsers[i].image == Texture2D.blackTexture ? configurator.GenericAvatar : Sprite.Create(tempUsers[i].image, new Rect(0f, 0f, tempUsers[i].image.width, tempUsers[i].image.height), new Vector2(0.5f, 0.5f));
 
-                leaderboardRow.GetComponent<ScoreboardRow>().Initialize(tempUsers[i].userName, tempScores[i].rank, tempScores[i].value, userSprite, tempUsers[i].id.Equals(((IUserProfile)Singleton<LeaderboardManager>.Instance.localUser).id));
+                leaderboardRow.GetComponent<ScoreboardRow>().Initialize(tempUsers[i].userName, tempScores[i].rank, tempScores[i].value, userSprite, tempUsers[i].id.Equals(Singleton<LeaderboardManager>.Instance.localUser.id));
 
                 int index = scores.FindIndex(score => score.rank == tempScores[i].rank);
                 leaderboardRow.transform.SetSiblingIndex(index);
