@@ -65,8 +65,7 @@ public class FootControllerMenu : MonoBehaviour
         {
             force.y = kickForce.y;
         }
-        Vector2 result = force;
-        return result;
+        return force;
 
     }
 
