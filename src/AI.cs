@@ -191,7 +191,7 @@ public class AI : MonoBehaviour
 
     private static float AIValue(string key, int level)
     {
-        return Constants.aiValues[key][Mathf.Clamp(level, 1, 10).ToString()];
+        return Constants.aiValues[key][Mathf.Clamp(level, 1, Constants.SkillLevels).ToString()];
     }
 
     private void Start()
