@@ -541,8 +541,8 @@ public class HeadSoccerSlot : DataContainer
 		get
 		{
 			int i = 0;
-			int num = Experience;
-			for (IntegerList levelXP = Singleton<Blackboard>.Instance.config.serverDataSave.LevelXP; i < levelXP.Count && num >= levelXP[i]; i++)
+			int experience = Experience;
+			for (IntegerList levelXP = Singleton<Blackboard>.Instance.config.serverDataSave.LevelXP; i < levelXP.Count && experience >= levelXP[i]; i++)
 			{
 			}
 			return i;
@@ -583,16 +583,16 @@ public class HeadSoccerSlot : DataContainer
 	{
 		get
 		{
-			int num = 0;
+			int experience = 0;
 			foreach (PlayerModelDynamic playerModelDynamic in PlayerModelDynamicList)
 			{
-				num += GetExperienceByLevel(playerModelDynamic.UserSkills.Dash.CurrentLevel);
-				num += GetExperienceByLevel(playerModelDynamic.UserSkills.Jump.CurrentLevel);
-				num += GetExperienceByLevel(playerModelDynamic.UserSkills.Kick.CurrentLevel);
-				num += GetExperienceByLevel(playerModelDynamic.UserSkills.PowerUp.CurrentLevel);
-				num += GetExperienceByLevel(playerModelDynamic.UserSkills.Speed.CurrentLevel);
+				experience += GetExperienceByLevel(playerModelDynamic.UserSkills.Dash.CurrentLevel);
+				experience += GetExperienceByLevel(playerModelDynamic.UserSkills.Jump.CurrentLevel);
+				experience += GetExperienceByLevel(playerModelDynamic.UserSkills.Kick.CurrentLevel);
+				experience += GetExperienceByLevel(playerModelDynamic.UserSkills.PowerUp.CurrentLevel);
+				experience += GetExperienceByLevel(playerModelDynamic.UserSkills.Speed.CurrentLevel);
 			}
-			return num;
+			return experience;
 		}
 	}
 
@@ -827,8 +827,8 @@ public class HeadSoccerSlot : DataContainer
 			// Every database item with buy tier 0 is granted as Available with its default units,
 			// except IDs tagged as Happy or Angry variations. Items already in GlobalInventory are
 			// skipped, so a rerun adds no duplicates.
-			IEnumerable<InventoryItem> enumerable = Singleton<InventoryManager>.Instance.Database.Items.Where((InventoryItem i) => (int)i.buyPrice.tier == 0 && !i.InventoryItemId.Contains("Variation", "Happy") && !i.InventoryItemId.Contains("Variation", "Angry"));
-			foreach (InventoryItem item in enumerable)
+			IEnumerable<InventoryItem> freeItems = Singleton<InventoryManager>.Instance.Database.Items.Where((InventoryItem i) => (int)i.buyPrice.tier == 0 && !i.InventoryItemId.Contains("Variation", "Happy") && !i.InventoryItemId.Contains("Variation", "Angry"));
+			foreach (InventoryItem item in freeItems)
 			{
 				InventoryItemDynamic inventoryItemDynamic = new InventoryItemDynamic(item.InventoryItemId.Tags, InventoryItem.States.Available, item.units);
 				if (!GlobalInventory.HasItem(inventoryItemDynamic.GetInventoryItemID(), false))
@@ -1097,11 +1097,11 @@ public class HeadSoccerSlot : DataContainer
 		{
 			if (!DEPRECATED_PowerupsLocked[i])
 			{
-				List<Tag> list = new List<Tag>();
-				list.Add(new Tag("Type", "Inventory"));
-				list.Add(new Tag("Category", "Power Up"));
-				list.Add(new Tag("Element", Constants.powerUpsDictionary[i]["privateName"]));
-				InventoryItem item = Singleton<InventoryManager>.Instance.Database.GetItem(new InventoryItemID(list), false);
+				List<Tag> tags = new List<Tag>();
+				tags.Add(new Tag("Type", "Inventory"));
+				tags.Add(new Tag("Category", "Power Up"));
+				tags.Add(new Tag("Element", Constants.powerUpsDictionary[i]["privateName"]));
+				InventoryItem item = Singleton<InventoryManager>.Instance.Database.GetItem(new InventoryItemID(tags), false);
 				item.state = InventoryItem.States.Available;
 				GlobalInventory.AddItem(item, POWERUPSFROMINFINITETOCOUNTER);
 				DEPRECATED_PowerupsLocked[i] = true;
@@ -1115,8 +1115,8 @@ public class HeadSoccerSlot : DataContainer
 	/// </summary>
 	private void InitializeExperience()
 	{
-		int num = DEPRECATED_SpeedLevel + DEPRECATED_KickLevel + DEPRECATED_JumpLevel + DEPRECATED_DashLevel + DEPRECATED_PowerLevel;
-		List<int> list = new List<int>
+		int levelSum = DEPRECATED_SpeedLevel + DEPRECATED_KickLevel + DEPRECATED_JumpLevel + DEPRECATED_DashLevel + DEPRECATED_PowerLevel;
+		List<int> thresholds = new List<int>
 		{
 			0,
 			4,
@@ -1133,15 +1133,15 @@ public class HeadSoccerSlot : DataContainer
 		// truncated. A sum of 12 passes 0, 4 and 9, giving LevelXP[2], then adds (12-9)/(16-9) ≈
 		// 0.43 of LevelXP[3]-LevelXP[2]. A sum of 75 or more ends at LevelXP[8] with no
 		// interpolation.
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < thresholds.Count; i++)
 		{
-			if (num >= list[i])
+			if (levelSum >= thresholds[i])
 			{
 				LegacyExp = Singleton<Blackboard>.Instance.config.serverDataSave.LevelXP[i];
 				continue;
 			}
-			float num2 = (float)(num - list[i - 1]) / (float)(list[i] - list[i - 1]);
-			LegacyExp += (int)((float)(Singleton<Blackboard>.Instance.config.serverDataSave.LevelXP[i] - Singleton<Blackboard>.Instance.config.serverDataSave.LevelXP[i - 1]) * num2);
+			float fraction = (float)(levelSum - thresholds[i - 1]) / (float)(thresholds[i] - thresholds[i - 1]);
+			LegacyExp += (int)((float)(Singleton<Blackboard>.Instance.config.serverDataSave.LevelXP[i] - Singleton<Blackboard>.Instance.config.serverDataSave.LevelXP[i - 1]) * fraction);
 			break;
 		}
 	}
@@ -1171,9 +1171,9 @@ public class HeadSoccerSlot : DataContainer
 			}
 			// Removing from the back keeps the remaining indices valid; a list of 8 loses index 7,
 			// then index 6.
-			for (int num = Challenges[team.ID].Count - 1; num >= 6; num--)
+			for (int index = Challenges[team.ID].Count - 1; index >= 6; index--)
 			{
-				Challenges[team.ID].RemoveAt(num);
+				Challenges[team.ID].RemoveAt(index);
 			}
 		}
 	}
@@ -1221,12 +1221,12 @@ public class HeadSoccerSlot : DataContainer
 	/// </summary>
 	private int GetExperienceByLevel(int level)
 	{
-		int num = 0;
-		int i = Singleton<Blackboard>.Instance.config.serverDataSave.SkillXP.Count;
-		for (int j = 0; j < level && j < i; j++)
+		int experience = 0;
+		int skillXPCount = Singleton<Blackboard>.Instance.config.serverDataSave.SkillXP.Count;
+		for (int j = 0; j < level && j < skillXPCount; j++)
 		{
-			num += Singleton<Blackboard>.Instance.config.serverDataSave.SkillXP[j];
+			experience += Singleton<Blackboard>.Instance.config.serverDataSave.SkillXP[j];
 		}
-		return num;
+		return experience;
 	}
 }
