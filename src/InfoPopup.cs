@@ -66,8 +66,8 @@ public class InfoPopup : WindowLogic
 			AndroidPermissionsChecker androidPermissionsChecker = FindObjectOfType<AndroidPermissionsChecker>();
 			if (androidPermissionsChecker != null)
 			{
-				bool flag = androidPermissionsChecker.MandatoryPermissionsToRequest.All((AndroidPermission permission) => androidPermissionsChecker.Helper.IsGranted(permission));
-				if (!flag)
+				bool allGranted = androidPermissionsChecker.MandatoryPermissionsToRequest.All((AndroidPermission permission) => androidPermissionsChecker.Helper.IsGranted(permission));
+				if (!allGranted)
 				{
 					Debugger.LogError("[InfoPopUp] Requesting permissions after popup closure...", LogColor.none, LogStyle.standard);
 					androidPermissionsChecker.RequestPermissions();
