@@ -31,13 +31,13 @@ public class LevelUpPopupLogic : WindowLogic
 
 	private void AddPrize()
 	{
-		int num = 5;
+		int prize = 5;
 		if (this.Window.WindowViewConfigurator.Configuration.parameters.Count > 2)
 		{
-			num = int.Parse(this.Window.WindowViewConfigurator.Configuration.parameters[2] as string);
+			prize = int.Parse(this.Window.WindowViewConfigurator.Configuration.parameters[2] as string);
 		}
-		Singleton<SingletonCurrencyManager>.Instance.ModifyCurrency(CurrencyAction.Add, Currency.Gold, num, CurrencyContext.NoIAP);
-		Singleton<SingletonAnalyticsManager>.Instance.ResourceGetFreeCurrency(SingletonAnalyticsManager.resourceCurrency.premiumCurrency, num, "LevelUp");
+		Singleton<SingletonCurrencyManager>.Instance.ModifyCurrency(CurrencyAction.Add, Currency.Gold, prize, CurrencyContext.NoIAP);
+		Singleton<SingletonAnalyticsManager>.Instance.ResourceGetFreeCurrency(SingletonAnalyticsManager.resourceCurrency.premiumCurrency, prize, "LevelUp");
 		if (Singleton<Blackboard>.Instance.slot.UserLevel == 2)
 		{
 			AdjustEventsHelper.SendCheckpointEvent(AdjustEventsHelper.AdjustEvent.CompletedLevel1);

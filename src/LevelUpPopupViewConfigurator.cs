@@ -46,8 +46,8 @@ public class LevelUpPopupViewConfigurator : WindowViewConfigurator
 			this.textLevel.text = Localization.Get("Newbie");
 			break;
 		}
-		string str = "Cups/Copa_" + int.Parse(this.newLevel.text);
-		this.emblem.sprite = (Sprite)Resources.Load(str, typeof(Sprite));
+		string emblemPath = "Cups/Copa_" + int.Parse(this.newLevel.text);
+		this.emblem.sprite = (Sprite)Resources.Load(emblemPath, typeof(Sprite));
 	}
 
 	public void DisableFacebookButton()
