@@ -90,7 +90,7 @@ public class LevelUpPopupLogic : WindowLogic
 		int width = Screen.width;
 		int height = Screen.height;
 		Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
-		tex.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+		tex.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
 		tex.Apply();
 		byte[] screenshot = tex.EncodeToPNG();
 		Destroy(tex);
