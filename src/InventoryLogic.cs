@@ -28,7 +28,7 @@ public class InventoryLogic : WindowLogic
     {
         get
         {
-            return Mathf.FloorToInt((float)Constants.awardsFriendlyList[Singleton<Blackboard>.Instance.slot.UserLevel]);
+            return Mathf.FloorToInt(Constants.awardsFriendlyList[Singleton<Blackboard>.Instance.slot.UserLevel]);
         }
     }
 

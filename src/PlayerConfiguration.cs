@@ -320,7 +320,7 @@ public class PlayerConfiguration: WindowLogic {
 	}
 
 	void SetRewardForVideo() {
-		coinsReward = Mathf.FloorToInt((float)Constants.awardsFriendlyList[Blackboard.Instance.slot.UserLevel - 1]);
+		coinsReward = Mathf.FloorToInt(Constants.awardsFriendlyList[Blackboard.Instance.slot.UserLevel - 1]);
 		playVideoReward.text = Localization.Get("FREE") + " " + coinsReward;
 	}
 	#endregion
