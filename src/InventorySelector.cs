@@ -298,21 +298,21 @@ public class InventorySelector : MonoBehaviour {
 		{
 			if(currentCategory == genderKey)
             {
-				string s1 = item.InventoryItemId.GetTagValue(genderKey);
-				if (!subcategories.Contains(s1))
+				string gender = item.InventoryItemId.GetTagValue(genderKey);
+				if (!subcategories.Contains(gender))
 				{
-					subcategories.Add(s1);
+					subcategories.Add(gender);
 				}
 			}
 			//Check if the item has a tag 'Subcategory'
 			else if (item.inventoryItemID.Tags.Any(t => t.Key == subcategoryKey) &&
 				item.InventoryItemId.GetTagValue(categoryKey) == currentCategory)
 			{
-				string s = item.InventoryItemId.GetTagValue(subcategoryKey);
-				if (item.InventoryItemId.GetTagValue(genderKey).Equals(currentGender) && !subcategories.Contains(s))
+				string subcategory = item.InventoryItemId.GetTagValue(subcategoryKey);
+				if (item.InventoryItemId.GetTagValue(genderKey).Equals(currentGender) && !subcategories.Contains(subcategory))
 				{
-					if (!(currentGender == "Female" && s == "Beard")) { 
-						subcategories.Add(s);
+					if (!(currentGender == "Female" && subcategory == "Beard")) { 
+						subcategories.Add(subcategory);
                     }
 				}
 			}
