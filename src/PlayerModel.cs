@@ -206,9 +206,9 @@ public class PlayerModel
 			if (assetData.AssetId.Category == "Eye")
 			{
 				List<AssetData> eyeParts = Parts.Where(part => (part.assetID.Category == "Eye")).ToList();
-				foreach (AssetData assetData1 in eyeParts)
+				foreach (AssetData eyePart in eyeParts)
 				{
-					Parts.Remove(assetData1);
+					Parts.Remove(eyePart);
 				}
 				List<AssetData> eyeAssets = HeadSoccerDatabaseManager.Instance.HeadSoccerAssetDatabase.GetCompatibleAssets(
 					new AssetID(assetData.AssetId.Type, assetData.AssetId.Category, assetData.AssetId.Element, new List<string>
@@ -220,9 +220,9 @@ public class PlayerModel
 			else if (assetData.AssetId.Category == "Mouth")
 			{
 				List<AssetData> mouthParts = Parts.Where(part => (part.assetID.Category == "Mouth")).ToList();
-				foreach (AssetData assetData1 in mouthParts)
+				foreach (AssetData mouthPart in mouthParts)
 				{
-					Parts.Remove(assetData1);
+					Parts.Remove(mouthPart);
 				}
 				List<AssetData> mouthAssets = HeadSoccerDatabaseManager.Instance.HeadSoccerAssetDatabase.GetCompatibleAssets(
 					new AssetID(assetData.AssetId.Type, assetData.AssetId.Category, assetData.AssetId.Element, new List<string>()));
