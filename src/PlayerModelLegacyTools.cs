@@ -199,12 +199,12 @@ public static class PlayerModelLegacyTools
         string processedName = assetFileName;
         foreach (Dictionary<string, string> elementsDictionary in elementsDictionaries)
         {
-            foreach (string element2 in elementsDictionary.Keys)
+            foreach (string elementKey in elementsDictionary.Keys)
             {
-                if (assetFileName.Contains(element2))
+                if (assetFileName.Contains(elementKey))
                 {
-                    nameComponents.Add(element2);
-                    processedName = processedName.Replace(element2, string.Empty);
+                    nameComponents.Add(elementKey);
+                    processedName = processedName.Replace(elementKey, string.Empty);
                 }
             }
         }
