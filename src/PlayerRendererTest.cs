@@ -23,11 +23,11 @@ public class PlayerRendererTest : MonoBehaviour
 		// is missing or has another type.
 		database = Resources.Load(typeof(HeadSoccerDatabase).ToString(), typeof(HeadSoccerDatabase)) as HeadSoccerDatabase;
 
-		foreach (TeamModel item in database.Teams)
+		foreach (TeamModel team in database.Teams)
 		{
-			foreach (PlayerModel item2 in item.Players)
+			foreach (PlayerModel player in team.Players)
 			{
-				players.Add(item2);
+				players.Add(player);
 			}
 		}
 
