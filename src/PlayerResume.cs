@@ -63,10 +63,10 @@ public class PlayerResume : WindowLogic
     ClearPlayers();
     foreach (PlayerModel player in Singleton<Blackboard>.Instance.UserTeam.Players.OrderByDescending(p => p.UserSkills.Average))
     {
-      GameObject obj = Instantiate(PlayerAverage);
-      obj.transform.parent = scrollContent;
-      obj.transform.localScale = Vector3.one;
-      obj.GetComponent<PlayerAverage>().Initialize(player);
+      GameObject playerAverageObj = Instantiate(PlayerAverage);
+      playerAverageObj.transform.parent = scrollContent;
+      playerAverageObj.transform.localScale = Vector3.one;
+      playerAverageObj.GetComponent<PlayerAverage>().Initialize(player);
     }
 
     if (Singleton<Blackboard>.Instance.UserTeam.ID.Equals("BRIBERIX"))
