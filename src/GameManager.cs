@@ -140,7 +140,7 @@ public class GameManager : Singleton<GameManager>
 
     public bool inCountdown;
 
-    bool test;
+    bool pauseHandled;
 
     [Space(10f)]
     [Header("Chance for the AI to defend the kick off (Division mode only)")]
@@ -1096,12 +1096,12 @@ public class GameManager : Singleton<GameManager>
 
     void PauseWillLoad()
     {
-        if(test)
+        if(pauseHandled)
         {
             return;
         }
 
-        test = true;
+        pauseHandled = true;
         if (Time.timeScale != 0)
         {
             Time.timeScale = 0;
@@ -1540,14 +1540,14 @@ public class GameManager : Singleton<GameManager>
                 ElmeNex.Core.Utils.Singleton<Blackboard>.Instance.slot.Challenges.Add(cpuTeam.ID, new ChallengeList(6));
             }
 
-            var temp = new List<Challenge>(ElmeNex.Core.Utils.Singleton<Blackboard>.Instance.slot.Challenges[cpuTeam.ID].ToList);
+            var challenges = new List<Challenge>(ElmeNex.Core.Utils.Singleton<Blackboard>.Instance.slot.Challenges[cpuTeam.ID].ToList);
 
             bool mustShowChallengesPopup = false;
             int challengesShowed = 0;
 
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < challenges.Count; i++)
             {
-                if (temp[i].Showed)
+                if (challenges[i].Showed)
                 {
                     challengesShowed++;
                     continue;
@@ -1557,38 +1557,38 @@ public class GameManager : Singleton<GameManager>
                 {
                     case 0:
                         if (cpuScore == 0)
-                            temp[i].Completed = true;
+                            challenges[i].Completed = true;
                         break;
                     case 1:
                         if (!PowerUpUsedInMatch)
-                            temp[i].Completed = true;
+                            challenges[i].Completed = true;
                         break;
                     case 2:
                         if (userScore >= Constants.challenges[i].COUNTER)
-                            temp[i].Completed = true;
+                            challenges[i].Completed = true;
                         break;
                     case 3:
                         if ((userScore - cpuScore) >= Constants.challenges[i].COUNTER)
-                            temp[i].Completed = true;
+                            challenges[i].Completed = true;
                         break;
                     case 4:
                         if (onlyGoalsByKicking && !OnlyGoalsInRivalFieldInMatch)
-                            temp[i].Completed = true;
+                            challenges[i].Completed = true;
                         break;
                     case 5:
                         if (!SprintUsedInMatch)
-                            temp[i].Completed = true;
+                            challenges[i].Completed = true;
                         break;
                 }
 
-                if (temp[i].Completed && !temp[i].Showed)
+                if (challenges[i].Completed && !challenges[i].Showed)
                 {
                     mustShowChallengesPopup = true;
                     challengesShowed++;
                 }
             }
 
-            ElmeNex.Core.Utils.Singleton<Blackboard>.Instance.slot.Challenges[cpuTeam.ID] = new ChallengeList(temp);
+            ElmeNex.Core.Utils.Singleton<Blackboard>.Instance.slot.Challenges[cpuTeam.ID] = new ChallengeList(challenges);
 
             if (ElmeNex.Core.Utils.Singleton<Blackboard>.Instance.gameMode != Blackboard.GameMode.TeamChallenge)
             {
