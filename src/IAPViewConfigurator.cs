@@ -95,7 +95,7 @@ public class IAPViewConfigurator : MonoBehaviour
         }
     }
 
-    private void WindowPreShowHandler(Window window, bool forward)
+    private void WindowPreHideHandler(Window window, bool forward)
     {
         StopEffects();
     }
@@ -106,7 +106,7 @@ public class IAPViewConfigurator : MonoBehaviour
 
         if (Singleton<WindowManager>.IsInstanceValid)
         {
-            Singleton<WindowManager>.Instance.OnWindowPreHide -= WindowPreShowHandler;
+            Singleton<WindowManager>.Instance.OnWindowPreHide -= WindowPreHideHandler;
         }
     }
 
@@ -116,7 +116,7 @@ public class IAPViewConfigurator : MonoBehaviour
 
         if (Singleton<WindowManager>.Instance != null)
         {
-            Singleton<WindowManager>.Instance.OnWindowPreHide += WindowPreShowHandler;
+            Singleton<WindowManager>.Instance.OnWindowPreHide += WindowPreHideHandler;
         }
     }
 }
