@@ -160,9 +160,9 @@ public class InventoryItemDynamic : InventoryItemID
                         if (subcat.Equals("Mask", System.StringComparison.CurrentCultureIgnoreCase))
                         {
                             if (splittedSeralizedId.Length > 2 &&
-                                !splittedSeralizedId[2].Equals(NILVALUE, System.StringComparison.CurrentCultureIgnoreCase))
+                                !splittedSeralizedId[VARIATIONINDEX].Equals(NILVALUE, System.StringComparison.CurrentCultureIgnoreCase))
                             {
-                                string variation = splittedSeralizedId[2];
+                                string variation = splittedSeralizedId[VARIATIONINDEX];
                                 inventoryItemId.Tags.Add(new Tag(VARIATIONKEY, variation));
                             }
                         }
@@ -179,16 +179,16 @@ public class InventoryItemDynamic : InventoryItemID
                         // Body items take their color from field 1 and their variation from field
                         // 2, and skip either one when it is NIL in any letter case.
                         if (splittedSeralizedId.Length > 1 &&
-                            !splittedSeralizedId[1].Equals(NILVALUE, System.StringComparison.CurrentCultureIgnoreCase))
+                            !splittedSeralizedId[COLORINDEX].Equals(NILVALUE, System.StringComparison.CurrentCultureIgnoreCase))
                         {
                             string color = splittedSeralizedId[COLORINDEX];
                             inventoryItemId.Tags.Add(new Tag(COLORKEY, color));
                         }
 
                         if (splittedSeralizedId.Length > 2 &&
-                            !splittedSeralizedId[2].Equals(NILVALUE, System.StringComparison.CurrentCultureIgnoreCase))
+                            !splittedSeralizedId[VARIATIONINDEX].Equals(NILVALUE, System.StringComparison.CurrentCultureIgnoreCase))
                         {
-                            string variation = splittedSeralizedId[2];
+                            string variation = splittedSeralizedId[VARIATIONINDEX];
                             inventoryItemId.Tags.Add(new Tag(VARIATIONKEY, variation));
                         }
                     }
