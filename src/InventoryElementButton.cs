@@ -752,11 +752,11 @@ public class InventoryElementButton : MonoBehaviour
             return;
 
         button.color = buttonColor;
-        var component = text.GetComponent<Outline>();
-        if (component == null)
+        var outline = text.GetComponent<Outline>();
+        if (outline == null)
             return;
 
-        component.effectColor = textColor;
+        outline.effectColor = textColor;
     }
 
     private void SetElementInitialState(InventoryItem item)
