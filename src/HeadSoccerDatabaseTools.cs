@@ -66,8 +66,8 @@ public static class HeadSoccerDatabaseTools
             return null;
         }
 
-        var tmp = assetpath.Split(new string[] { "Resources/" }, System.StringSplitOptions.RemoveEmptyEntries);
-        var path = tmp[tmp.Length - 1].Substring(0, (tmp[tmp.Length - 1].LastIndexOf('.')));
+        var pathParts = assetpath.Split(new string[] { "Resources/" }, System.StringSplitOptions.RemoveEmptyEntries);
+        var path = pathParts[pathParts.Length - 1].Substring(0, (pathParts[pathParts.Length - 1].LastIndexOf('.')));
         return path;
     }
 
