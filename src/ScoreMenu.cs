@@ -158,14 +158,14 @@ public class ScoreMenu : WindowLogic
         }
 		else if (Blackboard.Instance.gameMode == Blackboard.GameMode.Friendly || Blackboard.Instance.gameMode == Blackboard.GameMode.Events || Blackboard.Instance.gameMode == Blackboard.GameMode.Tutorial)
 		{	//Friendly, Events or Tutorial
-			matchCoins = (int)((float)Constants.awardsFriendlyList[Blackboard.Instance.slot.UserLevel - 1] * Prize);
+			matchCoins = (int)(Constants.awardsFriendlyList[Blackboard.Instance.slot.UserLevel - 1] * Prize);
 			if (matchCoins != 0)
 			{
 				facebookPrize = Mathf.FloorToInt(matchCoins * FacebookPercentatge);
 			}
 			else
 			{
-				facebookPrize = (int)((float)Constants.awardsFriendlyList[Blackboard.Instance.slot.UserLevel - 1] * 0.25f);
+				facebookPrize = (int)(Constants.awardsFriendlyList[Blackboard.Instance.slot.UserLevel - 1] * 0.25f);
 			}
 		}
 		 else if (Blackboard.Instance.gameMode == Blackboard.GameMode.Survival)
@@ -184,26 +184,26 @@ public class ScoreMenu : WindowLogic
 		}
 		else if (Blackboard.Instance.gameMode == Blackboard.GameMode.League)
 		{	//league 
-            matchCoins = (int)((float)Constants.awardsLeagueList[Blackboard.Instance.slot.SelectedLeague] * Prize);
+            matchCoins = (int)(Constants.awardsLeagueList[Blackboard.Instance.slot.SelectedLeague] * Prize);
 			if (matchCoins != 0)
 			{
 				facebookPrize = Mathf.FloorToInt(matchCoins * FacebookPercentatge);
 			}
 			else
 			{
-                facebookPrize = (int)((float)Constants.awardsLeagueList[Blackboard.Instance.slot.SelectedLeague] * 0.25f);
+                facebookPrize = (int)(Constants.awardsLeagueList[Blackboard.Instance.slot.SelectedLeague] * 0.25f);
 			}
 		}
 		else if (Blackboard.Instance.gameMode == Blackboard.GameMode.Tournament)
 		{	//tournament 
-            matchCoins = (int)((float)Constants.awardsTournamentList[Blackboard.Instance.slot.SelectedTournament] * Prize);
+            matchCoins = (int)(Constants.awardsTournamentList[Blackboard.Instance.slot.SelectedTournament] * Prize);
 			if (matchCoins != 0)
 			{
 				facebookPrize = Mathf.FloorToInt(matchCoins * FacebookPercentatge);
 			}
 			else
 			{
-                facebookPrize = (int)((float)Constants.awardsTournamentList[Blackboard.Instance.slot.SelectedTournament] * 0.25f);
+                facebookPrize = (int)(Constants.awardsTournamentList[Blackboard.Instance.slot.SelectedTournament] * 0.25f);
 			}
 		}
 		else if (Blackboard.Instance.gameMode == Blackboard.GameMode.Division)
@@ -213,7 +213,7 @@ public class ScoreMenu : WindowLogic
 				if (!DivisionManager.Instance.LastMatchRewardReceived)
 				{
 					DivisionManager.Instance.LastMatchRewardReceived = true;
-					matchCoins = (int)((float)DivisionManager.Instance.GetMatchReward() * Prize);
+					matchCoins = (int)(DivisionManager.Instance.GetMatchReward() * Prize);
 					if (matchCoins != 0)
 					{
 						facebookPrize = Mathf.FloorToInt(matchCoins * FacebookPercentatge);
@@ -222,7 +222,7 @@ public class ScoreMenu : WindowLogic
 			}
 			else
 			{
-				matchCoins = (int)((float)DivisionManager.Instance.GetMatchReward() * Prize);
+				matchCoins = (int)(DivisionManager.Instance.GetMatchReward() * Prize);
 				if (matchCoins != 0)
 				{
 					facebookPrize = Mathf.FloorToInt(matchCoins * FacebookPercentatge);
