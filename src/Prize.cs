@@ -153,7 +153,7 @@ public class Prize : WindowLogic
                     string imgPath = "Prefabs/Menu/Winner-Ball";
                     resultImage.sprite = (Sprite) Resources.Load(imgPath, typeof(Sprite));
                     Singleton<SingletonCurrencyManager>.Instance.ModifyCurrency(CurrencyAction.Add, Currency.Money, prize, CurrencyContext.NoIAP);
-                    Singleton<SingletonAnalyticsManager>.Instance.ResourceWinCup(SingletonAnalyticsManager.resourceCurrency.mainCurrency, (float) prize);
+                    Singleton<SingletonAnalyticsManager>.Instance.ResourceWinCup(SingletonAnalyticsManager.resourceCurrency.mainCurrency, prize);
                     facebook.SetActive(false);
                     Singleton<SoundManager>.Instance.playSfx("Jingle_Win");
                     particleGameObject.SetActive(true);
@@ -284,7 +284,7 @@ public class Prize : WindowLogic
                     string imgPath = "Prefabs/Menu/Winner-Ball";
                     resultImage.sprite = (Sprite) Resources.Load(imgPath, typeof(Sprite));
                     Singleton<SingletonCurrencyManager>.Instance.ModifyCurrency(CurrencyAction.Add, Currency.Money, prize, CurrencyContext.NoIAP);
-                    Singleton<SingletonAnalyticsManager>.Instance.ResourceWinLeague(SingletonAnalyticsManager.resourceCurrency.mainCurrency, (float) prize);
+                    Singleton<SingletonAnalyticsManager>.Instance.ResourceWinLeague(SingletonAnalyticsManager.resourceCurrency.mainCurrency, prize);
                     facebook.SetActive(false);
                     Singleton<SoundManager>.Instance.playSfx("Jingle_Win");
                     particleGameObject.SetActive(true);
