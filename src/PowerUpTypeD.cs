@@ -459,7 +459,7 @@ public class PowerUpTypeD : PowerUpFX
     public override void ExecuteThePowerUp(GameManager.SidePositions position)
     {
         Vector2[] velocities = {new Vector2(17.5f,-1.5f), new Vector2(17.5f,-3.0f), new Vector2(17.5f,-7.5f)};
-        var velocity = velocities[(int)UnityEngine.Random.Range(0, 3)];
+        var velocity = velocities[UnityEngine.Random.Range(0, 3)];
 
         if (powerUpName.Contains("Multishot") || (powerUpName.Contains("Ice") && powerUpName != "ScissorKickIce"))
         {
