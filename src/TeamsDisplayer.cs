@@ -39,7 +39,7 @@ public class TeamsDisplayer : EmblemFather
             return;
         }
 
-        GameObject emblems = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/EditorEmblems"));
+        GameObject emblems = Instantiate(Resources.Load<GameObject>("Prefabs/EditorEmblems"));
         emblems.transform.parent = this.transform.GetChild(0);
         emblems.transform.localScale = Vector3.one;
         emblems.transform.localPosition = emblems.transform.position;
