@@ -246,11 +246,10 @@ public class ScoreMenu : WindowLogic
 
             if (model != null)
             {
-                var model1 = model;
                 RewardItem rewardComponent = eventRewardWidget.GetComponentInChildren<RewardItem>();
                 if (rewardComponent != null)
                 {
-                    rewardComponent.setView(model1, false);
+                    rewardComponent.setView(model, false);
                 }
                 eventRewardWidget.gameObject.SetActive(true);
             }
