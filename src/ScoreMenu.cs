@@ -270,29 +270,29 @@ public class ScoreMenu : WindowLogic
 
 		matchReward.text = matchCoins.ToString("N0",CultureInfo.CreateSpecificCulture(Blackboard.Instance.SpecificCulture()));
 
-        int i2 = 0;
+        int goalIndex = 0;
         bool goalPrizeFound = false;
         if (playerGoals > 0)
         {
             while (!goalPrizeFound)
             {
-                var goalInformation = Constants.awardsGoalsList[i2];
+                var goalInformation = Constants.awardsGoalsList[goalIndex];
                 if(playerGoals < goalInformation["goals"])
                 {
                     goalPrizeFound = true;
-                    i2--;
+                    goalIndex--;
                     break;
                 }
-                else if(i2 == Constants.awardsGoalsList.Count - 1)
+                else if(goalIndex == Constants.awardsGoalsList.Count - 1)
                 {
                     goalPrizeFound = true;
                     break;
                 }
 
-                i2 += 1;
+                goalIndex += 1;
             }
 
-            var achievedGoalInformation = Constants.awardsGoalsList[i2];
+            var achievedGoalInformation = Constants.awardsGoalsList[goalIndex];
             goalsCounter.text = "+" + achievedGoalInformation["goals"] + " " + Localization.Get("GOALS") + "!";
             goalsReward.text = achievedGoalInformation["coins"].ToString("N0", CultureInfo.CreateSpecificCulture(Blackboard.Instance.SpecificCulture()));
             goalsCoins = achievedGoalInformation["coins"];
