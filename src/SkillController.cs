@@ -66,11 +66,11 @@ public class SkillController : MonoBehaviour
 
     public void Init()
     {
-        List<Tag> list = new List<Tag>();
-        list.Add(new Tag("Type", this.itemType));
-        list.Add(new Tag("Category", this.itemCategory));
-        list.Add(new Tag("Element", this.itemElement));
-        this.item = Singleton<InventoryManager>.Instance.Database.GetItem(new InventoryItemID(list), false);
+        List<Tag> tags = new List<Tag>();
+        tags.Add(new Tag("Type", this.itemType));
+        tags.Add(new Tag("Category", this.itemCategory));
+        tags.Add(new Tag("Element", this.itemElement));
+        this.item = Singleton<InventoryManager>.Instance.Database.GetItem(new InventoryItemID(tags), false);
 
         if (_badge == null)
         {
@@ -97,9 +97,9 @@ public class SkillController : MonoBehaviour
         if (currentLevel < maxLevel)
         {
             this.SetMax(false);
-            int num = Constants.skillPricesList[currentLevel][skillKey];
+            int upgradePrice = Constants.skillPricesList[currentLevel][skillKey];
             this.UpdateNextExperience();
-            this.SetText(Singleton<Blackboard>.Instance.slot.UsingLegacyExp || itsFree ? Localization.Get("FREE") : num.ToString("N0", CultureInfo.CreateSpecificCulture(Singleton<Blackboard>.Instance.SpecificCulture())));
+            this.SetText(Singleton<Blackboard>.Instance.slot.UsingLegacyExp || itsFree ? Localization.Get("FREE") : upgradePrice.ToString("N0", CultureInfo.CreateSpecificCulture(Singleton<Blackboard>.Instance.SpecificCulture())));
             if (itsFree)
             {
                 if (_badge == null)
@@ -124,33 +124,33 @@ public class SkillController : MonoBehaviour
     private void UpdateNextExperience()
     {
         int index = -1;
-        string str = this.itemElement.Replace(" ", string.Empty);
+        string skillName = this.itemElement.Replace(" ", string.Empty);
         int count = Singleton<Blackboard>.Instance.config.serverDataSave.SkillXP.Count;
-        if (str == Skill.SkillType.Speed.ToString())
+        if (skillName == Skill.SkillType.Speed.ToString())
         {
             index = Singleton<Blackboard>.Instance.UserPlayer.UserSkills.Speed.CurrentLevel;
         }
         else
         {
-            if (str == Skill.SkillType.Jump.ToString())
+            if (skillName == Skill.SkillType.Jump.ToString())
             {
                 index = Singleton<Blackboard>.Instance.UserPlayer.UserSkills.Jump.CurrentLevel;
             }
             else
             {
-                if (str == Skill.SkillType.Kick.ToString())
+                if (skillName == Skill.SkillType.Kick.ToString())
                 {
                     index = Singleton<Blackboard>.Instance.UserPlayer.UserSkills.Kick.CurrentLevel;
                 }
                 else
                 {
-                    if (str == Skill.SkillType.Dash.ToString())
+                    if (skillName == Skill.SkillType.Dash.ToString())
                     {
                         index = Singleton<Blackboard>.Instance.UserPlayer.UserSkills.Dash.CurrentLevel;
                     }
                     else
                     {
-                        if (str == Skill.SkillType.PowerUp.ToString())
+                        if (skillName == Skill.SkillType.PowerUp.ToString())
                         {
                             index = Singleton<Blackboard>.Instance.UserPlayer.UserSkills.PowerUp.CurrentLevel;
                         }
