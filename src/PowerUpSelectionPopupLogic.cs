@@ -13,19 +13,19 @@ public class PowerUpSelectionPopupLogic : WindowLogic
 
 	private void Start()
 	{
-		List<Tag> list = new List<Tag>();
-		list.Add(new Tag("Type", "Inventory"));
-		list.Add(new Tag("Category", "Power Up"));
-		this.items = Singleton<InventoryManager>.Instance.Database.GetCompatibleItems(new InventoryItemID(list), false).ToList<InventoryItem>();
+		List<Tag> tags = new List<Tag>();
+		tags.Add(new Tag("Type", "Inventory"));
+		tags.Add(new Tag("Category", "Power Up"));
+		this.items = Singleton<InventoryManager>.Instance.Database.GetCompatibleItems(new InventoryItemID(tags), false).ToList<InventoryItem>();
 		for (int i = 0; i < this.items.Count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.powerupPrefab);
-			gameObject.transform.SetParent(this.content.transform);
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, 0f);
-			PowerUpConfigurator component = gameObject.GetComponent<PowerUpConfigurator>();
-			component.SetPowerUpByIndex(this.items[i], this.items[i].state);
-			this.powerUpConfigurators.Add(component);
+			GameObject powerUpObject = UnityEngine.Object.Instantiate<GameObject>(this.powerupPrefab);
+			powerUpObject.transform.SetParent(this.content.transform);
+			powerUpObject.transform.localScale = Vector3.one;
+			powerUpObject.transform.localPosition = new Vector3(powerUpObject.transform.localPosition.x, powerUpObject.transform.localPosition.y, 0f);
+			PowerUpConfigurator configurator = powerUpObject.GetComponent<PowerUpConfigurator>();
+			configurator.SetPowerUpByIndex(this.items[i], this.items[i].state);
+			this.powerUpConfigurators.Add(configurator);
 		}
 		this.scrollRect.horizontalNormalizedPosition = 0f;
 	}
