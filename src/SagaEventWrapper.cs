@@ -20,16 +20,16 @@ public class SagaEventWrapper
     /// <summary>
     /// Serializes the wrapper to a Base64 string.
     /// </summary>
-    /// <param name="playerModelDynamic">Object to be serialized.</param>
+    /// <param name="wrapper">Object to be serialized.</param>
     /// <returns>A string representing the current object.</returns>
-    public static string ToStringSerialization(SagaEventWrapper playerModelDynamic)
+    public static string ToStringSerialization(SagaEventWrapper wrapper)
     {
-        if (!playerModelDynamic.GetType().IsSerializable)
+        if (!wrapper.GetType().IsSerializable)
         {
             return null;
         }
 
-        string json = JsonUtility.ToJson(playerModelDynamic);
+        string json = JsonUtility.ToJson(wrapper);
         return Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
     }
 
@@ -40,8 +40,8 @@ public class SagaEventWrapper
     /// <returns>A new SagaEventWrapper Object.</returns>
     public static SagaEventWrapper FromStringDeserialization(string serializedString)
     {
-        byte[] nameBytes = Convert.FromBase64String(serializedString);
-        string json = Encoding.UTF8.GetString(nameBytes);
+        byte[] jsonBytes = Convert.FromBase64String(serializedString);
+        string json = Encoding.UTF8.GetString(jsonBytes);
         return JsonUtility.FromJson<SagaEventWrapper>(json);
     }
 }
