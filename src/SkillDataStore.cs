@@ -13,7 +13,7 @@ public class SkillDataStore : DataContainer
 {
     public int Type;
     public int CurrentLevel;
-    public int MaxValue = 10;
+    public int MaxValue = Skill.MAX_LEVEL;
 
     public SkillDataStore() { }
 
