@@ -305,9 +305,9 @@ public class Tournament : DataContainer
 				if (miliga.Clasification.ContainsKey(PlayerTeam.ID))
 				{
 					List<TeamModel> miGrupo = miliga.GetClasificationOrder();
-					int   auxSpan                            = miGrupo.IndexOf(PlayerTeam);
-					Debugger.LogDebug("------> Position: " + auxSpan);
-					if (auxSpan == 0 || auxSpan == 1)
+					int   position                            = miGrupo.IndexOf(PlayerTeam);
+					Debugger.LogDebug("------> Position: " + position);
+					if (position == 0 || position == 1)
 					{
 						result = true; //PASA
 					}
