@@ -88,22 +88,22 @@ public static class StringCipher
 
     private static bool IsInvalid(char value)
     {
-        int num = value;
-        if (num >= 48 && num <= 57)
+        int code = value;
+        if (code >= 48 && code <= 57)
         {
             return false;
         }
 
-        if (num >= 65 && num <= 90)
+        if (code >= 65 && code <= 90)
         {
             return false;
         }
 
-        if (num >= 97 && num <= 122)
+        if (code >= 97 && code <= 122)
         {
             return false;
         }
 
-        return num != 43 && num != 47;
+        return code != 43 && code != 47;
     }
 }
