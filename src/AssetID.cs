@@ -144,11 +144,17 @@ public class AssetID
         }
     }
 
-    private static int SetHash(List<string> list)
+    /// <summary>
+    /// A hash of the variations as a set, as Equals compares them: order and repeats don't change it.
+    /// </summary>
+    private static int SetHash(List<string> variations)
     {
-        int h = 0;
-        foreach (var s in new HashSet<string>(list)) h ^= (s != null ? s.GetHashCode() : 0);
-        return h;
+        int hashCode = 0;
+        foreach (var variation in new HashSet<string>(variations))
+        {
+            hashCode ^= (variation != null ? variation.GetHashCode() : 0);
+        }
+        return hashCode;
     }
 
     /// <summary>

@@ -1,7 +1,8 @@
 /*
  * Stand-in for DOTween's static entry: DOTween.To builds a tween of a value reached through a
  * getter/setter, and every tween is handed to a hidden updater object (created on first use, kept
- * across scenes) whose Update steps the live tweens by the frame's scaled time.
+ * across scenes) whose Update steps the live tweens by the frame's scaled time. DOTween.Kill stops
+ * the live tweens of one target.
  */
 using System.Collections.Generic;
 using DG.Tweening.Core;
