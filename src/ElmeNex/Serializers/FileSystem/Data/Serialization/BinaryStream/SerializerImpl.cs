@@ -129,6 +129,8 @@ namespace ElmeNex.Serializers.FileSystem.Data.Serialization.BinaryStream
                 // Delete the file
                 File.Delete(fileName);
             }
+            // The reader falls back to the writer's backup, so it goes too
+            File.Delete(fileName + ".bak");
 
             return true;
         }
