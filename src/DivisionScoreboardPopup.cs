@@ -74,8 +74,8 @@ public class DivisionScoreboardPopup : WindowLogic
 
         List<GK_Score> scores = leaderboard.GetScoresList(GK_TimeSpan.ALL_TIME, GK_CollectionType.GLOBAL);
 
-        currentFirstPosition = scores.First();
-        currentLastPosition = scores.Last();
+        currentFirstPosition = scores.FirstOrDefault();
+        currentLastPosition = scores.LastOrDefault();
 
         Debug.Log("Instancing " + scores.Count + " users");
 
@@ -171,8 +171,8 @@ public class DivisionScoreboardPopup : WindowLogic
         configurator.scrollRect.decelerationRate = defaultDeceleration;
         configurator.RowContainer.GetComponent<GridLayoutGroup>().CalculateLayoutInputVertical();
 
-        currentFirstPosition = scores.First();
-        currentLastPosition = scores.Last();
+        currentFirstPosition = scores.FirstOrDefault();
+        currentLastPosition = scores.LastOrDefault();
 
         LoadingScores = false;
 
