@@ -60,7 +60,7 @@ public class DivisionScoreboardPopup : WindowLogic
         Singleton<LeaderboardManager>.Instance.OnGetLeaderboardSucceded += Instance_OnGetLeaderboardSucceded;
         Singleton<LeaderboardManager>.Instance.OnGetLeaderboardFailed += Instance_OnGetLeaderboardFailed;
 
-        Singleton<LeaderboardManager>.Instance.InitializeLeaderboard(configurator.leaderboard, configurator.RowsPerPage, userScope);
+        Singleton<LeaderboardManager>.Instance.InitializeLeaderboard(configurator.leaderboard, configurator.RowsPerPage, newScope);
     }
 
     private void Instance_OnGetLeaderboardFailed()
@@ -104,6 +104,7 @@ public class DivisionScoreboardPopup : WindowLogic
         scrollRect = configurator.scrollRect;
 
         Singleton<LeaderboardManager>.Instance.GetLeaderboard(configurator.leaderboard);
+        _userScope = configurator.userScope;
         SetNewScope(configurator.userScope);
     }
 
