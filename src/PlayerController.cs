@@ -1813,7 +1813,14 @@ public class PlayerController : MonoBehaviour
                     powerUpTimer -= Time.deltaTime;
                 }
 
-                GameManager.Instance.matchGuiConfigurator.SetLeftPowerupBar(1 - (powerUpTimer / timeToPowerUp));
+                if (playerPosition == GameManager.SidePositions.Left)
+                {
+                    GameManager.Instance.matchGuiConfigurator.SetLeftPowerupBar(1 - (powerUpTimer / timeToPowerUp));
+                }
+                else
+                {
+                    GameManager.Instance.matchGuiConfigurator.SetRightPowerupBar(1 - (powerUpTimer / timeToPowerUp));
+                }
 
                 if (ballPositioned)
                 {
